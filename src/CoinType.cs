@@ -1,0 +1,7 @@
+public enum CoinType
+{
+    Small,
+    Medium,
+    Large,
+    ExtraLarge
+}

@@ -1,0 +1,14 @@
+public enum GameState
+{
+    LOADING,
+    MAINMISSION_OVERLAY,
+    GAMESTART,
+    INGAME,
+    GAMEENDING,
+    PAUSED,
+    GAMEOVER,
+    BOSSDIALOGUE,
+    BOSSDEATH,
+    MIKEJACKDANCE,
+    SURRENDER
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+namespace Pathfinding
+{
+	public enum ColliderType {
+		Sphere,
+		Capsule,
+		Ray
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Pathfinding
+{
+	public struct Connection
+	{
+		
+		public GraphNode node;
+
+		public uint cost;
+	}
+}

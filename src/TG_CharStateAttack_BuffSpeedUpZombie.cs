@@ -1,0 +1,41 @@
+using UnityEngine;
+
+[CreateAssetMenuAttribute(fileName = "NewCharSate", menuName = "CharState/TG_CharStateAttack_BuffSpeedUpZombie", order = 1)]
+public class TG_CharStateAttack_BuffSpeedUpZombie : TG_CharStateAttack_ZombieNormal
+{
+    [SerializeField] private float radiusBuff = 1f;
+    [SerializeField] private float buffTime = 1f;
+
+    [Range(0f, 10f)] [SerializeField] private float statsMultiplier = 2f;
+
+    protected override void AttackOnStart()
+    {
+        float rangeInPixel = radiusBuff * TG_Static.TILE_SIZE;
+
+        foreach (TG_CharacterZombie value in TG_GenericSingleton<TG_GameManager>.Instance.charaManager.zombieList)
+        {
+            if (character.DoLookAt(value.transform) <= rangeInPixel)
+            {
+                GiftBuff(value);
+            }
+        }
+
+        character.OnAttackDone();
+        ChangeToIdleState();
+    }
+    public override void UpdateState(float elapsedTime)
+    {
+        base.UpdateState(elapsedTime);
+    }
+
+    protected void GiftBuff(TG_CharacterZombie zombie)
+    {
+        TG_GenericSingleton<TG_GameManager>.Instance.buffManager.AddSpeedUp(zombie, buffTime, statsMultiplier);
+    }
+
+    public override float GetAttackRange()
+    {
+        float rangeInPixel = radiusBuff * TG_Static.TILE_SIZE;
+        return (rangeInPixel);
+    }
+}

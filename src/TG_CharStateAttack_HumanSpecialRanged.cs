@@ -1,0 +1,75 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[CreateAssetMenu(fileName = "TG_CharStateAttack_HumanSpecialRanged", menuName = "CharState/TG_CharStateAttack_HumanSpecialRanged", order = 1)]
+public class TG_CharStateAttack_HumanSpecialRanged : TG_CharStateAttack {
+	protected TG_CharacterHumanBigBoss characterHuman;
+
+	protected override void AttackOnStart () {
+		characterHuman = (TG_CharacterHumanBigBoss)character;
+		Vector3 direction = character.nearestTargetTransform.position - character.transform.position;
+		character.moveDirection = direction;
+		character.aimDirection = direction;
+		bool isAnimating = false;
+		if (character.AvaiableToAttack ()) {
+            TG_CharacterBase c = character.GetAndSetNearestTargetCharacter(true, false);
+            if (c || character.NearestTargetLevelObject)
+            {
+                if (!character.CanAttack || character.IsPanic) {
+                    character.ChangeState(character.characterData.GetIdleState, false, true);
+                    return;
+                }
+                float distance = character.DoLookAtNearestTarget();
+                if (distance <= character.currentAttackState.GetAttackRange()) {
+					if (CheckRaycastToTarget(character.NearestTarget.transform, distance)) {
+						if (character.DoAttackNearestTarget ()) {
+							isAnimating = true;
+						}
+					}
+				}
+			}
+		}
+
+		if (!isAnimating) {
+			ChangeToIdleState ();
+		}
+	}
+
+	public override void UpdateState (float elapsedTime) {
+		UpdateAnimationSpeed();
+		if(characterHuman.GetAndResetIsAttackAnimationHit()) {
+			if(characterHuman.NearestTarget && !characterHuman.NearestTarget.isDead) {
+				Vector3 attackDirection = character.nearestTargetTransform.position - character.transform.position;
+				attackDirection.z = 0;
+				Quaternion rot = Quaternion.FromToRotation (Vector3.up, attackDirection);
+				List<string> ignoreTags = new List<string> { "zombie" };
+				if (TG_NewGamePlusManager.GetFeatureActivationStatus (TG_NewGamePlusType.FRIENDLY_FIRE))
+					ignoreTags.Add ("human");
+				characterHuman.weapon.Attack (characterHuman.transform.position, rot, characterHuman.gameObject.name, characterHuman.NearestTarget, ignoreTags);
+				characterHuman.AnimateEndAttack ();
+			}
+			else {
+				ChangeToIdleState ();
+				return;
+			}
+		}
+
+		if(!characterHuman.isAnimating && !characterHuman.isAttacking)
+			ChangeToIdleState();
+	}
+
+	public override bool CheckRaycastToTarget(Transform nearestTargetTransform, float distance) {
+		Vector2 direction = (nearestTargetTransform.position - character.transform.position).normalized;
+		Vector2 raySize = new Vector2(0.15f, 0.15f);
+		RaycastHit2D raycastHit = Physics2D.BoxCast (character.transform.position, raySize, 0, direction, distance, TG_Static.LAYER_OBSTACLE_WALL);
+		if (raycastHit.collider != null) {
+			if (raycastHit.collider.tag == "wall") {
+				return false;
+			} else {
+				return true;
+			}
+		} else {
+			return true;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+public enum TG_CharacterAnimalAnimationEnum
+{
+  idle,
+  walk,
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TG_CharacterZombieAcidBloodFrame : TG_CharacterZombieBrute
+{
+	[SerializeField]
+	private float bloodParticleSpeed = 1f;
+
+	[SerializeField]
+	private float bloodDropRadius = 1f;
+
+	[SerializeField]
+	private float bloodDropCooldown = 1f;
+
+	private float bloodDropRadiusInTile;
+
+	private float bloodDropCooldownCounter;
+
+	private bool inCooldown;
+
+	public override void Init(bool runSpawnState = true)
+	{
+		base.Init(runSpawnState);
+		bloodDropRadiusInTile = bloodDropRadius * TG_Static.TILE_SIZE;
+		bloodDropCooldownCounter = bloodDropCooldown;
+	}
+
+	protected override bool UpdateDefault(float elapsedTime)
+	{
+		CountingBloodDropCooldown(elapsedTime);
+		return base.UpdateDefault(elapsedTime);
+	}
+
+	public override void Damage(float val, float infectionChance = 0f, TG_CharStateBaseScriptableObject dieState = null, string damageFrom = "")
+	{
+		base.Damage(val, infectionChance, dieState, damageFrom);
+		if (!inCooldown)
+		{
+			inCooldown = true;
+			Vector3 vector = GetRandomDropPosition();
+			Quaternion rot = Quaternion.FromToRotation(Vector3.up, vector - base.transform.position);
+			List<string> list;
+			List<string> list2 = (list = new List<string>());
+			list.Add("human");
+			list = list2;
+			TG_GenericSingleton<TG_GameManager>.Instance.bulletManager.SpawnBullet(damageFrom, TG_BulletController.Type.Puke, base.transform.position, rot, bloodParticleSpeed, 0f, AttackDamage, 0, list, vector, null, 0f, true, true);
+		}
+	}
+
+	private void CountingBloodDropCooldown(float elapsedTime)
+	{
+		if (inCooldown)
+		{
+			bloodDropCooldownCounter -= elapsedTime;
+			if (bloodDropCooldownCounter <= 0f)
+			{
+				bloodDropCooldownCounter = bloodDropCooldown;
+				inCooldown = false;
+			}
+		}
+	}
+
+	private Vector3 GetRandomDropPosition()
+	{
+		Vector3 position = base.transform.position;
+		float num = position.x - bloodDropRadiusInTile;
+		float num2 = position.y - bloodDropRadiusInTile;
+		float num3 = position.x + bloodDropRadiusInTile;
+		float num4 = position.y + bloodDropRadiusInTile;
+		float x = Random.Range(num, num3);
+		float y = Random.Range(num2, num4);
+		return new Vector3(x, y, 0f);
+	}
+}

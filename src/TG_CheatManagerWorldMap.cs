@@ -1,0 +1,8 @@
+/*
+ * Declares a component type that has no fields or behaviour.
+ */
+using UnityEngine;
+
+public class TG_CheatManagerWorldMap : MonoBehaviour
+{
+}

@@ -1,0 +1,5 @@
+using System;
+
+[Serializable]
+public class TG_Dictionary_string_int : SerializableDictionary<string, int> {
+}

@@ -1,0 +1,21 @@
+public enum TG_EventType
+{
+	TG_SO_EventAddHuman,
+	TG_SO_EventAddResearchLab,
+	TG_SO_EventIncreaseResearchLabLevel,
+	TG_SO_EventNews,
+	TG_SO_EventArmCivilian,
+	TG_SO_EventChangeLabStatsPrice,
+	TG_SO_EventChangeLabSupportItemPrice,
+	TG_SO_EventAddStatsHuman_ConfuseTime,
+	TG_SO_EventAddStatsHuman_Health,
+	TG_SO_EventAddStatsHuman_MoveSpeed,
+	TG_SO_EventAddStatsHuman_ViewDistance,
+	TG_SO_EventAddStatsHuman_CoinDrop,
+	TG_SO_EventAddStatsZombie_Health,
+	TG_SO_EventAddStatsZombie_InfectionPower,
+	TG_SO_EventAddStatsZombie_LifeSpan,
+	TG_SO_EventAddStatsZombie_MoveSpeed,
+	TG_SO_EventAddStatsZombie_ViewDistance,
+	TG_SO_EventNuclearStrike
+}

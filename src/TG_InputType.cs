@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum TG_InputType{
+
+  Mouse,
+  Touch
+}

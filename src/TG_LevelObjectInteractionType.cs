@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public enum TG_LevelObjectInteractionType{
+
+  Stare
+}

@@ -1,0 +1,6 @@
+public enum TG_LevelObjectTagEnum{
+
+    NONE = 0,
+    vendingMachine,
+    DESTRUCTABLE
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum TG_MapSizeType{
+
+  Small,
+  Medium,
+  Big
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TG_PopUpZombie : MonoBehaviour
+{
+    #region Unity Editor Property Atributes
+    public Text titleBarText;
+
+    public Image descriptionImage;
+
+    public Text titleDescriptionText;
+
+    public Text descriptionText;
+    #endregion
+}

@@ -1,0 +1,8 @@
+ 
+
+public enum TG_ResourceType
+{
+    Money,
+    DNA,
+    Zombie
+}

@@ -1,0 +1,10 @@
+public enum TG_StatsUpgradeType{
+
+  LIFESPAN,
+  SPEED,
+  DAMAGE_RESISTANCE,
+  ATTACK,
+  INFECTION_CHANCE,
+  MUTATION_CHANCE
+
+}

@@ -1,0 +1,4 @@
+public interface TG_Updater
+{
+    void Deactivate();
+}
