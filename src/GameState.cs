@@ -10,5 +10,6 @@ public enum GameState
     BOSSDIALOGUE,
     BOSSDEATH,
     MIKEJACKDANCE,
-    SURRENDER
+    SURRENDER,
+    NONE
 }

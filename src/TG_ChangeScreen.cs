@@ -18,7 +18,7 @@ public class TG_ChangeScreen : TG_GenericSingleton<TG_ChangeScreen>
         base.Awake();
     }
 
-    public void ChangeScreen(string sceneName, bool withTransitionIn = true, bool withTransitionOut = true)
+    public void ChangeScreen(string sceneName, bool withTransitionIn = true, bool destroyScene = true)
     {
         TG_AudioManager.Instance.StopAllAmbientSource();
 
@@ -30,7 +30,7 @@ public class TG_ChangeScreen : TG_GenericSingleton<TG_ChangeScreen>
             {   
                 TG_Static.MakeNewTemporaryData();
             }
-            StartCoroutine(DoChangeScreen(sceneName, withTransitionIn, withTransitionOut));
+            StartCoroutine(DoChangeScreen(sceneName, withTransitionIn, destroyScene));
         }
     }
 

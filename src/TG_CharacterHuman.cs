@@ -46,7 +46,7 @@ public class TG_CharacterHuman : TG_CharacterBase
 
         screamTimerCounter = initScreamTimer.randomResult;
 
-        if (humanData.initialWeaponType != TG_WeaponType.NONE)
+        if (humanData.initialWeaponType != TG_WeaponType.None)
             EquipWeapon(TG_WeaponManager.Instance.GetWeapon(humanData.initialWeaponType));
 
         canFightWithoutWeapons = humanData.canFightWithoutWeapons;

@@ -395,7 +395,7 @@ public class TG_CharacterManager : MonoBehaviour {
 
             RegisterKillHumanUseItem(human.killedBy);
 
-            if (human.humanData.humanID != TG_CharacterHumanID.Civilian)
+            if (human.humanData.humanID != TG_CharacterHumanID.ID_Civilian)
                 TG_Static.gameData.AddGameStatisticProgress(TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.KILL_NON_CIVILLIAN, string.Empty), 1);
         }
     }

@@ -66,7 +66,7 @@ public class TG_CharacterZombieMikeJack : TG_CharacterZombieCommon
 	{
 		List<AudioClip> list = new List<AudioClip>();
 		list.Add(danceMusic);
-		TG_GenericSingleton<TG_AudioManager>.Instance.CrossFadeBgm(0f, 0f, fadeOnEnd: true, loop: true, list);
+		TG_GenericSingleton<TG_AudioManager>.Instance.CrossFadeBgm(0f, 0f, true, true, list);
 		TG_GenericSingleton<TG_GameManager>.Instance.panicSongPlayed = true;
 	}
 

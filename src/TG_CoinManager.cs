@@ -163,7 +163,7 @@ public class TG_CoinManager : MonoBehaviour {
                 coin.UpdateDefault(elapsedTime);
 
                 // cek input mobile / mouse
-                if (TG_Static.inputType == TG_Static.InputType.Mouse)
+                if (TG_Static.inputType == TG_InputType.Mouse)
                 {
                     Vector3 pos = cam.ScreenToWorldPoint(Input.mousePosition);
                     CollectCoinToInputPos(coin, coinUi, elapsedTime, pos);

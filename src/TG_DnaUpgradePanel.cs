@@ -765,8 +765,8 @@ public class TG_DnaUpgradePanel : TG_LabPanel
             }
 
             int rnd = UnityEngine.Random.Range(0, zombieUnlockDnaList.Count);
-            TG_Dna.DNA dna = zombieUnlockDnaList[rnd];
-            return dna;
+            TG_Dna.DNA unlockerDna = zombieUnlockDnaList[rnd];
+            return unlockerDna;
         }
         else
         {

@@ -457,11 +457,10 @@ public class TG_GameData
     {
         List<TG_CharacterZombieType> list = new List<TG_CharacterZombieType>();
         TG_ZombieSaveData specialZombieData;
-		// ZOMBIE_NONE is skipped. The result lists unlocked zombies whose isUnique matches the
+		// The result lists unlocked zombies whose isUnique matches the
 		// argument, in the dictionary's enumeration order.
 		foreach(KeyValuePair<TG_CharacterZombieType,TG_SO_ZombieData> pair in TG_Static.specialZombieDict)
 		{
-			if(pair.Key != TG_CharacterZombieType.ZOMBIE_NONE)
 			{
                 specialZombieData = TG_Static.gameData.zombieSaveDataList[pair.Value.zombieType];
                 if(pair.Value.isUnique == isUnique && !specialZombieData.isLocked)

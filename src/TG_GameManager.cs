@@ -626,7 +626,7 @@ public class TG_GameManager : TG_UpdateManager<TG_GameManager>
         {
             //event ui
             soEvent = listIngameEvent[i];
-            if (soEvent.GetEventType == TG_EventType.Addhuman)
+            if (soEvent.GetEventType == TG_EventType.TG_SO_EventAddHuman)
             {
                 TG_SO_EventAddHuman eventData = (TG_SO_EventAddHuman)soEvent;
                 float remainingTime = eventData.delay - intTimer;

@@ -3,5 +3,6 @@ using UnityEngine;
 public enum TG_InputType{
 
   Mouse,
-  Touch
+  Touch,
+  MOUSE_KEYBOARD = Mouse
 }

@@ -320,7 +320,7 @@ public class TG_MenuScreen : MonoBehaviour {
 
         if (TG_Static.gameData.isNewGame == true)
         {
-            bool isTutorialEnabled = TG_NewGamePlusManager.GetFeatureActivationStatusFromTempActivationData(TG_NewGamePlusType.TUTORIAL_STATUS, defaultValue: false);
+            bool isTutorialEnabled = TG_NewGamePlusManager.GetFeatureActivationStatusFromTempActivationData(TG_NewGamePlusType.TUTORIAL_STATUS, oneTimeOnly: false);
 
             if (isTutorialEnabled == true)
             {
@@ -340,7 +340,7 @@ public class TG_MenuScreen : MonoBehaviour {
             TG_GenericSingleton<TG_ChangeScreen>.Instance.ChangeScreen(scene, true, destroyScene: destroyScene);
         }
 
-        TG_Static.initiateGameDataManager.Init(shouldTriggerEvent: true);
+        TG_Static.initiateGameDataManager.Init(createNewSaveData: true);
     }
     void _Start()
     {

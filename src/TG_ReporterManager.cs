@@ -112,7 +112,7 @@ public class TG_ReporterManager : MonoBehaviour
 
         ReporterObject.transform.localScale = targetReporterScale;
 
-        if (TG_Static.reporterList[newReporterIndex].gender == TG_ReporterData.Gender.male)
+        if (TG_Static.reporterList[newReporterIndex].gender == TG_Static.Gender.MALE)
         {
             RepositionMaleReporter(ReporterObject.transform);
         }
@@ -177,7 +177,7 @@ public class TG_ReporterManager : MonoBehaviour
 
             foreach (Transform child in go.transform)
             {
-                if (TG_Static.reporterList[i].gender == TG_ReporterData.Gender.male)
+                if (TG_Static.reporterList[i].gender == TG_Static.Gender.MALE)
                 {
                     child.transform.localPosition = new Vector3(-firstOffset / (6 * (scale.x / 3)), child.transform.localPosition.y, child.transform.localPosition.z);
                 }

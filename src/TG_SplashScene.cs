@@ -42,6 +42,6 @@ public class TG_SplashScene : MonoBehaviour {
 			yield return null;
 		}
 		
-		TG_ChangeScreen.Instance.ChangeScreenAsync(loadScene,TG_Static.SCENE_IDLE_TRAILER, false, autoActiveScene: false);
+		TG_ChangeScreen.Instance.ChangeScreenAsync(loadScene,TG_Static.SCENE_IDLE_TRAILER, false, withTransitionOut: false);
 	}
 }

@@ -37,6 +37,7 @@ public class TG_Static {
 	 * Constants
 	 */
 	public static float SQRT2 = Mathf.Sqrt(2f);
+	public const float ZERO = 0f;
 	public static float TILE_SIZE = 0.32f;
 	public static float TILE_HALFSIZE = TILE_SIZE * 0.5f;
 	public static float TILE_SIZE_6 = TILE_SIZE / 6f;
@@ -453,6 +454,7 @@ public class TG_Static {
 
 	public enum TutorialState{
 		NONE,
+		NORMAL = NONE,
 		TUTORIAL_STATS_UPGRADE,
 		TUTORIAL_ZOMBIE_EQUIP,
 		TUTORIAL_DNA,
@@ -471,7 +473,8 @@ public class TG_Static {
 	public enum ZombieSpriteType
 	{
 		SPINE,
-		FRAME
+		FRAME,
+		COMMON
 	}
 
 	public enum CITIES{

@@ -1,0 +1,4 @@
+public static class TG_GameState
+{
+    public const GameState READY = GameState.GAMESTART;
+}

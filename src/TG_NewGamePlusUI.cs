@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public class TG_NewGamePlusUI : MonoBehaviour
+{
+    public Button backButton;
+    [SerializeField] private Button continueButton;
+
+    [Header("Features")]
+    [SerializeField] private GameObject featureButtonPrefab;
+    [SerializeField] private Transform featureButtonContainer;
+
+    [Header("Feature Information")]
+    [SerializeField] private Image featureIconImage;
+    [SerializeField] private Text featureNameText;
+    [SerializeField] private Text featureDescriptionText;
+
+    [Header("Player Information")]
+    [SerializeField] private Text levelText;
+    [SerializeField] private Text expText;
+    [SerializeField] private Image expBarFill;
+    [SerializeField] private Text coinText;
+
+    private List<TG_NewGamePlusButton> featureButtonList = new List<TG_NewGamePlusButton>();
+
+    public void Init()
+    {
+        TG_NewGamePlusManager.ResetTempActivationData();
+
+        List<TG_NewGamePlusData> featureList = TG_Static.newGamePlusLibrary.newGamePlusFeatureList;
+        if (featureButtonList.Count == 0)
+        {
+            for (int i = 0; i < featureList.Count; i++)
+            {
+                TG_NewGamePlusType featureType = featureList[i].type;
+                GameObject buttonObject = Instantiate(featureButtonPrefab, featureButtonContainer, false);
+                buttonObject.name = featureType.ToString();
+                TG_NewGamePlusButton featureButton = buttonObject.GetComponent<TG_NewGamePlusButton>();
+                featureButton.featureType = featureType;
+                featureButton.Init(() => ShowFeatureInformation(featureType));
+                featureButtonList.Add(featureButton);
+            }
+        }
+        else
+        {
+            for (int i = 0; i < featureButtonList.Count; i++)
+            {
+                featureButtonList[i].SetFeatureButtonAppearance();
+                featureButtonList[i]._SetFeatureActivation(TG_NewGamePlusManager.GetFeatureActivationStatus(featureButtonList[i].featureType, false));
+            }
+        }
+
+        if (featureList.Count > 0)
+        {
+            ShowFeatureInformation(featureList[0].type);
+        }
+        UpdatePlayerInformation();
+    }
+
+    public void UpdateDefault()
+    {
+        if (gameObject.activeInHierarchy)
+        {
+            coinText.text = TG_NewGamePlusManager.GetTokenAmount().ToString();
+        }
+    }
+
+    public void AssignContinueButtonFunction(UnityAction action)
+    {
+        continueButton.onClick.AddListener(action);
+    }
+
+    public void AssignBackButtonFunction(UnityAction action)
+    {
+        backButton.onClick.AddListener(action);
+    }
+
+    private void ShowFeatureInformation(TG_NewGamePlusType featureType)
+    {
+        TG_NewGamePlusLibrary library = TG_Static.newGamePlusLibrary;
+        featureIconImage.sprite = library.GetFeatureIcon(featureType);
+        featureNameText.text = library.GetFeatureName(featureType);
+        if (TG_NewGamePlusManager.GetFeatureUnlockStatus(featureType))
+        {
+            featureDescriptionText.text = library.GetFeatureDescription(featureType);
+        }
+        else
+        {
+            featureDescriptionText.text = TG_Static.localizer.DirectLocalization("newGamePlusUI/unlockAtLevel").Replace("[VAL]", library.GetUnlockLevel(featureType).ToString());
+        }
+        UpdatePlayerInformation();
+    }
+
+    private void UpdatePlayerInformation()
+    {
+        int playerLevel = TG_NewGamePlusManager.GetPlayerLevel();
+        int expInLevel = TG_NewGamePlusManager.GetAllExpHad() - TG_NewGamePlusManager.GetTotalExpNeededForLevel(playerLevel);
+        int expNeeded = TG_NewGamePlusManager.GetExpNeededForLevel(playerLevel + 1);
+
+        levelText.text = playerLevel.ToString();
+        expText.text = expInLevel + " / " + expNeeded;
+        expBarFill.fillAmount = (float)expInLevel / expNeeded;
+        coinText.text = TG_NewGamePlusManager.GetTokenAmount().ToString();
+    }
+}

@@ -1,0 +1,8 @@
+public enum TG_ResourceRewardType
+{
+    Money,
+    DNA,
+    WorldPoint,
+    NeutralZombie,
+    InfectionPoint
+}

@@ -1,0 +1,5 @@
+public enum TagPenalty
+{
+    Basic,
+    Violence
+}
