@@ -6,6 +6,7 @@ public class TG_CharStateCurious : TG_CharStateBaseScriptableObject
     [SerializeField] private float minCuriousTime = 0.5f;
 
     private float curiousTimer;
+    private float healthOnStart;
 
     public override void StartState(TG_CharacterBase character)
     {
@@ -14,6 +15,7 @@ public class TG_CharStateCurious : TG_CharStateBaseScriptableObject
         character.myAnimator.SetBool("isMoving", false);
         character.DoLookAtNearestTarget();
         curiousTimer = minCuriousTime;
+        healthOnStart = character.CurrentHealth;
         TG_CharacterHuman human = character as TG_CharacterHuman;
         if (human != null)
         {
@@ -29,7 +31,7 @@ public class TG_CharStateCurious : TG_CharStateBaseScriptableObject
             character.DoLookAtNearestTarget();
         }
         curiousTimer -= elapsedTime;
-        if (curiousTimer <= 0 || character.isDamaged || character.IsPanic)
+        if (curiousTimer <= 0 || character.CurrentHealth < healthOnStart)
         {
             character.SetHasSeenViolence();
             character.ChangeState(character.characterData.GetIdleState, false, true);

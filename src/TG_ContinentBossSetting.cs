@@ -18,6 +18,8 @@ public class TG_ContinentBossSetting
         cityData = new TG_CityData();
         cityData.cityName = continentName + "-Boss";
         cityData.continentName = continentName;
+        cityData.targetDot = new TG_CityDot();
+        cityData.targetDot.name = cityData.cityName;
         cityData.population = population;
         cityData.mapData = bossMap;
         cityData.humansToSpawn = humansToSpawn;

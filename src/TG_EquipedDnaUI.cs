@@ -26,6 +26,6 @@ public class TG_EquipedDnaUI : MonoBehaviour {
     }
 
     public void RestartAnimation () {
-        iconAnimator.enabled = true;
+        iconAnimator.Rebind();
     }
 }

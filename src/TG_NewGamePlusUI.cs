@@ -9,8 +9,7 @@ public class TG_NewGamePlusUI : MonoBehaviour
     [SerializeField] private Button continueButton;
 
     [Header("Features")]
-    [SerializeField] private GameObject featureButtonPrefab;
-    [SerializeField] private Transform featureButtonContainer;
+    [SerializeField] private List<TG_NewGamePlusButton> featureButtonList = new List<TG_NewGamePlusButton>();
 
     [Header("Feature Information")]
     [SerializeField] private Image featureIconImage;
@@ -23,40 +22,31 @@ public class TG_NewGamePlusUI : MonoBehaviour
     [SerializeField] private Image expBarFill;
     [SerializeField] private Text coinText;
 
-    private List<TG_NewGamePlusButton> featureButtonList = new List<TG_NewGamePlusButton>();
+    private bool isInitialized;
 
     public void Init()
     {
         TG_NewGamePlusManager.ResetTempActivationData();
 
-        List<TG_NewGamePlusData> featureList = TG_Static.newGamePlusLibrary.newGamePlusFeatureList;
-        if (featureButtonList.Count == 0)
+        for (int i = 0; i < featureButtonList.Count; i++)
         {
-            for (int i = 0; i < featureList.Count; i++)
+            TG_NewGamePlusButton featureButton = featureButtonList[i];
+            if (isInitialized)
             {
-                TG_NewGamePlusType featureType = featureList[i].type;
-                GameObject buttonObject = Instantiate(featureButtonPrefab, featureButtonContainer, false);
-                buttonObject.name = featureType.ToString();
-                TG_NewGamePlusButton featureButton = buttonObject.GetComponent<TG_NewGamePlusButton>();
-                featureButton.featureType = featureType;
-                featureButton.Init(() => ShowFeatureInformation(featureType));
-                featureButtonList.Add(featureButton);
+                featureButton.SetFeatureButtonAppearance();
+                featureButton._SetFeatureActivation(TG_NewGamePlusManager.GetFeatureActivationStatus(featureButton.featureType, false));
+            }
+            else
+            {
+                featureButton.Init(() => ShowFeatureInformation(featureButton.featureType));
             }
         }
-        else
-        {
-            for (int i = 0; i < featureButtonList.Count; i++)
-            {
-                featureButtonList[i].SetFeatureButtonAppearance();
-                featureButtonList[i]._SetFeatureActivation(TG_NewGamePlusManager.GetFeatureActivationStatus(featureButtonList[i].featureType, false));
-            }
-        }
+        isInitialized = true;
 
-        if (featureList.Count > 0)
+        if (featureButtonList.Count > 0)
         {
-            ShowFeatureInformation(featureList[0].type);
+            ShowFeatureInformation(featureButtonList[0].featureType);
         }
-        UpdatePlayerInformation();
     }
 
     public void UpdateDefault()
@@ -82,6 +72,7 @@ public class TG_NewGamePlusUI : MonoBehaviour
         TG_NewGamePlusLibrary library = TG_Static.newGamePlusLibrary;
         featureIconImage.sprite = library.GetFeatureIcon(featureType);
         featureNameText.text = library.GetFeatureName(featureType);
+        TG_SaveLoadManager.SaveMainData();
         if (TG_NewGamePlusManager.GetFeatureUnlockStatus(featureType))
         {
             featureDescriptionText.text = library.GetFeatureDescription(featureType);

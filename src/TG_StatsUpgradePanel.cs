@@ -3,10 +3,7 @@ using UnityEngine;
 
 public class TG_StatsUpgradePanel : TG_LabPanel
 {
-    public GameObject upgradeBarPrefab;
-    public RectTransform upgradeBarListPanel;
-
-    public List<TG_StatsUpgrade> statsUpgradeList;
+    [System.NonSerialized] public List<TG_StatsUpgrade> statsUpgradeList;
     public TG_StatsUpgradeBar[] upgradeBars;
 
     private int currentIndex = 0;
@@ -14,18 +11,12 @@ public class TG_StatsUpgradePanel : TG_LabPanel
     void Awake()
     {
         statsUpgradeList = TG_Static.statsUpgradeList;
-        upgradeBars = new TG_StatsUpgradeBar[statsUpgradeList.Count];
 
-        for (int n = 0; n < statsUpgradeList.Count; n++)
+        for (int n = 0; n < upgradeBars.Length; n++)
         {
             int index = n;
             statsUpgradeList[n].discount = 0f;
 
-            GameObject temp = Instantiate(upgradeBarPrefab, upgradeBarListPanel, false);
-            temp.name = statsUpgradeList[n].type.ToString();
-            temp.SetActive(true);
-
-            upgradeBars[n] = temp.GetComponent<TG_StatsUpgradeBar>();
             upgradeBars[n].SetStat(statsUpgradeList[n]);
             upgradeBars[n].selectButton.onClick.AddListener(delegate
             {
@@ -109,7 +100,7 @@ public class TG_StatsUpgradePanel : TG_LabPanel
 
     private void UpdateBars()
     {
-        if (upgradeBars == null)
+        if (statsUpgradeList == null)
         {
             return;
         }

@@ -65,6 +65,7 @@ namespace Pathfinding
             this.nodeSize = nodeSize;
         }
 
+        // Row 0 is the top row (highest world y), as TG_MapManager's restricted-tile and passable-tile loops expect.
         internal void Scan()
         {
             nodes = new GridNode[width * depth];
@@ -75,7 +76,7 @@ namespace Pathfinding
                     var node = new GridNode { x = x, z = z };
                     node.position = new Vector3(
                         center.x + (x + 0.5f - width * 0.5f) * nodeSize,
-                        center.y + (z + 0.5f - depth * 0.5f) * nodeSize,
+                        center.y - (z + 0.5f - depth * 0.5f) * nodeSize,
                         center.z);
                     node.Walkable = IsClear(node.position);
                     node.graph = this;
@@ -91,9 +92,16 @@ namespace Pathfinding
             {
                 return;
             }
+            Vector3 c = bounds.center;
+            Vector3 s = bounds.size;
+            float hx = s.x * 0.5f + nodeSize * 0.25f;
+            float hy = s.y * 0.5f + nodeSize * 0.25f;
             foreach (GridNode node in nodes)
             {
-                node.Walkable = IsClear(node.position);
+                if (Math.Abs(node.position.x - c.x) <= hx && Math.Abs(node.position.y - c.y) <= hy)
+                {
+                    node.Walkable = IsClear(node.position);
+                }
             }
         }
 
@@ -101,8 +109,7 @@ namespace Pathfinding
         {
             int mask = (1 << LayerMask.NameToLayer("ObstacleWall")) | (1 << LayerMask.NameToLayer("ObstacleLevelObject"));
             float side = nodeSize * 0.5f;
-            RaycastHit2D hit = Physics2D.BoxCast(new Vector2(p.x, p.y), new Vector2(side, side), 0f, new Vector2(1f, 0f), 0f, mask);
-            return hit.collider == null;
+            return Physics2D.OverlapBox(new Vector2(p.x, p.y), new Vector2(side, side), 0f, mask) == null;
         }
 
         internal GridNode Nearest(Vector3 position)
@@ -112,7 +119,7 @@ namespace Pathfinding
                 return null;
             }
             int x = Math.Clamp((int)Math.Round((position.x - center.x) / nodeSize + width * 0.5f - 0.5f), 0, width - 1);
-            int z = Math.Clamp((int)Math.Round((position.y - center.y) / nodeSize + depth * 0.5f - 0.5f), 0, depth - 1);
+            int z = Math.Clamp((int)Math.Round((center.y - position.y) / nodeSize + depth * 0.5f - 0.5f), 0, depth - 1);
             GridNode best = nodes[z * width + x];
             if (best.Walkable)
             {
@@ -536,12 +543,12 @@ namespace Pathfinding
 
         static AstarPath()
         {
-            // EngineHost.Resetting += () =>
-            // {
-            //     active = null;
-            //     OnLatePostScan = null;
-            //     FleePath.random = new System.Random(0);
-            // };
+            EngineHost.Resetting += () =>
+            {
+                active = null;
+                OnLatePostScan = null;
+                FleePath.random = new System.Random(0);
+            };
         }
 
         public AstarData data => astarData ??= new AstarData();

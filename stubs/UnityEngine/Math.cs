@@ -993,10 +993,6 @@ namespace UnityEngine
         public static float Atan(float f) => (float)Math.Atan(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Exp(float power) => (float)Math.Exp(power);
-        public static float Log(float f) => (float)Math.Log(f);
-        public static float Log10(float f) => (float)Math.Log10(f);
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int value) => Math.Abs(value);
         public static float Min(float a, float b) => a < b ? a : b;
@@ -1077,16 +1073,6 @@ namespace UnityEngine
                 return generator.Next(maxExclusive + 1, minInclusive + 1);
             }
             return minInclusive;
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = generator.NextDouble() * Math.PI * 2;
-                double radius = Math.Sqrt(generator.NextDouble());
-                return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-            }
         }
     }
 }

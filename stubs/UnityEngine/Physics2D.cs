@@ -1,34 +1,764 @@
+// Stand-in for UnityEngine's 2D physics (colliders, Rigidbody2D, Physics2D queries, trigger messages) and for Canvas/CanvasGroup.
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
+
 namespace UnityEngine
 {
-    // ---------------- physics 2D ----------------
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+
     public class Collider2D : Behaviour
     {
-        public bool isTrigger { get; set; } public Vector2 offset { get; set; }
+        [SerializeField] private bool m_IsTrigger;
+        [SerializeField] private Vector2 m_Offset;
+        [NonSerialized] private int cacheFrame = -1;
+        [NonSerialized] private Physics2D.Shape cacheShape;
+        [NonSerialized] private Vector3 cachePos;
+        [NonSerialized] private Quaternion cacheRot;
+        [NonSerialized] private Vector3 cacheScale;
+        [NonSerialized] private Transform cacheParent;
+
+        public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
+        public Vector2 offset { get => m_Offset; set { m_Offset = value; cacheFrame = -1; } }
+        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        public Bounds bounds => Physics2D.ShapeOf(this).Bounds;
+
+        public bool OverlapPoint(Vector2 point) => Physics2D.ShapeOf(this).Contains(point);
+
+        internal virtual Physics2D.Shape WorldShape() => Physics2D.Shape.Box(transform.position, Vector2.zero);
+
+        internal void Invalidate() => cacheFrame = -1;
+
+        // The world shape, reused within a frame while the collider's own transform and parent stay the same.
+        internal Physics2D.Shape CachedShape()
+        {
+            Transform t = transform;
+            Vector3 pos = t.localPosition;
+            Quaternion rot = t.localRotation;
+            Vector3 scale = t.localScale;
+            Transform parent = t.parent;
+            if (cacheFrame == Time.frameCount && pos.Equals(cachePos) && rot.Equals(cacheRot) && scale.Equals(cacheScale) && ReferenceEquals(parent, cacheParent))
+            {
+                return cacheShape;
+            }
+            cacheShape = WorldShape();
+            cacheFrame = Time.frameCount;
+            cachePos = pos;
+            cacheRot = rot;
+            cacheScale = scale;
+            cacheParent = parent;
+            return cacheShape;
+        }
+
+        private void OnEnable() => Physics2D.Register(this);
+        private void OnDisable() => Physics2D.Unregister(this);
     }
-    public sealed class BoxCollider2D : Collider2D { public Vector2 size { get; set; } }
+
+    public sealed class BoxCollider2D : Collider2D
+    {
+        [SerializeField] private Vector2 m_Size = new Vector2(1f, 1f);
+
+        public Vector2 size { get => m_Size; set { m_Size = value; Invalidate(); } }
+
+        internal override Physics2D.Shape WorldShape()
+        {
+            Transform t = transform;
+            Vector2 half = m_Size * 0.5f;
+            Vector2 o = offset;
+            Vector3 a = t.TransformPoint(new Vector3(o.x - half.x, o.y - half.y, 0f));
+            Vector3 b = t.TransformPoint(new Vector3(o.x + half.x, o.y - half.y, 0f));
+            Vector3 c = t.TransformPoint(new Vector3(o.x + half.x, o.y + half.y, 0f));
+            Vector3 d = t.TransformPoint(new Vector3(o.x - half.x, o.y + half.y, 0f));
+            return Physics2D.Shape.FromPoints(new Vector2[] { a, b, c, d });
+        }
+    }
+
+    public sealed class CircleCollider2D : Collider2D
+    {
+        [SerializeField] private float m_Radius = 0.5f;
+
+        public float radius { get => m_Radius; set { m_Radius = value; Invalidate(); } }
+
+        internal override Physics2D.Shape WorldShape()
+        {
+            Transform t = transform;
+            Vector3 scale = t.lossyScale;
+            float r = m_Radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
+            return Physics2D.Shape.Circle(t.TransformPoint(offset), r);
+        }
+    }
+
+    public sealed class PolygonCollider2D : Collider2D
+    {
+        [SerializeField] private Vector2[] m_Points =
+        {
+            new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f),
+        };
+
+        public Vector2[] points { get => (Vector2[])m_Points.Clone(); set { m_Points = value ?? new Vector2[0]; Invalidate(); } }
+
+        internal override Physics2D.Shape WorldShape()
+        {
+            Transform t = transform;
+            var world = new Vector2[m_Points.Length];
+            for (int i = 0; i < world.Length; i++)
+            {
+                world[i] = t.TransformPoint(m_Points[i] + offset);
+            }
+            return world.Length > 0 ? Physics2D.Shape.FromPoints(world) : Physics2D.Shape.Box(t.position, Vector2.zero);
+        }
+    }
+
     public sealed class Rigidbody2D : Component
     {
-        public void AddForce(Vector2 force) { }
+        // Unity applies a Force over one fixed step of its default length.
+        private const float ForceStep = 0.02f;
+
+        [SerializeField] private RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
+        [SerializeField] private float m_Mass = 1f;
+        [SerializeField] private float m_LinearDrag;
+        [SerializeField] private float m_AngularDrag = 0.05f;
+        [SerializeField] private float m_GravityScale = 1f;
+        [SerializeField] private bool m_Simulated = true;
+        [NonSerialized] private Vector2 m_Velocity;
+        [NonSerialized] private float m_AngularVelocity;
+        [NonSerialized] private bool hasMoveTarget;
+        [NonSerialized] private Vector2 moveTarget;
+
+        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
+        public float angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
+        public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 0.0001f); }
+        public float drag { get => m_LinearDrag; set => m_LinearDrag = Math.Max(value, 0f); }
+        public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = Math.Max(value, 0f); }
+        public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
+        public bool simulated { get => m_Simulated; set => m_Simulated = value; }
+        public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
+
+        public bool isKinematic
+        {
+            get => m_BodyType == RigidbodyType2D.Kinematic;
+            set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
+        }
+
+        public Vector2 position
+        {
+            get => transform.position;
+            set => transform.position = new Vector3(value.x, value.y, transform.position.z);
+        }
+
+        public float rotation
+        {
+            get => transform.eulerAngles.z;
+            set => transform.rotation = Quaternion.Euler(0f, 0f, value);
+        }
+
+        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (m_BodyType != RigidbodyType2D.Dynamic)
+            {
+                return;
+            }
+            float scale = mode == ForceMode2D.Impulse ? 1f / m_Mass : ForceStep / m_Mass;
+            m_Velocity += force * scale;
+        }
+
+        public void MovePosition(Vector2 position)
+        {
+            moveTarget = position;
+            hasMoveTarget = true;
+        }
+
+        internal void Step(float dt)
+        {
+            if (!m_Simulated || m_BodyType == RigidbodyType2D.Static)
+            {
+                m_Velocity = Vector2.zero;
+                hasMoveTarget = false;
+                return;
+            }
+            if (hasMoveTarget)
+            {
+                hasMoveTarget = false;
+                position = moveTarget;
+                return;
+            }
+            if (m_Velocity.sqrMagnitude == 0f)
+            {
+                return;
+            }
+            if (m_BodyType == RigidbodyType2D.Dynamic)
+            {
+                m_Velocity *= 1f / (1f + dt * m_LinearDrag);
+            }
+            position += m_Velocity * dt;
+            if (m_Velocity.sqrMagnitude < 1E-08f)
+            {
+                m_Velocity = Vector2.zero;
+            }
+        }
+
+        private void OnEnable() => Physics2D.Register(this);
+        private void OnDisable() => Physics2D.Unregister(this);
     }
+
     public struct RaycastHit2D
     {
-        public Collider2D collider => throw null;
+        private Collider2D m_Collider;
+        private Vector2 m_Point;
+        private Vector2 m_Normal;
+        private Vector2 m_Centroid;
+        private float m_Distance;
+        private float m_Fraction;
+
+        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, Vector2 centroid, float distance, float fraction)
+        {
+            m_Collider = collider;
+            m_Point = point;
+            m_Normal = normal;
+            m_Centroid = centroid;
+            m_Distance = distance;
+            m_Fraction = fraction;
+        }
+
+        public Collider2D collider => m_Collider;
+        public Rigidbody2D rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
+        public Transform transform => m_Collider != null ? m_Collider.transform : null;
+        public Vector2 point { get => m_Point; set => m_Point = value; }
+        public Vector2 normal { get => m_Normal; set => m_Normal = value; }
+        public Vector2 centroid { get => m_Centroid; set => m_Centroid = value; }
+        public float distance { get => m_Distance; set => m_Distance = value; }
+        public float fraction { get => m_Fraction; set => m_Fraction = value; }
+
+        public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
     }
+
     public class Physics2D
     {
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => throw null;
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) => throw null;
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) => throw null;
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+
+        private static readonly List<Collider2D> colliders = new List<Collider2D>();
+        private static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        private static Dictionary<(Collider2D, Collider2D), bool> touching = new Dictionary<(Collider2D, Collider2D), bool>();
+        private static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
+
+        public static bool queriesHitTriggers { get; set; } = true;
+        public static bool queriesStartInColliders { get; set; } = true;
+
+        static Physics2D()
+        {
+            EngineHost.FixedStep += Step;
+            EngineHost.Resetting += () =>
+            {
+                colliders.Clear();
+                bodies.Clear();
+                touching.Clear();
+            };
+        }
+
+        internal static void Register(Collider2D c)
+        {
+            if (!colliders.Contains(c))
+            {
+                colliders.Add(c);
+            }
+        }
+
+        internal static void Unregister(Collider2D c) => colliders.Remove(c);
+
+        internal static void Register(Rigidbody2D b)
+        {
+            if (!bodies.Contains(b))
+            {
+                bodies.Add(b);
+            }
+        }
+
+        internal static void Unregister(Rigidbody2D b) => bodies.Remove(b);
+
+        // ---------- queries ----------
+
+        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
+
+        public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
+        {
+            Vector2 delta = end - start;
+            float length = delta.magnitude;
+            var hits = Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask, true);
+            return hits.Count > 0 ? hits[0] : default;
+        }
+
+        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
+        {
+            Vector2 delta = end - start;
+            float length = delta.magnitude;
+            return Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask, false).ToArray();
+        }
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
+        {
+            var hits = Cast(origin, direction.normalized, distance, Vector2.zero, layerMask, true);
+            return hits.Count > 0 ? hits[0] : default;
+        }
+
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
+
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
+            Cast(origin, direction.normalized, distance, Vector2.zero, layerMask, false).ToArray();
+
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction) =>
+            BoxCast(origin, size, angle, direction, Mathf.Infinity, DefaultRaycastLayers);
+
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance) =>
+            BoxCast(origin, size, angle, direction, distance, DefaultRaycastLayers);
+
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
+        {
+            var hits = Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask, true);
+            return hits.Count > 0 ? hits[0] : default;
+        }
+
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+            Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask, false).ToArray();
+
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
+        {
+            var found = Overlap(Shape.Box(point, Vector2.zero), layerMask, true);
+            return found.Count > 0 ? found[0] : null;
+        }
+
+        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
+            Overlap(Shape.Box(point, Vector2.zero), layerMask, false).ToArray();
+
+        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
+        {
+            var found = Overlap(Shape.Circle(point, radius), layerMask, true);
+            return found.Count > 0 ? found[0] : null;
+        }
+
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
+            Overlap(Shape.Circle(point, radius), layerMask, false).ToArray();
+
+        public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
+        {
+            var found = Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask, true);
+            return found.Count > 0 ? found[0] : null;
+        }
+
+        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) =>
+            Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask, false).ToArray();
+
+        private static Vector2 BoxExtents(Vector2 size, float angle)
+        {
+            float rad = angle * Mathf.Deg2Rad;
+            float c = Math.Abs((float)Math.Cos(rad));
+            float s = Math.Abs((float)Math.Sin(rad));
+            float hx = Math.Abs(size.x) * 0.5f;
+            float hy = Math.Abs(size.y) * 0.5f;
+            return new Vector2(hx * c + hy * s, hx * s + hy * c);
+        }
+
+        private static bool Usable(Collider2D c, int layerMask)
+        {
+            if (!c || !c.isActiveAndEnabled)
+            {
+                return false;
+            }
+            if (c.isTrigger && !queriesHitTriggers)
+            {
+                return false;
+            }
+            return ((1 << c.gameObject.layer) & layerMask) != 0;
+        }
+
+        private static List<Collider2D> Overlap(Shape query, int layerMask, bool firstOnly)
+        {
+            var result = new List<Collider2D>();
+            foreach (var c in colliders.ToArray())
+            {
+                if (Usable(c, layerMask) && ShapeOf(c).Overlaps(query))
+                {
+                    result.Add(c);
+                }
+            }
+            if (firstOnly && result.Count > 1)
+            {
+                result.Sort((a, b) => (ShapeOf(a).center - query.center).sqrMagnitude.CompareTo((ShapeOf(b).center - query.center).sqrMagnitude));
+            }
+            return result;
+        }
+
+        // Sweeps a point (extents zero) or an axis-aligned box of the given half extents from origin along dir.
+        private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 dir, float distance, Vector2 extents, int layerMask, bool firstOnly)
+        {
+            var hits = new List<RaycastHit2D>();
+            bool pointQuery = dir.sqrMagnitude == 0f;
+            foreach (var c in colliders.ToArray())
+            {
+                if (!Usable(c, layerMask))
+                {
+                    continue;
+                }
+                Shape s = ShapeOf(c);
+                Shape grown = s.Grow(extents);
+                if (grown.Contains(origin))
+                {
+                    if (queriesStartInColliders)
+                    {
+                        hits.Add(new RaycastHit2D(c, origin, -dir, origin, 0f, 0f));
+                    }
+                    continue;
+                }
+                if (pointQuery)
+                {
+                    continue;
+                }
+                if (grown.Ray(origin, dir, distance, out float t, out Vector2 normal))
+                {
+                    Vector2 centroid = origin + dir * t;
+                    Vector2 point = centroid - new Vector2(normal.x * extents.x, normal.y * extents.y);
+                    float fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance;
+                    hits.Add(new RaycastHit2D(c, point, normal, centroid, t, fraction));
+                }
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits;
+        }
+
+        // ---------- simulation and triggers ----------
+
+        internal static Shape ShapeOf(Collider2D c) => c.CachedShape();
+
+        private static void Step()
+        {
+            float dt = Time.deltaTime;
+            if (dt > 0f)
+            {
+                foreach (var b in bodies.ToArray())
+                {
+                    if (b && b.gameObject.activeInHierarchy)
+                    {
+                        b.Step(dt);
+                    }
+                }
+            }
+            Triggers();
+        }
+
+        private static void Triggers()
+        {
+            var live = new List<Collider2D>();
+            var shapes = new Dictionary<Collider2D, Shape>();
+            var owners = new Dictionary<Collider2D, Rigidbody2D>();
+            foreach (var c in colliders)
+            {
+                if (c && c.isActiveAndEnabled)
+                {
+                    live.Add(c);
+                    shapes[c] = c.WorldShape();
+                    owners[c] = c.attachedRigidbody;
+                }
+            }
+            var now = new Dictionary<(Collider2D, Collider2D), bool>();
+            for (int i = 0; i < live.Count; i++)
+            {
+                Collider2D a = live[i];
+                Rigidbody2D ra = owners[a];
+                if (ra == null)
+                {
+                    continue;
+                }
+                for (int j = 0; j < live.Count; j++)
+                {
+                    Collider2D b = live[j];
+                    Rigidbody2D rb = owners[b];
+                    if ((rb != null && j <= i) || ReferenceEquals(ra, rb) || (!a.isTrigger && !b.isTrigger))
+                    {
+                        continue;
+                    }
+                    if (shapes[a].Overlaps(shapes[b]))
+                    {
+                        var key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+                        now[key] = true;
+                    }
+                }
+            }
+            var before = touching;
+            touching = now;
+            foreach (var pair in before.Keys)
+            {
+                if (!now.ContainsKey(pair) && pair.Item1 && pair.Item2)
+                {
+                    Send(pair.Item1, pair.Item2, "OnTriggerExit2D");
+                }
+            }
+            foreach (var pair in now.Keys)
+            {
+                if (!pair.Item1 || !pair.Item2)
+                {
+                    continue;
+                }
+                Send(pair.Item1, pair.Item2, before.ContainsKey(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            }
+        }
+
+        private static void Send(Collider2D a, Collider2D b, string message)
+        {
+            Deliver(a, b, message);
+            if (a && b)
+            {
+                Deliver(b, a, message);
+            }
+        }
+
+        // Calls the message on every script of the collider's object (and of its rigidbody's object), passing the other collider.
+        private static void Deliver(Collider2D self, Collider2D other, string message)
+        {
+            var targets = new List<GameObject> { self.gameObject };
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject)
+            {
+                targets.Add(body.gameObject);
+            }
+            foreach (var go in targets)
+            {
+                foreach (var mb in go.GetComponents<MonoBehaviour>())
+                {
+                    if (!mb || !other)
+                    {
+                        continue;
+                    }
+                    MethodInfo m = FindMessage(mb.GetType(), message);
+                    if (m == null)
+                    {
+                        continue;
+                    }
+                    try
+                    {
+                        m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, new object[] { other }, null);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
+            }
+        }
+
+        private static MethodInfo FindMessage(Type type, string name)
+        {
+            if (messageCache.TryGetValue((type, name), out var cached))
+            {
+                return cached;
+            }
+            MethodInfo found = null;
+            for (var k = type; k != null && k != typeof(MonoBehaviour); k = k.BaseType)
+            {
+                found = k.GetMethod(name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
+                    null, new[] { typeof(Collider2D) }, null);
+                if (found != null)
+                {
+                    break;
+                }
+            }
+            messageCache[(type, name)] = found;
+            return found;
+        }
+
+        // A world-space collider shape: an axis-aligned box (center, half extents) or a circle.
+        internal struct Shape
+        {
+            internal Vector2 center;
+            internal Vector2 half;
+            internal float radius;
+            internal bool circle;
+
+            internal static Shape Box(Vector2 center, Vector2 half) => new Shape { center = center, half = half };
+            internal static Shape Circle(Vector2 center, float radius) => new Shape { center = center, radius = radius, half = new Vector2(radius, radius), circle = true };
+
+            internal static Shape FromPoints(Vector2[] points)
+            {
+                Vector2 min = points[0];
+                Vector2 max = points[0];
+                foreach (var p in points)
+                {
+                    min = Vector2.Min(min, p);
+                    max = Vector2.Max(max, p);
+                }
+                return Box((min + max) * 0.5f, (max - min) * 0.5f);
+            }
+
+            internal Bounds Bounds => new Bounds(center, new Vector3(half.x * 2f, half.y * 2f, 0f));
+
+            internal Shape Grow(Vector2 extents)
+            {
+                if (extents == Vector2.zero)
+                {
+                    return this;
+                }
+                return Box(center, half + extents);
+            }
+
+            internal bool Contains(Vector2 p)
+            {
+                if (circle)
+                {
+                    return (p - center).sqrMagnitude <= radius * radius;
+                }
+                return Math.Abs(p.x - center.x) <= half.x && Math.Abs(p.y - center.y) <= half.y;
+            }
+
+            internal bool Overlaps(Shape o)
+            {
+                if (circle && o.circle)
+                {
+                    float r = radius + o.radius;
+                    return (center - o.center).sqrMagnitude <= r * r;
+                }
+                if (circle || o.circle)
+                {
+                    Shape c = circle ? this : o;
+                    Shape b = circle ? o : this;
+                    Vector2 closest = new Vector2(
+                        Mathf.Clamp(c.center.x, b.center.x - b.half.x, b.center.x + b.half.x),
+                        Mathf.Clamp(c.center.y, b.center.y - b.half.y, b.center.y + b.half.y));
+                    return (closest - c.center).sqrMagnitude <= c.radius * c.radius;
+                }
+                return Math.Abs(center.x - o.center.x) <= half.x + o.half.x && Math.Abs(center.y - o.center.y) <= half.y + o.half.y;
+            }
+
+            internal bool Ray(Vector2 origin, Vector2 dir, float maxDistance, out float t, out Vector2 normal)
+            {
+                t = 0f;
+                normal = Vector2.zero;
+                if (circle)
+                {
+                    Vector2 m = origin - center;
+                    float b = Vector2.Dot(m, dir);
+                    float c = m.sqrMagnitude - radius * radius;
+                    float disc = b * b - c;
+                    if (disc < 0f)
+                    {
+                        return false;
+                    }
+                    t = -b - (float)Math.Sqrt(disc);
+                    if (t < 0f || t > maxDistance)
+                    {
+                        return false;
+                    }
+                    normal = (origin + dir * t - center).normalized;
+                    return true;
+                }
+                float tMin = float.NegativeInfinity;
+                float tMax = float.PositiveInfinity;
+                Vector2 n = Vector2.zero;
+                for (int axis = 0; axis < 2; axis++)
+                {
+                    float o = origin[axis];
+                    float d = dir[axis];
+                    float lo = center[axis] - half[axis];
+                    float hi = center[axis] + half[axis];
+                    if (Math.Abs(d) < 1E-12f)
+                    {
+                        if (o < lo || o > hi)
+                        {
+                            return false;
+                        }
+                        continue;
+                    }
+                    float t1 = (lo - o) / d;
+                    float t2 = (hi - o) / d;
+                    float sign = -1f;
+                    if (t1 > t2)
+                    {
+                        (t1, t2) = (t2, t1);
+                        sign = 1f;
+                    }
+                    if (t1 > tMin)
+                    {
+                        tMin = t1;
+                        n = axis == 0 ? new Vector2(sign, 0f) : new Vector2(0f, sign);
+                    }
+                    tMax = Math.Min(tMax, t2);
+                    if (tMin > tMax)
+                    {
+                        return false;
+                    }
+                }
+                if (tMin < 0f || tMin > maxDistance)
+                {
+                    return false;
+                }
+                t = tMin;
+                normal = n;
+                return true;
+            }
+        }
     }
-    public interface ISerializationCallbackReceiver { void OnBeforeSerialize(); void OnAfterDeserialize(); }
-    public enum TextAnchor { MiddleLeft = 3, MiddleCenter }
+
+    public interface ISerializationCallbackReceiver
+    {
+        void OnBeforeSerialize();
+        void OnAfterDeserialize();
+    }
+
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
     public sealed class Canvas : Behaviour
     {
-        public Camera worldCamera { get; set; } public float scaleFactor { get; set; }
+        [SerializeField] private RenderMode m_RenderMode;
+        [SerializeField] private Camera m_Camera;
+        [SerializeField] private float m_ScaleFactor = 1f;
+        [SerializeField] private int m_SortingOrder;
+        [SerializeField] private bool m_OverrideSorting;
+
+        public RenderMode renderMode { get => m_RenderMode; set => m_RenderMode = value; }
+        public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
+        public float scaleFactor { get => m_ScaleFactor; set => m_ScaleFactor = value; }
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+        public bool overrideSorting { get => m_OverrideSorting; set => m_OverrideSorting = value; }
+        public bool isRootCanvas => transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null;
+
+        public Canvas rootCanvas
+        {
+            get
+            {
+                Canvas root = this;
+                for (Transform t = transform.parent; t != null; t = t.parent)
+                {
+                    var c = t.GetComponent<Canvas>();
+                    if (c != null)
+                    {
+                        root = c;
+                    }
+                }
+                return root;
+            }
+        }
+
         public static void ForceUpdateCanvases() { }
     }
-    public sealed class CanvasGroup : Behaviour { public float alpha { get; set; } }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [SerializeField] private float m_Alpha = 1f;
+        [SerializeField] private bool m_Interactable = true;
+        [SerializeField] private bool m_BlocksRaycasts = true;
+        [SerializeField] private bool m_IgnoreParentGroups;
+
+        public float alpha { get => m_Alpha; set => m_Alpha = Mathf.Clamp01(value); }
+        public bool interactable { get => m_Interactable; set => m_Interactable = value; }
+        public bool blocksRaycasts { get => m_BlocksRaycasts; set => m_BlocksRaycasts = value; }
+        public bool ignoreParentGroups { get => m_IgnoreParentGroups; set => m_IgnoreParentGroups = value; }
+    }
 }

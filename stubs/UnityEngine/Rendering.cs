@@ -1,96 +1,1120 @@
+// Stand-in for UnityEngine's rendering, camera, animation, audio and particle types: property bags that keep what scripts read back.
 using System;
-using System.Collections;
 using System.Collections.Generic;
+
 namespace UnityEngine
 {
     // ---------------- rendering ----------------
     public class Renderer : Component
     {
-        public Material material { get; set; } public Material sharedMaterial { get; set; } public Material[] materials { get; set; }
-        public bool enabled { get; set; } public Bounds bounds => throw null;
-        public int sortingOrder { get; set; }
+        [SerializeField] private bool m_Enabled = true;
+        [SerializeField] private Material[] m_Materials = new Material[0];
+        [SerializeField] private int m_SortingOrder;
+        [SerializeField] private string m_SortingLayerName = "Default";
+
+        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
+        public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
+        public bool isVisible => m_Enabled && gameObject != null && gameObject.activeInHierarchy;
+
+        [NonSerialized] private Material ownedMaterial;
+
+        public Material sharedMaterial
+        {
+            get
+            {
+                EnsureMaterial();
+                return m_Materials[0];
+            }
+            set
+            {
+                if (m_Materials.Length == 0)
+                {
+                    m_Materials = new Material[1];
+                }
+                m_Materials[0] = value;
+            }
+        }
+
+        // Like Unity, the first read of material gives this renderer its own copy of the shared one.
+        public Material material
+        {
+            get
+            {
+                EnsureMaterial();
+                if (!ReferenceEquals(m_Materials[0], ownedMaterial))
+                {
+                    ownedMaterial = new Material(m_Materials[0]) { name = m_Materials[0].name + " (Instance)" };
+                    m_Materials[0] = ownedMaterial;
+                }
+                return ownedMaterial;
+            }
+            set => sharedMaterial = value;
+        }
+
+        public Material[] sharedMaterials
+        {
+            get
+            {
+                EnsureMaterial();
+                return (Material[])m_Materials.Clone();
+            }
+            set => m_Materials = value ?? new Material[0];
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                EnsureMaterial();
+                _ = material;
+                return (Material[])m_Materials.Clone();
+            }
+            set => sharedMaterials = value;
+        }
+
+        private void EnsureMaterial()
+        {
+            if (m_Materials.Length == 0 || m_Materials[0] == null)
+            {
+                sharedMaterial = new Material((Shader)null) { name = "Default-Material" };
+            }
+        }
+
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+
+        internal Bounds WorldBounds(Bounds local)
+        {
+            Vector3 min = local.min;
+            Vector3 max = local.max;
+            Transform t = transform;
+            Vector3 a = t.TransformPoint(min);
+            Bounds result = new Bounds(a, Vector3.zero);
+            result.Encapsulate(t.TransformPoint(new Vector3(max.x, min.y, min.z)));
+            result.Encapsulate(t.TransformPoint(new Vector3(min.x, max.y, min.z)));
+            result.Encapsulate(t.TransformPoint(new Vector3(max.x, max.y, min.z)));
+            result.Encapsulate(t.TransformPoint(new Vector3(min.x, min.y, max.z)));
+            result.Encapsulate(t.TransformPoint(max));
+            return result;
+        }
     }
+
     public sealed class SpriteRenderer : Renderer
     {
-        public Sprite sprite { get; set; } public Color color { get; set; } public bool flipX { get; set; } public bool flipY { get; set; }
+        [SerializeField] private Sprite m_Sprite;
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private bool m_FlipX;
+        [SerializeField] private bool m_FlipY;
+
+        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
+        public Color color { get => m_Color; set => m_Color = value; }
+        public bool flipX { get => m_FlipX; set => m_FlipX = value; }
+        public bool flipY { get => m_FlipY; set => m_FlipY = value; }
+
+        public override Bounds bounds
+        {
+            get
+            {
+                if (m_Sprite == null)
+                {
+                    return new Bounds(transform.position, Vector3.zero);
+                }
+                Bounds local = m_Sprite.bounds;
+                Vector3 c = local.center;
+                local.center = new Vector3(m_FlipX ? -c.x : c.x, m_FlipY ? -c.y : c.y, c.z);
+                return WorldBounds(local);
+            }
+        }
     }
+
     public class MeshRenderer : Renderer { }
-    public struct CombineInstance { public Mesh mesh { get; set; } public Matrix4x4 transform { get; set; } }
-    public sealed class MeshFilter : Component { public Mesh mesh { get; set; } public Mesh sharedMesh { get; set; } }
+
+    public sealed class LineRenderer : Renderer
+    {
+        [SerializeField] private Vector3[] m_Positions = new Vector3[0];
+        [SerializeField] private float m_StartWidth = 1f;
+        [SerializeField] private float m_EndWidth = 1f;
+        [SerializeField] private Color m_StartColor = Color.white;
+        [SerializeField] private Color m_EndColor = Color.white;
+        [SerializeField] private bool m_UseWorldSpace = true;
+
+        public int positionCount
+        {
+            get => m_Positions.Length;
+            set => Array.Resize(ref m_Positions, Math.Max(0, value));
+        }
+
+        public float startWidth { get => m_StartWidth; set => m_StartWidth = value; }
+        public float endWidth { get => m_EndWidth; set => m_EndWidth = value; }
+        public Color startColor { get => m_StartColor; set => m_StartColor = value; }
+        public Color endColor { get => m_EndColor; set => m_EndColor = value; }
+        public bool useWorldSpace { get => m_UseWorldSpace; set => m_UseWorldSpace = value; }
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index < 0 || index >= m_Positions.Length)
+            {
+                Debug.LogError("LineRenderer.SetPosition index out of bounds!");
+                return;
+            }
+            m_Positions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index) => m_Positions[index];
+
+        public void SetPositions(Vector3[] positions) => m_Positions = (Vector3[])positions.Clone();
+    }
+
+    public struct CombineInstance
+    {
+        public Mesh mesh { get; set; }
+        public Matrix4x4 transform { get; set; }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        [SerializeField] private Mesh m_Mesh;
+
+        public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
+
+        public Mesh mesh
+        {
+            get
+            {
+                if (m_Mesh == null)
+                {
+                    m_Mesh = new Mesh();
+                }
+                return m_Mesh;
+            }
+            set => m_Mesh = value;
+        }
+    }
+
     public sealed class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } public int[] triangles { get; set; } public Vector2[] uv { get; set; } public Vector3[] normals { get; set; }
-        public void Clear() { } public void RecalculateNormals() { } public void RecalculateBounds() { } public void CombineMeshes(CombineInstance[] combine) { } public Mesh() { }
+        private Vector3[] m_Vertices = new Vector3[0];
+        private Vector3[] m_Normals = new Vector3[0];
+        private Vector2[] m_Uv = new Vector2[0];
+        private int[] m_Triangles = new int[0];
+
+        public Mesh() { }
+
+        public Vector3[] vertices { get => (Vector3[])m_Vertices.Clone(); set => m_Vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); }
+        public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])(value ?? new Vector3[0]).Clone(); }
+        public Vector2[] uv { get => (Vector2[])m_Uv.Clone(); set => m_Uv = (Vector2[])(value ?? new Vector2[0]).Clone(); }
+        public int[] triangles { get => (int[])m_Triangles.Clone(); set => m_Triangles = (int[])(value ?? new int[0]).Clone(); }
+        public int vertexCount => m_Vertices.Length;
+        public Bounds bounds { get; set; }
+
+        public void Clear()
+        {
+            m_Vertices = new Vector3[0];
+            m_Normals = new Vector3[0];
+            m_Uv = new Vector2[0];
+            m_Triangles = new int[0];
+        }
+
+        public void RecalculateNormals()
+        {
+            m_Normals = new Vector3[m_Vertices.Length];
+            for (int i = 0; i < m_Normals.Length; i++)
+            {
+                m_Normals[i] = Vector3.back;
+            }
+        }
+
+        public void RecalculateBounds()
+        {
+            if (m_Vertices.Length == 0)
+            {
+                bounds = default;
+                return;
+            }
+            Bounds b = new Bounds(m_Vertices[0], Vector3.zero);
+            foreach (var v in m_Vertices)
+            {
+                b.Encapsulate(v);
+            }
+            bounds = b;
+        }
+
+        public void CombineMeshes(CombineInstance[] combine)
+        {
+            var vertices = new List<Vector3>();
+            var uvs = new List<Vector2>();
+            var triangles = new List<int>();
+            foreach (var ci in combine)
+            {
+                if (ci.mesh == null)
+                {
+                    continue;
+                }
+                int start = vertices.Count;
+                foreach (var v in ci.mesh.m_Vertices)
+                {
+                    vertices.Add(ci.transform.MultiplyPoint3x4(v));
+                }
+                uvs.AddRange(ci.mesh.m_Uv);
+                foreach (var t in ci.mesh.m_Triangles)
+                {
+                    triangles.Add(start + t);
+                }
+            }
+            m_Vertices = vertices.ToArray();
+            m_Uv = uvs.ToArray();
+            m_Triangles = triangles.ToArray();
+            RecalculateBounds();
+        }
     }
-    public class LineRenderer : Renderer
+
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+    public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    public class Texture : Object
     {
-        public void SetPosition(int index, Vector3 position) { }
+        [SerializeField] private protected int m_Width;
+        [SerializeField] private protected int m_Height;
+        [SerializeField] private FilterMode m_FilterMode = FilterMode.Bilinear;
+        [SerializeField] private TextureWrapMode m_WrapMode;
+
+        public virtual int width { get => m_Width; set => m_Width = value; }
+        public virtual int height { get => m_Height; set => m_Height = value; }
+        public FilterMode filterMode { get => m_FilterMode; set => m_FilterMode = value; }
+        public TextureWrapMode wrapMode { get => m_WrapMode; set => m_WrapMode = value; }
     }
-    public class Texture : Object { public int width { get; set; } public int height { get; set; } public FilterMode filterMode { get; set; } public TextureWrapMode wrapMode { get; set; } }
-    public enum FilterMode { Point }
-    public enum TextureWrapMode { Clamp = 1 }
-    public enum TextureFormat { RGB24 = 3, ARGB32 = 5 }
+
     public sealed class Texture2D : Texture
     {
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { }
-        public Color GetPixel(int x, int y) => throw null; public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) => throw null; public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors) { } public void SetPixel(int x, int y, Color color) { } public void SetPixels(Color[] colors) { }
-        public void Apply() { } public void ReadPixels(Rect source, int destX, int destY) { }
+        private Color[] pixels;
+        // A copy made by Instantiate shares the pixel array until its first write.
+        private Texture2D pixelsOwner;
+        private TextureFormat m_Format;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            m_Width = Math.Max(1, width);
+            m_Height = Math.Max(1, height);
+            m_Format = textureFormat;
+            pixels = new Color[m_Width * m_Height];
+            for (int i = 0; i < pixels.Length; i++)
+            {
+                pixels[i] = Color.white;
+            }
+            pixelsOwner = this;
+        }
+
+        private Texture2D() : this(4, 4) { }
+
+        public TextureFormat format => m_Format;
+
+        public override int width { get => m_Width; set { } }
+        public override int height { get => m_Height; set { } }
+
+        private int Index(int x, int y)
+        {
+            if (wrapMode == TextureWrapMode.Clamp)
+            {
+                x = Mathf.Clamp(x, 0, m_Width - 1);
+                y = Mathf.Clamp(y, 0, m_Height - 1);
+            }
+            else
+            {
+                x = ((x % m_Width) + m_Width) % m_Width;
+                y = ((y % m_Height) + m_Height) % m_Height;
+            }
+            return y * m_Width + x;
+        }
+
+        private void Own()
+        {
+            if (!ReferenceEquals(pixelsOwner, this))
+            {
+                pixels = (Color[])pixels.Clone();
+                pixelsOwner = this;
+            }
+        }
+
+        public Color GetPixel(int x, int y) => pixels[Index(x, y)];
+
+        public Color[] GetPixels() => (Color[])pixels.Clone();
+
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            CheckBlock(x, y, blockWidth, blockHeight);
+            var block = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+            {
+                Array.Copy(pixels, (y + j) * m_Width + x, block, j * blockWidth, blockWidth);
+            }
+            return block;
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height)
+            {
+                return;
+            }
+            Own();
+            pixels[y * m_Width + x] = color;
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            if (colors == null || colors.Length != pixels.Length)
+            {
+                throw new ArgumentException("Texture2D.SetPixels: array size does not match the texture");
+            }
+            Own();
+            Array.Copy(colors, pixels, pixels.Length);
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            CheckBlock(x, y, blockWidth, blockHeight);
+            if (colors == null || colors.Length < blockWidth * blockHeight)
+            {
+                throw new ArgumentException("Texture2D.SetPixels: array is too small for the block");
+            }
+            Own();
+            for (int j = 0; j < blockHeight; j++)
+            {
+                Array.Copy(colors, j * blockWidth, pixels, (y + j) * m_Width + x, blockWidth);
+            }
+        }
+
+        private void CheckBlock(int x, int y, int blockWidth, int blockHeight)
+        {
+            if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > m_Width || y + blockHeight > m_Height)
+            {
+                throw new ArgumentException("Texture2D: block (" + x + ", " + y + ", " + blockWidth + ", " + blockHeight + ") is outside the "
+                    + m_Width + "x" + m_Height + " texture");
+            }
+        }
+
+        public void Apply() { }
+
+        public void Apply(bool updateMipmaps) { }
+
+        // The headless screen is blank: reading it gives opaque black.
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            Own();
+            for (int j = 0; j < (int)source.height; j++)
+            {
+                for (int i = 0; i < (int)source.width; i++)
+                {
+                    int x = destX + i;
+                    int y = destY + j;
+                    if (x >= 0 && y >= 0 && x < m_Width && y < m_Height)
+                    {
+                        pixels[y * m_Width + x] = Color.black;
+                    }
+                }
+            }
+        }
     }
+
     public sealed class Sprite : Object
     {
-        public Texture2D texture => throw null; public Rect rect => throw null; public Rect textureRect => throw null; public Bounds bounds => throw null; public Vector2 pivot => throw null; public float pixelsPerUnit => throw null;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => throw null; public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => throw null;
+        private Texture2D m_Texture;
+        private Rect m_Rect;
+        private Vector2 m_Pivot;
+        private float m_PixelsPerUnit = 100f;
+
+        private Sprite() { }
+
+        public Texture2D texture => m_Texture;
+        public Rect rect => m_Rect;
+        public Rect textureRect => m_Rect;
+        public Vector2 textureRectOffset => Vector2.zero;
+        public Vector2 pivot => m_Pivot;
+        public float pixelsPerUnit => m_PixelsPerUnit;
+        public bool packed => false;
+
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 size = new Vector3(m_Rect.width / m_PixelsPerUnit, m_Rect.height / m_PixelsPerUnit, 0.2f);
+                Vector3 center = new Vector3((m_Rect.width * 0.5f - m_Pivot.x) / m_PixelsPerUnit, (m_Rect.height * 0.5f - m_Pivot.y) / m_PixelsPerUnit, 0f);
+                return new Bounds(center, size);
+            }
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            if (texture == null)
+            {
+                Debug.LogError("Sprite.Create: texture is null");
+                return null;
+            }
+            if (rect.x < 0 || rect.y < 0 || rect.xMax > texture.width || rect.yMax > texture.height)
+            {
+                Debug.LogError("Sprite.Create: rect is outside the texture");
+                return null;
+            }
+            return new Sprite
+            {
+                name = texture.name ?? "",
+                m_Texture = texture,
+                m_Rect = rect,
+                m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
+                m_PixelsPerUnit = pixelsPerUnit > 0f ? pixelsPerUnit : 100f,
+            };
+        }
     }
+
+    public sealed class Shader : Object
+    {
+        private Shader() { }
+
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
     public class Material : Object
     {
-        public Color color { get; set; } public Texture mainTexture { get; set; } public Vector2 mainTextureOffset { get; set; } public Vector2 mainTextureScale { get; set; } public int renderQueue { get; set; }
-        public void SetColor(string name, Color value) { }
-        public void DisableKeyword(string keyword) { }
+        private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        private readonly HashSet<string> keywords = new HashSet<string>();
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            colors["_Color"] = Color.white;
+            name = "";
+        }
+
+        public Material(Material source)
+        {
+            shader = source.shader;
+            name = source.name;
+            colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
+            keywords = new HashSet<string>(source.keywords);
+            mainTexture = source.mainTexture;
+            mainTextureOffset = source.mainTextureOffset;
+            mainTextureScale = source.mainTextureScale;
+            renderQueue = source.renderQueue;
+        }
+
+        private Material() : this((Shader)null) { }
+
+        public Shader shader { get; set; }
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public int renderQueue { get; set; } = 2000;
+
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+
+        public void SetColor(string name, Color value) => colors[name] = value;
+        public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : default;
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
+        public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name);
+        public void EnableKeyword(string keyword) => keywords.Add(keyword);
+        public void DisableKeyword(string keyword) => keywords.Remove(keyword);
+        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
-    public class Font : Object { public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) => throw null; }
-    public struct CharacterInfo { public int advance { get; set; } }
-    public class Camera : Behaviour
+
+    public class Font : Object
     {
-        public static Camera main => throw null;
-        public float orthographicSize { get; set; } public float aspect { get; set; }
-        public int pixelWidth => throw null; public int pixelHeight => throw null;
-        public Vector3 ScreenToWorldPoint(Vector3 position) => throw null; public Vector3 WorldToScreenPoint(Vector3 position) => throw null;
+        public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
+        {
+            info = new CharacterInfo { index = ch, size = size, advance = Math.Max(1, (int)Math.Round(size * 0.5f)) };
+            return true;
+        }
     }
-    public sealed class Light : Behaviour { public Color color { get; set; } public float intensity { get; set; } public float range { get; set; } }
+
+    public struct CharacterInfo
+    {
+        public int index;
+        public int size;
+        public int advance { get; set; }
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public sealed class Camera : Behaviour
+    {
+        private static readonly List<Camera> cameras = new List<Camera>();
+        private static Camera fallback;
+
+        [SerializeField] private bool m_Orthographic = true;
+        [SerializeField] private float m_OrthographicSize = 5f;
+        [SerializeField] private float m_FieldOfView = 60f;
+        [SerializeField] private float m_NearClipPlane = 0.3f;
+        [SerializeField] private float m_FarClipPlane = 1000f;
+        [SerializeField] private float m_Depth;
+        [SerializeField] private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
+        [SerializeField] private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
+        [SerializeField] private int m_CullingMask = -1;
+        [NonSerialized] private float aspectOverride = -1f;
+
+        static Camera()
+        {
+            EngineHost.Resetting += () =>
+            {
+                cameras.Clear();
+                fallback = null;
+            };
+        }
+
+        // The enabled camera tagged MainCamera, else any enabled camera, else a default one outside the scenes.
+        public static Camera main
+        {
+            get
+            {
+                Camera any = null;
+                foreach (var c in cameras)
+                {
+                    if (!c || !c.isActiveAndEnabled)
+                    {
+                        continue;
+                    }
+                    if (c.CompareTag("MainCamera"))
+                    {
+                        return c;
+                    }
+                    if (any == null)
+                    {
+                        any = c;
+                    }
+                }
+                if (any != null)
+                {
+                    return any;
+                }
+                if (!fallback)
+                {
+                    var go = new GameObject("Main Camera", false) { tag = "MainCamera" };
+                    go.transform.position = new Vector3(0f, 0f, -10f);
+                    fallback = (Camera)Engine.AddComponent(go, typeof(Camera));
+                }
+                return fallback;
+            }
+        }
+
+        public static Camera current => main;
+
+        public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
+        public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
+        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
+        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
+        public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
+        public float depth { get => m_Depth; set => m_Depth = value; }
+        public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
+        public CameraClearFlags clearFlags { get => m_ClearFlags; set => m_ClearFlags = value; }
+        public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        public Rect pixelRect => new Rect(0f, 0f, Screen.width, Screen.height);
+
+        public float aspect
+        {
+            get => aspectOverride > 0f ? aspectOverride : (float)Screen.width / Math.Max(1, Screen.height);
+            set => aspectOverride = value;
+        }
+
+        public void ResetAspect() => aspectOverride = -1f;
+
+        // Half the view's height and width in world units at the given view depth.
+        private Vector2 HalfView(float depthFromCamera)
+        {
+            float halfHeight = m_Orthographic
+                ? m_OrthographicSize
+                : depthFromCamera * (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad);
+            return new Vector2(halfHeight * aspect, halfHeight);
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            Vector2 half = HalfView(position.z);
+            float vx = position.x / Math.Max(1, pixelWidth) * 2f - 1f;
+            float vy = position.y / Math.Max(1, pixelHeight) * 2f - 1f;
+            Transform t = transform;
+            return t.position + t.rotation * new Vector3(vx * half.x, vy * half.y, position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            Transform t = transform;
+            Vector3 local = Quaternion.Inverse(t.rotation) * (position - t.position);
+            Vector2 half = HalfView(local.z);
+            float vx = half.x != 0f ? local.x / half.x : 0f;
+            float vy = half.y != 0f ? local.y / half.y : 0f;
+            return new Vector3((vx + 1f) * 0.5f * pixelWidth, (vy + 1f) * 0.5f * pixelHeight, local.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position) =>
+            ScreenToWorldPoint(new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z));
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            Vector3 s = WorldToScreenPoint(position);
+            return new Vector3(s.x / Math.Max(1, pixelWidth), s.y / Math.Max(1, pixelHeight), s.z);
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position) =>
+            new Vector3(position.x / Math.Max(1, pixelWidth), position.y / Math.Max(1, pixelHeight), position.z);
+
+        public Vector3 ViewportToScreenPoint(Vector3 position) =>
+            new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
+
+        private void OnEnable()
+        {
+            if (!cameras.Contains(this))
+            {
+                cameras.Add(this);
+            }
+        }
+
+        private void OnDisable() => cameras.Remove(this);
+    }
+
+    public enum LightType { Spot = 0, Directional = 1, Point = 2 }
+
+    public sealed class Light : Behaviour
+    {
+        [SerializeField] private LightType m_Type = LightType.Point;
+        [SerializeField] private Color m_Color = Color.white;
+        [SerializeField] private float m_Intensity = 1f;
+        [SerializeField] private float m_Range = 10f;
+
+        public LightType type { get => m_Type; set => m_Type = value; }
+        public Color color { get => m_Color; set => m_Color = value; }
+        public float intensity { get => m_Intensity; set => m_Intensity = value; }
+        public float range { get => m_Range; set => m_Range = value; }
+    }
 
     // ---------------- animation ----------------
-    public class RuntimeAnimatorController : Object { }
-    public sealed class AnimationClip : Motion { }
     public class Motion : Object { }
-    public struct AnimatorStateInfo { public float length => throw null; }
+
+    public sealed class AnimationClip : Motion
+    {
+        [SerializeField] private float m_Length = 1f;
+        [SerializeField] private float m_FrameRate = 60f;
+
+        public AnimationClip() { }
+
+        public float length { get => m_Length; set => m_Length = value; }
+        public float frameRate { get => m_FrameRate; set => m_FrameRate = value; }
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        [SerializeField] private AnimationClip[] m_AnimationClips = new AnimationClip[0];
+
+        public AnimationClip[] animationClips { get => (AnimationClip[])m_AnimationClips.Clone(); set => m_AnimationClips = value ?? new AnimationClip[0]; }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        private int m_Name;
+        private int m_Path;
+        private float m_NormalizedTime;
+        private float m_Length;
+        private float m_Speed;
+        private bool m_Loop;
+
+        internal AnimatorStateInfo(string stateName, float normalizedTime, float length, float speed, bool loop)
+        {
+            m_Name = Animator.StringToHash(stateName ?? "");
+            m_Path = Animator.StringToHash("Base Layer." + (stateName ?? ""));
+            m_NormalizedTime = normalizedTime;
+            m_Length = length;
+            m_Speed = speed;
+            m_Loop = loop;
+        }
+
+        public float length => m_Length;
+        public float normalizedTime => m_NormalizedTime;
+        public float speed => m_Speed;
+        public bool loop => m_Loop;
+        public int shortNameHash => m_Name;
+        public int fullPathHash => m_Path;
+        public bool IsName(string name) => Animator.StringToHash(name) == m_Name || Animator.StringToHash(name) == m_Path;
+    }
+
+    // Holds parameters and one current state whose normalized time advances with the frames.
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; } public float speed { get; set; }
-        public void Play(string stateName, int layer) { }
-        public void SetTrigger(string name) { }
-        public void SetBool(string name, bool value) { }
-        public void SetFloat(string name, float value) { }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => throw null;
+        private const float DefaultStateLength = 1f;
+
+        [SerializeField] private RuntimeAnimatorController m_Controller;
+        [SerializeField] private float m_Speed = 1f;
+        [NonSerialized] private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+        [NonSerialized] private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        [NonSerialized] private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        [NonSerialized] private readonly HashSet<string> triggers = new HashSet<string>();
+        [NonSerialized] private string stateName = "";
+        [NonSerialized] private float stateTime;
+
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get => m_Controller;
+            set
+            {
+                m_Controller = value;
+                stateName = "";
+                stateTime = 0f;
+            }
+        }
+
+        public float speed { get => m_Speed; set => m_Speed = value; }
+        public bool isInitialized => m_Controller != null && isActiveAndEnabled;
+
+        public static int StringToHash(string name)
+        {
+            unchecked
+            {
+                int h = (int)2166136261;
+                foreach (char ch in name ?? "")
+                {
+                    h = (h ^ ch) * 16777619;
+                }
+                return h;
+            }
+        }
+
+        public void SetBool(string name, bool value) => bools[name] = value;
+        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
+        public void SetFloat(string name, float value) => floats[name] = value;
+        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
+        public void SetInteger(string name, int value) => ints[name] = value;
+        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
+        public void SetTrigger(string name) => triggers.Add(name);
+        public void ResetTrigger(string name) => triggers.Remove(name);
+
+        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
+        public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
+
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            this.stateName = stateName ?? "";
+            stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength();
+        }
+
+        public void Rebind()
+        {
+            floats.Clear();
+            ints.Clear();
+            bools.Clear();
+            triggers.Clear();
+            stateName = "";
+            stateTime = 0f;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            float length = StateLength();
+            return new AnimatorStateInfo(stateName, length > 0f ? stateTime / length : 0f, length, m_Speed, true);
+        }
+
+        private float StateLength()
+        {
+            if (m_Controller != null)
+            {
+                foreach (var clip in m_Controller.animationClips)
+                {
+                    if (clip != null && clip.name == stateName && clip.length > 0f)
+                    {
+                        return clip.length;
+                    }
+                }
+            }
+            return DefaultStateLength;
+        }
+
+        private void OnDisable()
+        {
+            stateTime = 0f;
+        }
+
+        private void Update()
+        {
+            triggers.Clear();
+            stateTime += Time.deltaTime * m_Speed;
+        }
     }
 
     // ---------------- audio ----------------
-    public sealed class AudioClip : Object { }
+    public sealed class AudioClip : Object
+    {
+        [SerializeField] private float m_Length = 1f;
+        [SerializeField] private int m_Frequency = 44100;
+        [SerializeField] private int m_Channels = 1;
+
+        private AudioClip() { }
+
+        public float length => m_Length;
+        public int frequency => m_Frequency;
+        public int channels => m_Channels;
+        public int samples => (int)(m_Length * m_Frequency);
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f, m_Frequency = frequency, m_Channels = channels };
+    }
+
+    // Plays in real time: isPlaying stays true until the clip's length (scaled by pitch) has elapsed, or forever when looping.
     public sealed class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; } public float volume { get; set; } public float pitch { get; set; } public bool loop { get; set; } public bool isPlaying => throw null;
-        public void Play() { } public void Stop() { }
+        [SerializeField] private AudioClip m_Clip;
+        [SerializeField] private float m_Volume = 1f;
+        [SerializeField] private float m_Pitch = 1f;
+        [SerializeField] private bool m_Loop;
+        [SerializeField] private bool m_Mute;
+        [SerializeField] private bool m_PlayOnAwake = true;
+        [NonSerialized] private bool playing;
+        [NonSerialized] private bool paused;
+        [NonSerialized] private float playTime;
+        [NonSerialized] private float oneShotRemaining;
+
+        public AudioClip clip { get => m_Clip; set => m_Clip = value; }
+        public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
+        public float pitch { get => m_Pitch; set => m_Pitch = value; }
+        public bool loop { get => m_Loop; set => m_Loop = value; }
+        public bool mute { get => m_Mute; set => m_Mute = value; }
+        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
+        public bool isPlaying => (playing && !paused) || oneShotRemaining > 0f;
+
+        public float time
+        {
+            get => playTime;
+            set => playTime = Math.Max(0f, value);
+        }
+
+        public void Play()
+        {
+            if (m_Clip == null || !isActiveAndEnabled)
+            {
+                playing = false;
+                return;
+            }
+            playing = true;
+            paused = false;
+            playTime = 0f;
+        }
+
+        public void Stop()
+        {
+            playing = false;
+            paused = false;
+            playTime = 0f;
+            oneShotRemaining = 0f;
+        }
+
+        public void Pause() => paused = true;
+        public void UnPause() => paused = false;
+
+        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            if (clip == null || !isActiveAndEnabled)
+            {
+                return;
+            }
+            oneShotRemaining = Math.Max(oneShotRemaining, clip.length / Math.Max(Math.Abs(m_Pitch), 0.01f));
+        }
+
+        private void OnEnable()
+        {
+            if (m_PlayOnAwake && m_Clip != null)
+            {
+                Play();
+            }
+        }
+
+        private void OnDisable()
+        {
+            playing = false;
+            paused = false;
+            oneShotRemaining = 0f;
+        }
+
+        private void Update()
+        {
+            float dt = Time.unscaledDeltaTime;
+            if (oneShotRemaining > 0f)
+            {
+                oneShotRemaining = Math.Max(0f, oneShotRemaining - dt);
+            }
+            if (!playing || paused)
+            {
+                return;
+            }
+            if (m_Clip == null)
+            {
+                playing = false;
+                return;
+            }
+            playTime += dt * Math.Abs(m_Pitch);
+            if (playTime >= m_Clip.length)
+            {
+                if (m_Loop && m_Clip.length > 0f)
+                {
+                    playTime %= m_Clip.length;
+                }
+                else
+                {
+                    playing = false;
+                    playTime = 0f;
+                }
+            }
+        }
     }
 
     // ---------------- particles ----------------
     public sealed class ParticleSystem : Component
     {
-        public bool isPlaying => throw null;
-        public void Play() { }
-        public MainModule main => throw null; [Obsolete] public float emissionRate { get; set; } [Obsolete] public Color startColor { get; set; } public ShapeModule shape => throw null;
-        public struct MainModule { public float duration { get; set; } public int maxParticles { get; set; } }
-        public struct ShapeModule { public float radius { get; set; } }
-        public struct Particle { public Vector3 position { get; set; } }
-        public int GetParticles(Particle[] particles) => throw null;
-    }
+        [SerializeField] private float m_Duration = 5f;
+        [SerializeField] private bool m_Looping = true;
+        [SerializeField] private bool m_PlayOnAwake = true;
+        [SerializeField] private int m_MaxParticles = 1000;
+        [SerializeField] private float m_SimulationSpeed = 1f;
+        [SerializeField] private float m_ShapeRadius = 1f;
+        [SerializeField] private float m_EmissionRate = 10f;
+        [SerializeField] private Color m_StartColor = Color.white;
+        [NonSerialized] private bool playing;
+        [NonSerialized] private bool paused;
+        [NonSerialized] private float elapsed;
 
+        public bool isPlaying => playing && !paused;
+        public bool isPaused => paused;
+        public bool isStopped => !playing;
+        public float time => elapsed;
+        public int particleCount => 0;
+
+        public MainModule main => new MainModule(this);
+        public ShapeModule shape => new ShapeModule(this);
+
+        [Obsolete] public float emissionRate { get => m_EmissionRate; set => m_EmissionRate = value; }
+        [Obsolete] public Color startColor { get => m_StartColor; set => m_StartColor = value; }
+
+        public void Play() => Play(true);
+
+        public void Play(bool withChildren)
+        {
+            if (!playing || paused)
+            {
+                if (!playing)
+                {
+                    elapsed = 0f;
+                }
+                playing = true;
+                paused = false;
+            }
+            if (withChildren)
+            {
+                foreach (var child in ChildSystems())
+                {
+                    child.Play(false);
+                }
+            }
+        }
+
+        public void Stop() => Stop(true);
+
+        public void Stop(bool withChildren)
+        {
+            playing = false;
+            paused = false;
+            if (withChildren)
+            {
+                foreach (var child in ChildSystems())
+                {
+                    child.Stop(false);
+                }
+            }
+        }
+
+        public void Pause() => paused = true;
+        public void Clear() { }
+
+        public int GetParticles(Particle[] particles) => 0;
+
+        private IEnumerable<ParticleSystem> ChildSystems()
+        {
+            foreach (var ps in GetComponentsInChildren<ParticleSystem>())
+            {
+                if (!ReferenceEquals(ps, this))
+                {
+                    yield return ps;
+                }
+            }
+        }
+
+        private void OnEnable()
+        {
+            if (m_PlayOnAwake)
+            {
+                Play(false);
+            }
+        }
+
+        private void OnDisable()
+        {
+            playing = false;
+            paused = false;
+        }
+
+        private void Update()
+        {
+            if (!playing || paused)
+            {
+                return;
+            }
+            elapsed += Time.deltaTime * m_SimulationSpeed;
+            if (!m_Looping && elapsed >= m_Duration)
+            {
+                playing = false;
+            }
+        }
+
+        public struct MainModule
+        {
+            private readonly ParticleSystem system;
+
+            internal MainModule(ParticleSystem system)
+            {
+                this.system = system;
+            }
+
+            public float duration { get => system.m_Duration; set => system.m_Duration = value; }
+            public bool loop { get => system.m_Looping; set => system.m_Looping = value; }
+            public bool playOnAwake { get => system.m_PlayOnAwake; set => system.m_PlayOnAwake = value; }
+            public int maxParticles { get => system.m_MaxParticles; set => system.m_MaxParticles = value; }
+            public float simulationSpeed { get => system.m_SimulationSpeed; set => system.m_SimulationSpeed = value; }
+        }
+
+        public struct ShapeModule
+        {
+            private readonly ParticleSystem system;
+
+            internal ShapeModule(ParticleSystem system)
+            {
+                this.system = system;
+            }
+
+            public float radius { get => system.m_ShapeRadius; set => system.m_ShapeRadius = value; }
+        }
+
+        public struct Particle
+        {
+            public Vector3 position { get; set; }
+            public Vector3 velocity { get; set; }
+            public float remainingLifetime { get; set; }
+            public float startLifetime { get; set; }
+            public float startSize { get; set; }
+            public Color32 startColor { get; set; }
+        }
+    }
 }

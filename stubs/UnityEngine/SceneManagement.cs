@@ -1,28 +1,203 @@
-// Signatures the game's scripts call, as a starting point for the stand-in; every body still has to be written.
+// Stand-in for UnityEngine.Events (UnityEvent, UnityAction) and UnityEngine.SceneManagement (SceneManager, Scene).
 using System;
-using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Reflection;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public abstract class UnityEventBase { public void RemoveAllListeners() { } }
-    [Serializable] public class UnityEvent : UnityEventBase { public void AddListener(UnityAction call) { } public void RemoveListener(UnityAction call) { } public void Invoke() { } }
-    [Serializable] public abstract class UnityEvent<T0> : UnityEventBase { public void AddListener(UnityAction<T0> call) { } }
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    // A listener wired in scene data: a method of a target object, with an optional fixed argument.
+    [Serializable]
+    internal sealed class PersistentCall
+    {
+        [SerializeField] internal Object target;
+        [SerializeField] internal string methodName;
+        [SerializeField] internal string argument;
+        [SerializeField] internal bool hasArgument;
+
+        internal void Invoke(object[] dynamicArgs)
+        {
+            if (!target)
+            {
+                return;
+            }
+            MethodInfo best = null;
+            for (var t = target.GetType(); t != null && best == null; t = t.BaseType)
+            {
+                foreach (var m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (m.Name != methodName || m.ContainsGenericParameters)
+                    {
+                        continue;
+                    }
+                    int n = m.GetParameters().Length;
+                    if ((hasArgument && n == 1) || (!hasArgument && (n == 0 || n == dynamicArgs.Length)))
+                    {
+                        if (best == null || n > best.GetParameters().Length)
+                        {
+                            best = m;
+                        }
+                    }
+                }
+            }
+            if (best == null)
+            {
+                Debug.LogError("UnityEvent: no method " + methodName + " on " + target.GetType().Name);
+                return;
+            }
+            var ps = best.GetParameters();
+            object[] args = null;
+            if (ps.Length == 1)
+            {
+                args = new[] { hasArgument ? Convert(argument, ps[0].ParameterType) : dynamicArgs[0] };
+            }
+            else if (ps.Length > 1)
+            {
+                args = dynamicArgs;
+            }
+            best.Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+        }
+
+        private static object Convert(string s, Type t)
+        {
+            if (t == typeof(string))
+            {
+                return s;
+            }
+            if (t == typeof(bool))
+            {
+                return bool.Parse(s);
+            }
+            if (t.IsEnum)
+            {
+                return Enum.Parse(t, s, true);
+            }
+            return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+        }
+    }
+
+    public abstract class UnityEventBase
+    {
+        [SerializeField] internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
+        internal readonly List<Delegate> calls = new List<Delegate>();
+
+        public void RemoveAllListeners() => calls.Clear();
+        public int GetPersistentEventCount() => persistentCalls.Count;
+
+        internal void AddPersistent(Object target, string methodName, string argument)
+        {
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = argument != null });
+        }
+
+        internal void InvokeAll(object[] args)
+        {
+            foreach (var p in persistentCalls.ToArray())
+            {
+                p.Invoke(args);
+            }
+            foreach (var d in calls.ToArray())
+            {
+                d.DynamicInvoke(args);
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => calls.Add(call);
+        public void RemoveListener(UnityAction call) => calls.Remove(call);
+
+        public void Invoke()
+        {
+            foreach (var p in persistentCalls.ToArray())
+            {
+                p.Invoke(Array.Empty<object>());
+            }
+            foreach (var d in calls.ToArray())
+            {
+                ((UnityAction)d)();
+            }
+        }
+    }
+
+    [Serializable]
+    public abstract class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => calls.Add(call);
+        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (var p in persistentCalls.ToArray())
+            {
+                p.Invoke(new object[] { arg0 });
+            }
+            foreach (var d in calls.ToArray())
+            {
+                ((UnityAction<T0>)d)(arg0);
+            }
+        }
+    }
 }
 namespace UnityEngine.SceneManagement
 {
+    public enum LoadSceneMode { Single, Additive }
+
     public struct Scene
     {
-        public string name => throw null; public bool isLoaded => throw null;
-        public override bool Equals(object other) => false; public override int GetHashCode() => 0;
+        private readonly int sceneHandle;
+
+        internal Scene(int handle)
+        {
+            sceneHandle = handle;
+        }
+
+        private SceneRecord Record => Engine.scenes.TryGetValue(sceneHandle, out var r) ? r : null;
+        public int handle => sceneHandle;
+        public string name => Record?.name;
+        public int buildIndex => Record?.buildIndex ?? -1;
+        public bool isLoaded => Record?.loaded ?? false;
+        public bool IsValid() => Record != null;
+        public static bool operator ==(Scene lhs, Scene rhs) => lhs.sceneHandle == rhs.sceneHandle;
+        public static bool operator !=(Scene lhs, Scene rhs) => lhs.sceneHandle != rhs.sceneHandle;
+        public override bool Equals(object other) => other is Scene s && s.sceneHandle == sceneHandle;
+        public override int GetHashCode() => sceneHandle;
     }
+
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => throw null; public static Scene GetSceneByName(string name) => throw null;
-        public static void LoadScene(string sceneName) { }
-        public static AsyncOperation LoadSceneAsync(string sceneName) => throw null;
+        public static int sceneCount => 1;
+        public static int sceneCountInBuildSettings => Engine.BuildScenes.Length;
+        public static Scene GetActiveScene() => new Scene(Engine.active.handle);
+        public static Scene GetSceneAt(int index) => GetActiveScene();
+
+        public static Scene GetSceneByName(string name)
+        {
+            return Engine.active.name == name ? new Scene(Engine.active.handle) : default;
+        }
+
+        // As in Unity, the scene switches at the end of the (next) frame.
+        public static void LoadScene(string sceneName)
+        {
+            Engine.pendingLoad = sceneName;
+        }
+
+        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
+        public static void LoadScene(int sceneBuildIndex) => LoadScene(Engine.BuildScenes[sceneBuildIndex]);
+
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation { sceneName = sceneName };
+            Engine.asyncOps.Add(op);
+            return op;
+        }
+
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName);
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(Engine.BuildScenes[sceneBuildIndex]);
     }
 }
