@@ -422,9 +422,9 @@ public class TG_GameTutorialManager : TG_GameManager {
     }
 
     public void DoKillClickAnimation() {
-        tutorialClickImage.GetComponentsInChildren<Image>()[0].DOKill();
-        tutorialClickSupportItemImage.GetComponentsInChildren<Image>()[0].DOKill();
-        tutorialClickImage.GetComponentsInChildren<Image>()[1].DOKill();
-        tutorialClickSupportItemImage.GetComponentsInChildren<Image>()[1].DOKill();
+        tutorialClickImage.GetComponentsInChildren<Image>(true)[0].DOKill();
+        tutorialClickSupportItemImage.GetComponentsInChildren<Image>(true)[0].DOKill();
+        tutorialClickImage.GetComponentsInChildren<Image>(true)[1].DOKill();
+        tutorialClickSupportItemImage.GetComponentsInChildren<Image>(true)[1].DOKill();
     }
 }

@@ -111,7 +111,7 @@ public class TG_InGameScreen : MonoBehaviour
 
     public void InitVirusButton()
     {
-        inGameUI.virusButton.GetComponentInChildren<Text>().text = TG_HotkeyNameLibrary.keyNames[TG_GenericSingleton<TG_GameManager>.Instance.virusHotkeys];
+        inGameUI.virusButton.GetComponentInChildren<Text>(true).text = TG_HotkeyNameLibrary.keyNames[TG_GenericSingleton<TG_GameManager>.Instance.virusHotkeys];
         inGameUI.virusButton.onClick.AddListener(() => { PickVirus(); });
     }
 

@@ -39,6 +39,11 @@ public class TG_StatsUpgradePanel : TG_LabPanel
         UpdateBars();
     }
 
+    void Start()
+    {
+        UpdateInfoPanel(currentIndex);
+    }
+
     public override void Open(bool isUnlocked)
     {
         base.Open(isUnlocked);

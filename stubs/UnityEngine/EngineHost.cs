@@ -25,7 +25,17 @@ namespace UnityEngine
         internal static Action AfterInputHandlers => AfterInput;
         internal static Action FixedStepHandlers => FixedStep;
 
-        internal static void Write(string text) => Log?.Invoke(text);
+        // A failing sink (for example a test's output after the test ended) must not break the engine.
+        internal static void Write(string text)
+        {
+            try
+            {
+                Log?.Invoke(text);
+            }
+            catch (Exception)
+            {
+            }
+        }
 
         // assetsDir null: the Assets folder of the checkout, found upward from the current or the program's folder.
         public static void Boot(string assetsDir, string dataDir, int seed)

@@ -33,17 +33,17 @@ namespace UnityEngine
         // The world shape, reused within a frame while the collider's own transform and parent stay the same.
         internal Physics2D.Shape CachedShape()
         {
-            Transform t = transform;
-            Vector3 pos = t.localPosition;
-            Quaternion rot = t.localRotation;
-            Vector3 scale = t.localScale;
-            Transform parent = t.parent;
-            if (cacheFrame == Time.frameCount && pos.Equals(cachePos) && rot.Equals(cacheRot) && scale.Equals(cacheScale) && ReferenceEquals(parent, cacheParent))
+            Transform t = go.tr;
+            Vector3 pos = t is RectTransform ? t.localPosition : t.localPos;
+            Quaternion rot = t.localRot;
+            Vector3 scale = t.localScl;
+            Transform parent = t.parentT;
+            if (cacheFrame == Engine.frameCount && pos.Equals(cachePos) && rot.Equals(cacheRot) && scale.Equals(cacheScale) && ReferenceEquals(parent, cacheParent))
             {
                 return cacheShape;
             }
             cacheShape = WorldShape();
-            cacheFrame = Time.frameCount;
+            cacheFrame = Engine.frameCount;
             cachePos = pos;
             cacheRot = rot;
             cacheScale = scale;
@@ -368,22 +368,19 @@ namespace UnityEngine
 
         private static bool Usable(Collider2D c, int layerMask)
         {
-            if (!c || !c.isActiveAndEnabled)
+            if (c.destroyed || c.go == null || ((1 << c.go.layerField) & layerMask) == 0 || (c.isTrigger && !queriesHitTriggers))
             {
                 return false;
             }
-            if (c.isTrigger && !queriesHitTriggers)
-            {
-                return false;
-            }
-            return ((1 << c.gameObject.layer) & layerMask) != 0;
+            return c.isActiveAndEnabled;
         }
 
         private static List<Collider2D> Overlap(Shape query, int layerMask, bool firstOnly)
         {
             var result = new List<Collider2D>();
-            foreach (var c in colliders.ToArray())
+            for (int i = 0; i < colliders.Count; i++)
             {
+                Collider2D c = colliders[i];
                 if (Usable(c, layerMask) && ShapeOf(c).Overlaps(query))
                 {
                     result.Add(c);
@@ -401,13 +398,26 @@ namespace UnityEngine
         {
             var hits = new List<RaycastHit2D>();
             bool pointQuery = dir.sqrMagnitude == 0f;
-            foreach (var c in colliders.ToArray())
+            bool bounded = !float.IsInfinity(distance);
+            Vector2 end = bounded ? origin + dir * distance : origin;
+            Vector2 lo = Vector2.Min(origin, end) - extents;
+            Vector2 hi = Vector2.Max(origin, end) + extents;
+            for (int i = 0; i < colliders.Count; i++)
             {
-                if (!Usable(c, layerMask))
+                Collider2D c = colliders[i];
+                if (c.destroyed || c.go == null || ((1 << c.go.layerField) & layerMask) == 0 || (c.isTrigger && !queriesHitTriggers))
                 {
                     continue;
                 }
                 Shape s = ShapeOf(c);
+                if ((bounded || pointQuery) && (s.center.x + s.half.x < lo.x || s.center.x - s.half.x > hi.x || s.center.y + s.half.y < lo.y || s.center.y - s.half.y > hi.y))
+                {
+                    continue;
+                }
+                if (!c.isActiveAndEnabled)
+                {
+                    continue;
+                }
                 Shape grown = s.Grow(extents);
                 if (grown.Contains(origin))
                 {

@@ -110,6 +110,11 @@ namespace UnityEngine.EventSystems
         private void OnDisable() => active.Remove(this);
     }
 
+    // The pointer is run by EventSystem itself; input modules are holders so that scenes can name them.
+    public abstract class BaseInputModule : UIBehaviour { }
+    public abstract class PointerInputModule : BaseInputModule { }
+    public class StandaloneInputModule : PointerInputModule { }
+
     public static class ExecuteEvents
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
@@ -585,7 +590,7 @@ namespace UnityEngine.UI
         public VerticalWrapMode verticalOverflow { get => m_VerticalOverflow; set => m_VerticalOverflow = value; }
         public TextGenerator cachedTextGenerator => generator ?? (generator = new TextGenerator(this));
         public float preferredWidth => m_Text.Length * m_FontSize * 0.5f;
-        public float preferredHeight => m_FontSize * m_LineSpacing * (1 + m_Text.Split('\n').Length - 1);
+        public float preferredHeight => m_FontSize * m_LineSpacing * m_Text.Split('\n').Length;
     }
 
     public class Image : MaskableGraphic
@@ -1000,22 +1005,135 @@ namespace UnityEngine.UI
         }
     }
 
+    // Layout groups place their active children each frame (after LateUpdate-time changes show on the next pass):
+    // children keep their own size (grid cells set it), are anchored to the group's top-left and laid out in order.
     public abstract class LayoutGroup : UIBehaviour
     {
+        [SerializeField] private RectOffset m_Padding = new RectOffset();
         [SerializeField] private TextAnchor m_ChildAlignment;
 
+        public RectOffset padding { get => m_Padding ?? (m_Padding = new RectOffset()); set => m_Padding = value; }
         public TextAnchor childAlignment { get => m_ChildAlignment; set => m_ChildAlignment = value; }
+
+        protected RectTransform rectTransform => transform as RectTransform;
+
+        internal List<RectTransform> LayoutChildren()
+        {
+            var list = new List<RectTransform>();
+            for (int i = 0; i < transform.childCount; i++)
+            {
+                if (transform.GetChild(i) is RectTransform rt && rt.gameObject.activeSelf)
+                {
+                    var element = rt.GetComponent<LayoutElement>();
+                    if (element == null || !element.isActiveAndEnabled || !element.ignoreLayout)
+                    {
+                        list.Add(rt);
+                    }
+                }
+            }
+            return list;
+        }
+
+        // Fraction of free space before the content along x (0 left, 0.5 centre, 1 right) and along y (0 top .. 1 bottom).
+        internal float AlignX => (int)m_ChildAlignment % 3 * 0.5f;
+        internal float AlignY => (int)m_ChildAlignment / 3 * 0.5f;
+
+        internal abstract void Layout();
+        internal abstract Vector2 PreferredSize();
+
+        internal static void Place(RectTransform child, float left, float top, float width, float height)
+        {
+            child.anchorMin = new Vector2(0f, 1f);
+            child.anchorMax = new Vector2(0f, 1f);
+            child.sizeDelta = new Vector2(width, height);
+            Vector2 pivot = child.pivot;
+            child.anchoredPosition = new Vector2(left + width * pivot.x, -(top + height * (1f - pivot.y)));
+        }
+
+        private void LateUpdate() => LayoutRebuilder.ForceRebuildLayoutImmediate(rectTransform);
+
+        protected virtual void OnEnable() => LayoutRebuilder.ForceRebuildLayoutImmediate(rectTransform);
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         [SerializeField] private float m_Spacing;
+        [SerializeField] private bool m_ChildForceExpandWidth = true;
+        [SerializeField] private bool m_ChildForceExpandHeight = true;
 
         public float spacing { get => m_Spacing; set => m_Spacing = value; }
+        public bool childForceExpandWidth { get => m_ChildForceExpandWidth; set => m_ChildForceExpandWidth = value; }
+        public bool childForceExpandHeight { get => m_ChildForceExpandHeight; set => m_ChildForceExpandHeight = value; }
+
+        internal abstract bool Vertical { get; }
+
+        internal override Vector2 PreferredSize()
+        {
+            var children = LayoutChildren();
+            float along = 0f;
+            float across = 0f;
+            foreach (var c in children)
+            {
+                Vector2 size = c.sizeDelta;
+                along += Vertical ? size.y : size.x;
+                across = Math.Max(across, Vertical ? size.x : size.y);
+            }
+            along += Math.Max(0, children.Count - 1) * m_Spacing;
+            return Vertical
+                ? new Vector2(across + padding.horizontal, along + padding.vertical)
+                : new Vector2(along + padding.horizontal, across + padding.vertical);
+        }
+
+        internal override void Layout()
+        {
+            var children = LayoutChildren();
+            if (children.Count == 0)
+            {
+                return;
+            }
+            Rect r = rectTransform.rect;
+            float innerW = r.width - padding.horizontal;
+            float innerH = r.height - padding.vertical;
+            float total = 0f;
+            foreach (var c in children)
+            {
+                total += Vertical ? c.sizeDelta.y : c.sizeDelta.x;
+            }
+            total += (children.Count - 1) * m_Spacing;
+            float free = (Vertical ? innerH : innerW) - total;
+            bool expand = Vertical ? m_ChildForceExpandHeight : m_ChildForceExpandWidth;
+            float extra = expand && free > 0f ? free / children.Count : 0f;
+            float cursor = expand && free > 0f ? 0f : free * (Vertical ? AlignY : AlignX);
+            foreach (var c in children)
+            {
+                Vector2 size = c.sizeDelta;
+                float slot = (Vertical ? size.y : size.x) + extra;
+                if (Vertical)
+                {
+                    float inSlot = (slot - size.y) * AlignY;
+                    float x = (innerW - size.x) * AlignX;
+                    Place(c, padding.left + x, padding.top + cursor + inSlot, size.x, size.y);
+                }
+                else
+                {
+                    float inSlot = (slot - size.x) * AlignX;
+                    float y = (innerH - size.y) * AlignY;
+                    Place(c, padding.left + cursor + inSlot, padding.top + y, size.x, size.y);
+                }
+                cursor += slot + m_Spacing;
+            }
+        }
     }
 
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        internal override bool Vertical => false;
+    }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
+    {
+        internal override bool Vertical => true;
+    }
 
     public class GridLayoutGroup : LayoutGroup
     {
@@ -1030,8 +1148,56 @@ namespace UnityEngine.UI
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
         public Constraint constraint { get => m_Constraint; set => m_Constraint = value; }
         public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Math.Max(1, value); }
+
+        private int Columns(int count)
+        {
+            if (m_Constraint == Constraint.FixedColumnCount)
+            {
+                return m_ConstraintCount;
+            }
+            if (m_Constraint == Constraint.FixedRowCount)
+            {
+                return Math.Max(1, (count + m_ConstraintCount - 1) / m_ConstraintCount);
+            }
+            float width = rectTransform.rect.width - padding.horizontal;
+            return Math.Max(1, (int)Math.Floor((width + m_Spacing.x + 0.001f) / (m_CellSize.x + m_Spacing.x)));
+        }
+
+        internal override Vector2 PreferredSize()
+        {
+            int count = LayoutChildren().Count;
+            int columns = Math.Max(1, Math.Min(Columns(count), Math.Max(1, count)));
+            int rows = Math.Max(1, (count + columns - 1) / columns);
+            return new Vector2(
+                padding.horizontal + columns * m_CellSize.x + (columns - 1) * m_Spacing.x,
+                padding.vertical + rows * m_CellSize.y + (rows - 1) * m_Spacing.y);
+        }
+
+        internal override void Layout()
+        {
+            var children = LayoutChildren();
+            if (children.Count == 0)
+            {
+                return;
+            }
+            int columns = Columns(children.Count);
+            int usedColumns = Math.Min(columns, children.Count);
+            int rows = (children.Count + columns - 1) / columns;
+            Rect r = rectTransform.rect;
+            float blockW = usedColumns * m_CellSize.x + (usedColumns - 1) * m_Spacing.x;
+            float blockH = rows * m_CellSize.y + (rows - 1) * m_Spacing.y;
+            float startX = padding.left + (r.width - padding.horizontal - blockW) * AlignX;
+            float startY = padding.top + (r.height - padding.vertical - blockH) * AlignY;
+            for (int i = 0; i < children.Count; i++)
+            {
+                int col = i % columns;
+                int row = i / columns;
+                Place(children[i], startX + col * (m_CellSize.x + m_Spacing.x), startY + row * (m_CellSize.y + m_Spacing.y), m_CellSize.x, m_CellSize.y);
+            }
+        }
     }
 
+    // Sizes its object to the preferred size of its layout group or Text.
     public class ContentSizeFitter : UIBehaviour
     {
         public enum FitMode { Unconstrained, MinSize, PreferredSize }
@@ -1041,14 +1207,63 @@ namespace UnityEngine.UI
 
         public FitMode horizontalFit { get => m_HorizontalFit; set => m_HorizontalFit = value; }
         public FitMode verticalFit { get => m_VerticalFit; set => m_VerticalFit = value; }
+
+        internal void Fit()
+        {
+            if (!(transform is RectTransform rt) || (m_HorizontalFit == FitMode.Unconstrained && m_VerticalFit == FitMode.Unconstrained))
+            {
+                return;
+            }
+            Vector2 preferred;
+            var group = GetComponent<LayoutGroup>();
+            var text = GetComponent<Text>();
+            if (group != null && group.isActiveAndEnabled)
+            {
+                preferred = group.PreferredSize();
+            }
+            else if (text != null)
+            {
+                preferred = new Vector2(text.preferredWidth, text.preferredHeight);
+            }
+            else
+            {
+                return;
+            }
+            Vector2 size = rt.sizeDelta;
+            rt.sizeDelta = new Vector2(
+                m_HorizontalFit == FitMode.Unconstrained ? size.x : preferred.x,
+                m_VerticalFit == FitMode.Unconstrained ? size.y : preferred.y);
+        }
+
+        private void LateUpdate() => Fit();
     }
 
-    public class LayoutElement : UIBehaviour { }
+    public class LayoutElement : UIBehaviour
+    {
+        [SerializeField] private bool m_IgnoreLayout;
+
+        public bool ignoreLayout { get => m_IgnoreLayout; set => m_IgnoreLayout = value; }
+    }
 
     public static class LayoutRebuilder
     {
-        public static void MarkLayoutForRebuild(RectTransform rect) { }
-        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot) { }
+        public static void MarkLayoutForRebuild(RectTransform rect) => ForceRebuildLayoutImmediate(rect);
+
+        public static void ForceRebuildLayoutImmediate(RectTransform layoutRoot)
+        {
+            if (layoutRoot == null)
+            {
+                return;
+            }
+            foreach (var fitter in layoutRoot.GetComponents<ContentSizeFitter>())
+            {
+                fitter.Fit();
+            }
+            foreach (var group in layoutRoot.GetComponents<LayoutGroup>())
+            {
+                group.Layout();
+            }
+        }
     }
 
     public class CanvasScaler : UIBehaviour
@@ -1212,6 +1427,35 @@ namespace UnityEngine.UI
     }
 
     public class Outline : Shadow { }
+}
+
+namespace UnityEngine
+{
+    [Serializable]
+    public class RectOffset
+    {
+        [SerializeField] private int m_Left;
+        [SerializeField] private int m_Right;
+        [SerializeField] private int m_Top;
+        [SerializeField] private int m_Bottom;
+
+        public RectOffset() { }
+
+        public RectOffset(int left, int right, int top, int bottom)
+        {
+            m_Left = left;
+            m_Right = right;
+            m_Top = top;
+            m_Bottom = bottom;
+        }
+
+        public int left { get => m_Left; set => m_Left = value; }
+        public int right { get => m_Right; set => m_Right = value; }
+        public int top { get => m_Top; set => m_Top = value; }
+        public int bottom { get => m_Bottom; set => m_Bottom = value; }
+        public int horizontal => m_Left + m_Right;
+        public int vertical => m_Top + m_Bottom;
+    }
 }
 
 namespace UnityEngine.Video
