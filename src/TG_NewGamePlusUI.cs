@@ -38,7 +38,7 @@ public class TG_NewGamePlusUI : MonoBehaviour
             }
             else
             {
-                featureButton.Init(() => ShowFeatureInformation(featureButton.featureType));
+                featureButton.Init(() => FeatureButtonDown(featureButton.featureType));
             }
         }
         isInitialized = true;
@@ -67,12 +67,18 @@ public class TG_NewGamePlusUI : MonoBehaviour
         backButton.onClick.AddListener(action);
     }
 
+    // A click may have bought the feature with biohazard coins, so the main data is saved at once.
+    private void FeatureButtonDown(TG_NewGamePlusType featureType)
+    {
+        ShowFeatureInformation(featureType);
+        TG_SaveLoadManager.SaveMainData();
+    }
+
     private void ShowFeatureInformation(TG_NewGamePlusType featureType)
     {
         TG_NewGamePlusLibrary library = TG_Static.newGamePlusLibrary;
         featureIconImage.sprite = library.GetFeatureIcon(featureType);
         featureNameText.text = library.GetFeatureName(featureType);
-        TG_SaveLoadManager.SaveMainData();
         if (TG_NewGamePlusManager.GetFeatureUnlockStatus(featureType))
         {
             featureDescriptionText.text = library.GetFeatureDescription(featureType);

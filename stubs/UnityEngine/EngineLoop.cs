@@ -106,6 +106,8 @@ namespace UnityEngine
             pendingLoad = null;
             repeats.Clear();
             EngineCoroutines.Reset();
+            nextId = 0;
+            Application.targetFrameRate = -1;
             time = unscaledTime = realtime = sceneLoadTime = 0;
             timeScale = 1f;
             frameCount = 0;
