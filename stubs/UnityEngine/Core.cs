@@ -579,6 +579,11 @@ namespace UnityEngine
 
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
+            Canvas canvas = rect.GetComponentInParent<Canvas>();
+            if (canvas == null || canvas.rootCanvas.renderMode != RenderMode.WorldSpace)
+            {
+                cam = null;
+            }
             var world = cam == null ? new Vector3(screenPoint.x, screenPoint.y, 0) : cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
             var local = rect.InverseTransformPoint(world);
             localPoint = new Vector2(local.x, local.y);

@@ -266,7 +266,7 @@ namespace UnityEngine
         {
             if (go.tr is RectTransform rt)
             {
-                return rt.GetWorldRect();
+                return UI.UIHit.ScreenRect(rt);
             }
             return null;
         }
