@@ -1,0 +1,241 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class LevelTests
+{
+    private static string FindAssets()
+    {
+        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
+        {
+            if (Directory.Exists(Path.Combine(dir.FullName, "Assets")) && Directory.Exists(Path.Combine(dir.FullName, "src")))
+            {
+                return Path.Combine(dir.FullName, "Assets");
+            }
+        }
+        return "Assets";
+    }
+
+    // Boots as the host does and opens the scene through TG_InitScene; setUp runs once the global data exists.
+    private static void BootInto(string scene, Action setUp = null)
+    {
+        EngineHost.Log = line => { };
+        EngineHost.Boot(FindAssets(), Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid().ToString("N")), 1);
+        TG_SaveLoadManager.SetFirstPlay(false);
+        TG_Static.lastSceneName = scene;
+        EngineHost.LoadScene("TG_InitScene");
+        for (int i = 0; i < 600 && !TG_Static.haveBeenInitialized; i++)
+        {
+            EngineHost.Frame();
+        }
+        Assert.True(TG_Static.haveBeenInitialized);
+        setUp?.Invoke();
+        RunUntil(() => SceneManager.GetActiveScene().name == scene, 20f);
+    }
+
+    private static bool RunUntil(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++)
+        {
+            EngineHost.Frame();
+        }
+        return done();
+    }
+
+    // A city as TG_WorldMap.InfectCity leaves it, after TG_MenuScreen._Play started the run.
+    private static TG_CityData SetUpCity(int population)
+    {
+        TG_Static.StartGame();
+        TG_CityData city = new TG_CityData();
+        city.cityName = "TestCity";
+        city.continentName = "TestContinent";
+        city.population = population;
+        city.mapData = Resources.Load<TG_MapData>("Map/MapSmallHospital1");
+        city.mainMission = new TG_MissionData(TG_GameStatisticType.KILL_HUMAN, "", true, "3", TG_MissionData.ActivationType.MORE_EQUAL);
+        city.humansToSpawn = new[] { TG_CharacterHumanType.CasualMan, TG_CharacterHumanType.CasualGirl };
+        city.targetDot = new TG_CityDot();
+        if (TG_Static.gameData.citySaveDataDictionary == null)
+        {
+            TG_Static.gameData.citySaveDataDictionary = new TG_Dictionary_string_TG_CitySaveData();
+        }
+        TG_Static.gameData.citySaveDataDictionary[city.cityName] = new TG_CitySaveData(city.cityName, 1);
+        TG_Static.temp.currentCity = city;
+        return city;
+    }
+
+    private static TG_GameManager StartLevel()
+    {
+        TG_GameManager gm = UnityEngine.Object.FindObjectOfType<TG_GameManager>();
+        Assert.NotNull(gm);
+        Assert.True(RunUntil(() => gm.gameState == GameState.GAMESTART, 20f));
+        ClickMap(Vector3.zero);
+        Assert.Equal(GameState.INGAME, gm.gameState);
+        return gm;
+    }
+
+    // Clicks the screen at a world position (the map's centre when zero).
+    private static void ClickMap(Vector3 world)
+    {
+        if (world == Vector3.zero)
+        {
+            EngineHost.SetMouse(Screen.width / 2f, Screen.height / 2f);
+        }
+        else
+        {
+            Vector3 screen = Camera.main.WorldToScreenPoint(world);
+            EngineHost.SetMouse(screen.x, screen.y);
+        }
+        EngineHost.Click();
+    }
+
+    // The four item buttons share one place on screen (layout groups are plain holders), so the press and
+    // release go through Input and the click through the button's own event.
+    private static void PressButton(UnityEngine.UI.Button button)
+    {
+        EngineHost.MouseDown();
+        EngineHost.Frame();
+        button.onClick.Invoke();
+        EngineHost.MouseUp();
+        EngineHost.Frame();
+    }
+
+    private static Vector3 NearestHuman(TG_GameManager gm)
+    {
+        return gm.charaManager.humanList[0].transform.position;
+    }
+
+    [Fact]
+    public void CityLevelPlaysToItsResult()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        Assert.Equal(6, gm.charaManager.humanPopulation);
+
+        ClickMap(NearestHuman(gm));
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_ResultScene", 240f));
+
+        Assert.Equal(6, TG_Static.temp.ingameResult.humanTotal);
+        Assert.True(TG_Static.temp.ingameResult.humanDeathCount > 0);
+    }
+
+    [Fact]
+    public void VirusClickInfectsHumansAndUsesACharge()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        int charges = gm.virusManager.avaiableVirus;
+        int errors = EngineHost.Exceptions.Count;
+
+        ClickMap(NearestHuman(gm));
+        Assert.Equal(charges - 1, gm.virusManager.avaiableVirus);
+        Assert.True(RunUntil(() => gm.charaManager.zombieList.Count > 0, 5f));
+        Assert.True(gm.charaManager.infectedCount > 0);
+        EngineHost.Run(5f);
+        Assert.Equal(errors, EngineHost.Exceptions.Count);
+    }
+
+    [Fact]
+    public void ClickWithNoVirusLeftSpawnsNothing()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        gm.virusManager.avaiableVirus = 0;
+        EngineHost.Frame();
+
+        ClickMap(NearestHuman(gm));
+        EngineHost.Run(2f);
+
+        Assert.Equal(0, gm.virusManager.avaiableVirus);
+        Assert.Empty(gm.charaManager.zombieList);
+        Assert.False(gm.ui.inGameUI.virusButton.interactable);
+    }
+
+    [Fact]
+    public void ItemByHotkeyAndButtonWaitsForTheCooldown()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.Grenade].counter = 2;
+            TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.Grenade].equipSlot = 0;
+        });
+        TG_GameManager gm = StartLevel();
+        TG_InGameItemButton button = gm.ui.supportItemUI.buttonScripts[0];
+        TG_SupportItemSaveData grenade = TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.Grenade];
+
+        EngineHost.Key(KeyCode.Alpha1);
+        EngineHost.Run(0.1f);
+        Assert.Same(button, gm.ui.supportItemUI.currentButton);
+        ClickMap(NearestHuman(gm));
+        Assert.Equal(1, grenade.counter);
+        Assert.False(gm.isSupportReady);
+
+        EngineHost.Run(0.1f);
+        Assert.False(button.button.interactable);
+        EngineHost.Key(KeyCode.Alpha1);
+        EngineHost.Run(0.1f);
+        Assert.Null(gm.ui.supportItemUI.currentButton);
+
+        Assert.True(RunUntil(() => gm.isSupportReady && button.button.interactable, 3f));
+        PressButton(button.button);
+        Assert.Same(button, gm.ui.supportItemUI.currentButton);
+        ClickMap(Vector3.zero);
+        Assert.Equal(0, grenade.counter);
+        Assert.False(button.button.interactable);
+    }
+
+    [Fact]
+    public void TutorialRunsToTheWorldMap()
+    {
+        int commonZombies = 0;
+        BootInto("TG_GameTutorialScene", () => commonZombies = TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Common].counter);
+        TG_GameManager gm = StartLevel();
+        EngineHost.Run(0.5f);
+        ClickMap(NearestHuman(gm));
+        ClickMap(Vector3.zero);
+        ClickMap(Vector3.zero);
+        EngineHost.Run(0.5f);
+        EngineHost.Key(KeyCode.Alpha1);
+        EngineHost.Run(0.1f);
+        ClickMap(NearestHuman(gm));
+        EngineHost.Run(2f);
+        EngineHost.Key(KeyCode.Alpha6);
+        EngineHost.Run(0.1f);
+        ClickMap(Vector3.zero);
+        Assert.True(EngineHost.Click("Canvas/Tutorial/SkipButton"));
+        Assert.True(EngineHost.Click("Canvas/Tutorial/SkipButton"));
+        ClickMap(Vector3.zero);
+
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_WorldMapScene", 240f));
+        Assert.Equal(commonZombies, TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Common].counter);
+        Assert.Equal(0, TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.Grenade].counter);
+        Assert.False(TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.Grenade].isEquiped);
+    }
+
+    [Fact]
+    public void MenuBackgroundGameBuildsAMapAndChangesIt()
+    {
+        BootInto("TG_Menu");
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>() != null, 5f));
+        TG_GameManagerMainMenu first = UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>();
+        EngineHost.Run(2f);
+        Assert.NotNull(first.mapManager.mapHolder);
+        Assert.NotEmpty(first.charaManager.humanList);
+        Assert.NotEmpty(first.charaManager.zombieList);
+
+        Assert.True(RunUntil(() => first == null, 35f));
+        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>() != null, 2f));
+    }
+
+    [Fact]
+    public void AutoFpsPicksAQualityAndGoesToTheMenu()
+    {
+        BootInto("TG_AutoFPS");
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_Menu", 20f));
+
+        Assert.Equal(1, PlayerPrefs.GetInt("hasSetAutoFPS"));
+        Assert.Contains(TG_Static.quality, TG_SettingMenu.avaiableQualityList);
+    }
+}
