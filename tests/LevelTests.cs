@@ -45,7 +45,7 @@ public class LevelTests
     }
 
     // A city as TG_WorldMap.InfectCity leaves it, after TG_MenuScreen._Play started the run.
-    private static TG_CityData SetUpCity(int population)
+    private static void SetUpCity(int population)
     {
         TG_Static.StartGame();
         TG_CityData city = new TG_CityData();
@@ -62,7 +62,6 @@ public class LevelTests
         }
         TG_Static.gameData.citySaveDataDictionary[city.cityName] = new TG_CitySaveData(city.cityName, 1);
         TG_Static.temp.currentCity = city;
-        return city;
     }
 
     private static TG_GameManager StartLevel()
@@ -101,7 +100,7 @@ public class LevelTests
         EngineHost.Frame();
     }
 
-    private static Vector3 NearestHuman(TG_GameManager gm)
+    private static Vector3 FirstHuman(TG_GameManager gm)
     {
         return gm.charaManager.humanList[0].transform.position;
     }
@@ -113,7 +112,7 @@ public class LevelTests
         TG_GameManager gm = StartLevel();
         Assert.Equal(6, gm.charaManager.humanPopulation);
 
-        ClickMap(NearestHuman(gm));
+        ClickMap(FirstHuman(gm));
         Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_ResultScene", 240f));
 
         Assert.Equal(6, TG_Static.temp.ingameResult.humanTotal);
@@ -128,7 +127,7 @@ public class LevelTests
         int charges = gm.virusManager.avaiableVirus;
         int errors = EngineHost.Exceptions.Count;
 
-        ClickMap(NearestHuman(gm));
+        ClickMap(FirstHuman(gm));
         Assert.Equal(charges - 1, gm.virusManager.avaiableVirus);
         Assert.True(RunUntil(() => gm.charaManager.zombieList.Count > 0, 5f));
         Assert.True(gm.charaManager.infectedCount > 0);
@@ -144,7 +143,7 @@ public class LevelTests
         gm.virusManager.avaiableVirus = 0;
         EngineHost.Frame();
 
-        ClickMap(NearestHuman(gm));
+        ClickMap(FirstHuman(gm));
         EngineHost.Run(2f);
 
         Assert.Equal(0, gm.virusManager.avaiableVirus);
@@ -168,7 +167,7 @@ public class LevelTests
         EngineHost.Key(KeyCode.Alpha1);
         EngineHost.Run(0.1f);
         Assert.Same(button, gm.ui.supportItemUI.currentButton);
-        ClickMap(NearestHuman(gm));
+        ClickMap(FirstHuman(gm));
         Assert.Equal(1, grenade.counter);
         Assert.False(gm.isSupportReady);
 
@@ -193,13 +192,13 @@ public class LevelTests
         BootInto("TG_GameTutorialScene", () => commonZombies = TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Common].counter);
         TG_GameManager gm = StartLevel();
         EngineHost.Run(0.5f);
-        ClickMap(NearestHuman(gm));
+        ClickMap(FirstHuman(gm));
         ClickMap(Vector3.zero);
         ClickMap(Vector3.zero);
         EngineHost.Run(0.5f);
         EngineHost.Key(KeyCode.Alpha1);
         EngineHost.Run(0.1f);
-        ClickMap(NearestHuman(gm));
+        ClickMap(FirstHuman(gm));
         EngineHost.Run(2f);
         EngineHost.Key(KeyCode.Alpha6);
         EngineHost.Run(0.1f);

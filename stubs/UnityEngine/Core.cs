@@ -33,8 +33,11 @@ namespace UnityEngine
     // ---------------- object model ----------------
     public class Object
     {
-        internal int instanceId;
-        internal bool destroyed;
+        // private fields behind ref properties, so that reflection over a game component's fields doesn't see them
+        private int instanceIdField;
+        internal ref int instanceId => ref instanceIdField;
+        private bool destroyedField;
+        internal ref bool destroyed => ref destroyedField;
         private string objectName;
 
         public Object()
@@ -120,9 +123,22 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        internal GameObject go;
-        internal bool awoken, onEnabled, started, startQueued;
-        internal Action updateFn, lateUpdateFn, fixedUpdateFn;
+        private GameObject goField;
+        internal ref GameObject go => ref goField;
+        private bool awokenField;
+        internal ref bool awoken => ref awokenField;
+        private bool onEnabledField;
+        internal ref bool onEnabled => ref onEnabledField;
+        private bool startedField;
+        internal ref bool started => ref startedField;
+        private bool startQueuedField;
+        internal ref bool startQueued => ref startQueuedField;
+        private Action updateFnField;
+        internal ref Action updateFn => ref updateFnField;
+        private Action lateUpdateFnField;
+        internal ref Action lateUpdateFn => ref lateUpdateFnField;
+        private Action fixedUpdateFnField;
+        internal ref Action fixedUpdateFn => ref fixedUpdateFnField;
 
         public GameObject gameObject => go;
         public Transform transform => go != null ? go.tr : this as Transform;
@@ -148,7 +164,8 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        internal bool enabledSelf = true;
+        private bool enabledSelfField = true;
+        internal ref bool enabledSelf => ref enabledSelfField;
 
         public bool enabled
         {

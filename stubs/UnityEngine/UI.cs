@@ -227,6 +227,7 @@ namespace UnityEngine.EventSystems
                 systems.Clear();
                 BaseRaycaster.active.Clear();
                 hovered = null;
+                pointerOverThisFrame = false;
                 foreach (var b in buttons)
                 {
                     b.press = b.rawPress = b.drag = null;
@@ -265,11 +266,10 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
 
+        // As in Unity, the answer comes from this frame's pointer raycast, made before the scripts' Update.
         public bool IsPointerOverGameObject(int pointerId)
         {
-            var results = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, results);
-            return results.Count > 0;
+            return pointerOverThisFrame;
         }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
@@ -333,8 +333,11 @@ namespace UnityEngine.EventSystems
 
         private void OnDisable() => systems.Remove(this);
 
+        private static bool pointerOverThisFrame;
+
         private static void ProcessPointer()
         {
+            pointerOverThisFrame = false;
             EventSystem es = current;
             if (es == null || !es.isActiveAndEnabled)
             {
@@ -346,6 +349,7 @@ namespace UnityEngine.EventSystems
             es.RaycastAll(data, results);
             lastPosition = position;
             GameObject over = results.Count > 0 ? results[0].gameObject : null;
+            pointerOverThisFrame = over != null;
             if (results.Count > 0)
             {
                 data.pointerCurrentRaycast = results[0];
