@@ -118,6 +118,18 @@ namespace Host
                         var xy = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                         EngineHost.SetMouse(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
                         break;
+                    case "down":
+                        EngineHost.MouseDown(rest.Length == 0 ? 0 : MouseButton(rest));
+                        EngineHost.Frame();
+                        break;
+                    case "up":
+                        EngineHost.MouseUp(rest.Length == 0 ? 0 : MouseButton(rest));
+                        EngineHost.Frame();
+                        break;
+                    case "scroll":
+                        EngineHost.Scroll(float.Parse(rest, CultureInfo.InvariantCulture));
+                        EngineHost.Frame();
+                        break;
                     case "key":
                         EngineHost.Key(Enum.Parse<KeyCode>(rest, true));
                         EngineHost.Frame();
@@ -145,6 +157,16 @@ namespace Host
                 EngineHost.Log("[host] " + line + ": " + e.GetType().Name + ": " + e.Message);
             }
             return true;
+        }
+
+        private static int MouseButton(string text)
+        {
+            int button = int.Parse(text, CultureInfo.InvariantCulture);
+            if (button < 0 || button > 2)
+            {
+                throw new FormatException();
+            }
+            return button;
         }
     }
 }

@@ -237,4 +237,86 @@ public class LevelTests
         Assert.Equal(1, PlayerPrefs.GetInt("hasSetAutoFPS"));
         Assert.Contains(TG_Static.quality, TG_SettingMenu.avaiableQualityList);
     }
+
+    [Fact]
+    public void ClickingADoorOpensAndClosesIt()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        TG_LevelObjectPlayerInteractionDoor door = UnityEngine.Object.FindObjectOfType<TG_LevelObjectPlayerInteractionDoor>();
+        Assert.NotNull(door);
+        EngineHost.Key(gm.cancelHotkeys);
+        EngineHost.Run(0.1f);
+        bool closed = door.isClosed;
+        Vector3 world = door.GetComponent<BoxCollider2D>().bounds.center;
+
+        Vector2 tile = TG_MapManager.ConvertMapPosToTilePos(door.transform.position);
+
+        ClickMap(world);
+        Assert.Equal(!closed, door.isClosed);
+        Assert.Equal(!closed, gm.mapManager.CheckIfTilePosIsUnpassable(tile));
+        ClickMap(world);
+        Assert.Equal(closed, door.isClosed);
+        Assert.Equal(closed, gm.mapManager.CheckIfTilePosIsUnpassable(tile));
+    }
+
+    [Fact]
+    public void DragMovesScrollZoomsAndSpaceSpeedsUpTheLevel()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        ClickMap(FirstHuman(gm));
+        float before = gm.timerSecond;
+        EngineHost.Run(1f);
+        Assert.Equal(1f, gm.timerSecond - before, 1);
+        EngineHost.Key(KeyCode.Space);
+        EngineHost.Run(0.1f);
+        Assert.True(gm.fastForward);
+        before = gm.timerSecond;
+        EngineHost.Run(1f);
+        Assert.Equal(2f, gm.timerSecond - before, 1);
+
+        int charges = gm.virusManager.avaiableVirus;
+        Vector3 start = Camera.main.transform.position;
+        EngineHost.SetMouse(960, 540);
+        EngineHost.MouseDown();
+        EngineHost.Frame();
+        EngineHost.SetMouse(860, 490);
+        EngineHost.Run(0.1f);
+        EngineHost.SetMouse(760, 440);
+        EngineHost.Run(0.1f);
+        EngineHost.MouseUp();
+        EngineHost.Frame();
+        Assert.True(Camera.main.transform.position.x > start.x);
+        Assert.True(Camera.main.transform.position.y > start.y);
+        Assert.Equal(charges, gm.virusManager.avaiableVirus);
+
+        float size = Camera.main.orthographicSize;
+        EngineHost.Scroll(-0.1f);
+        EngineHost.Run(0.5f);
+        Assert.Equal(size + 1f, Camera.main.orthographicSize, 3);
+    }
+
+    [Fact]
+    public void PauseMenuChangesSettingsResumesAndQuitsToTheResult()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        string quality = TG_Static.quality;
+
+        Assert.True(EngineHost.Click("Canvas/InGameScreen/UIHolder/MenuButton"));
+        Assert.Equal(GameState.PAUSED, gm.gameState);
+        Assert.True(EngineHost.Click("Canvas/MenuPanel/SettingMenu/Panel/QualityPrev"));
+        Assert.NotEqual(quality, TG_Static.quality);
+        Assert.True(EngineHost.Click("Canvas/MenuPanel/SettingMenu/Panel/InGameButtons/BackButton"));
+        Assert.Equal(GameState.INGAME, gm.gameState);
+        Assert.False(gm.ui.menuPanel.activeSelf);
+
+        EngineHost.Key(KeyCode.P);
+        EngineHost.Run(0.1f);
+        Assert.Equal(GameState.PAUSED, gm.gameState);
+        Assert.True(EngineHost.Click("Canvas/MenuPanel/SettingMenu/Panel/InGameButtons/QuitButton"));
+        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_ResultScene", 20f));
+        Assert.Equal(6, TG_Static.temp.ingameResult.humanTotal);
+    }
 }

@@ -783,7 +783,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static float GetAxis(string axisName) => 0f;
+        public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? EngineInput.scroll : 0f;
         public static float GetAxisRaw(string axisName) => 0f;
         public static bool anyKey => EngineInput.held.Count > 0;
         public static bool anyKeyDown => EngineInput.down.Count > 0;
@@ -796,7 +796,7 @@ namespace UnityEngine
 
     internal static class EngineInput
     {
-        internal static float mouseX, mouseY;
+        internal static float mouseX, mouseY, scroll, pendingScroll;
         internal static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> up = new HashSet<KeyCode>();
@@ -808,6 +808,7 @@ namespace UnityEngine
         {
             mouseX = Screen.width / 2f;
             mouseY = Screen.height / 2f;
+            scroll = pendingScroll = 0f;
             held.Clear();
             down.Clear();
             up.Clear();
@@ -821,6 +822,8 @@ namespace UnityEngine
         {
             down.Clear();
             up.Clear();
+            scroll = pendingScroll;
+            pendingScroll = 0f;
             foreach (var k in releaseNext)
             {
                 if (held.Remove(k))

@@ -208,8 +208,11 @@ namespace UnityEngine
             EngineInput.autoRelease.Add(key);
         }
 
-        public static void MouseDown() => EngineInput.pending.Add((KeyCode.Mouse0, true));
-        public static void MouseUp() => EngineInput.pending.Add((KeyCode.Mouse0, false));
+        public static void MouseDown(int button = 0) => EngineInput.pending.Add((KeyCode.Mouse0 + button, true));
+        public static void MouseUp(int button = 0) => EngineInput.pending.Add((KeyCode.Mouse0 + button, false));
+
+        // Wheel input for the next frame (Input.GetAxis("Mouse ScrollWheel")).
+        public static void Scroll(float amount) => EngineInput.pendingScroll += amount;
 
         // Left click at the current mouse position: button down for a frame, up the next (runs both frames).
         public static void Click()
