@@ -616,7 +616,24 @@ namespace Pathfinding
     }
 }
 
-namespace Pathfinding.Util { }
-namespace Pathfinding.RVO { }
-namespace Pathfinding.RVO.Sampled { }
-namespace Pathfinding.RVO.Examples { }
+// The scripts name these namespaces in using-directives only; a namespace exists in an assembly only through a type.
+namespace Pathfinding.Util
+{
+    internal static class UtilNamespace
+    {
+    }
+}
+
+namespace Pathfinding.RVO.Sampled
+{
+    internal static class SampledNamespace
+    {
+    }
+}
+
+namespace Pathfinding.RVO.Examples
+{
+    internal static class ExamplesNamespace
+    {
+    }
+}
