@@ -472,15 +472,16 @@ namespace UnityEngine
 
         private static Texture2D BlankTexture()
         {
-            var tex = new Texture2D(4, 4, TextureFormat.ARGB32, false);
+            // Pale green and 32 px wide: the world map paints infection over the green land pixels of its city art.
+            var tex = new Texture2D(32, 32, TextureFormat.ARGB32, false);
             try
             {
-                var white = new Color[16];
-                for (int i = 0; i < white.Length; i++)
+                var pale = new Color[32 * 32];
+                for (int i = 0; i < pale.Length; i++)
                 {
-                    white[i] = new Color(1, 1, 1, 1);
+                    pale[i] = new Color(0.8f, 1, 0.8f, 1);
                 }
-                tex.SetPixels(white);
+                tex.SetPixels(pale);
                 tex.Apply();
             }
             catch (Exception)
@@ -494,7 +495,7 @@ namespace UnityEngine
             var tex = BlankTexture();
             try
             {
-                var s = Sprite.Create(tex, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+                var s = Sprite.Create(tex, new Rect(0, 0, 32, 32), new Vector2(0.5f, 0.5f));
                 if (s != null)
                 {
                     return s;
