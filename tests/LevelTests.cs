@@ -6,23 +6,12 @@ using Xunit;
 
 public class LevelTests
 {
-    private static string FindAssets()
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            if (Directory.Exists(Path.Combine(dir.FullName, "Assets")) && Directory.Exists(Path.Combine(dir.FullName, "src")))
-            {
-                return Path.Combine(dir.FullName, "Assets");
-            }
-        }
-        return "Assets";
-    }
 
     // Boots as the host does and opens the scene through TG_InitScene; setUp runs once the global data exists.
     private static void BootInto(string scene, Action setUp = null)
     {
         EngineHost.Log = line => { };
-        EngineHost.Boot(FindAssets(), Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid().ToString("N")), 1);
+        EngineHost.Boot(null, Path.Combine(Path.GetTempPath(), "level-tests-" + Guid.NewGuid().ToString("N")), 1);
         TG_SaveLoadManager.SetFirstPlay(false);
         TG_Static.lastSceneName = scene;
         EngineHost.LoadScene("TG_InitScene");
@@ -32,16 +21,7 @@ public class LevelTests
         }
         Assert.True(TG_Static.haveBeenInitialized);
         setUp?.Invoke();
-        RunUntil(() => SceneManager.GetActiveScene().name == scene, 20f);
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-        {
-            EngineHost.Frame();
-        }
-        return done();
+        GameRun.Until(() => SceneManager.GetActiveScene().name == scene, 20f);
     }
 
     // A city as TG_WorldMap.InfectCity leaves it, after TG_MenuScreen._Play started the run.
@@ -68,7 +48,7 @@ public class LevelTests
     {
         TG_GameManager gm = UnityEngine.Object.FindObjectOfType<TG_GameManager>();
         Assert.NotNull(gm);
-        Assert.True(RunUntil(() => gm.gameState == GameState.GAMESTART, 20f));
+        Assert.True(GameRun.Until(() => gm.gameState == GameState.GAMESTART, 20f));
         ClickMap(Vector3.zero);
         Assert.Equal(GameState.INGAME, gm.gameState);
         return gm;
@@ -113,7 +93,7 @@ public class LevelTests
         Assert.Equal(6, gm.charaManager.humanPopulation);
 
         ClickMap(FirstHuman(gm));
-        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_ResultScene", 240f));
+        Assert.True(GameRun.Until(() => SceneManager.GetActiveScene().name == "TG_ResultScene", 240f));
 
         Assert.Equal(6, TG_Static.temp.ingameResult.humanTotal);
         Assert.True(TG_Static.temp.ingameResult.humanDeathCount > 0);
@@ -129,7 +109,7 @@ public class LevelTests
 
         ClickMap(FirstHuman(gm));
         Assert.Equal(charges - 1, gm.virusManager.avaiableVirus);
-        Assert.True(RunUntil(() => gm.charaManager.zombieList.Count > 0, 5f));
+        Assert.True(GameRun.Until(() => gm.charaManager.zombieList.Count > 0, 5f));
         Assert.True(gm.charaManager.infectedCount > 0);
         EngineHost.Run(5f);
         Assert.Equal(errors, EngineHost.Exceptions.Count);
@@ -177,7 +157,7 @@ public class LevelTests
         EngineHost.Run(0.1f);
         Assert.Null(gm.ui.supportItemUI.currentButton);
 
-        Assert.True(RunUntil(() => gm.isSupportReady && button.button.interactable, 3f));
+        Assert.True(GameRun.Until(() => gm.isSupportReady && button.button.interactable, 3f));
         PressButton(button.button);
         Assert.Same(button, gm.ui.supportItemUI.currentButton);
         ClickMap(Vector3.zero);
@@ -207,7 +187,7 @@ public class LevelTests
         Assert.True(EngineHost.Click("Canvas/Tutorial/SkipButton"));
         ClickMap(Vector3.zero);
 
-        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_WorldMapScene", 240f));
+        Assert.True(GameRun.Until(() => SceneManager.GetActiveScene().name == "TG_WorldMapScene", 240f));
         Assert.Equal(commonZombies, TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Common].counter);
         Assert.Equal(0, TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.Grenade].counter);
         Assert.False(TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.Grenade].isEquiped);
@@ -217,22 +197,22 @@ public class LevelTests
     public void MenuBackgroundGameBuildsAMapAndChangesIt()
     {
         BootInto("TG_Menu");
-        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>() != null, 5f));
+        Assert.True(GameRun.Until(() => UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>() != null, 5f));
         TG_GameManagerMainMenu first = UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>();
         EngineHost.Run(2f);
         Assert.NotNull(first.mapManager.mapHolder);
         Assert.NotEmpty(first.charaManager.humanList);
         Assert.NotEmpty(first.charaManager.zombieList);
 
-        Assert.True(RunUntil(() => first == null, 35f));
-        Assert.True(RunUntil(() => UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>() != null, 2f));
+        Assert.True(GameRun.Until(() => first == null, 35f));
+        Assert.True(GameRun.Until(() => UnityEngine.Object.FindObjectOfType<TG_GameManagerMainMenu>() != null, 2f));
     }
 
     [Fact]
     public void AutoFpsPicksAQualityAndGoesToTheMenu()
     {
         BootInto("TG_AutoFPS");
-        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_Menu", 20f));
+        Assert.True(GameRun.Until(() => SceneManager.GetActiveScene().name == "TG_Menu", 20f));
 
         Assert.Equal(1, PlayerPrefs.GetInt("hasSetAutoFPS"));
         Assert.Contains(TG_Static.quality, TG_SettingMenu.avaiableQualityList);
@@ -316,7 +296,7 @@ public class LevelTests
         EngineHost.Run(0.1f);
         Assert.Equal(GameState.PAUSED, gm.gameState);
         Assert.True(EngineHost.Click("Canvas/MenuPanel/SettingMenu/Panel/InGameButtons/QuitButton"));
-        Assert.True(RunUntil(() => SceneManager.GetActiveScene().name == "TG_ResultScene", 20f));
+        Assert.True(GameRun.Until(() => SceneManager.GetActiveScene().name == "TG_ResultScene", 20f));
         Assert.Equal(6, TG_Static.temp.ingameResult.humanTotal);
     }
 }

@@ -22,40 +22,19 @@ public class WorldMapTests : IDisposable
         }
     }
 
-    private static string FindAssets()
-    {
-        for (var dir = new DirectoryInfo(AppContext.BaseDirectory); dir != null; dir = dir.Parent)
-        {
-            if (Directory.Exists(Path.Combine(dir.FullName, "Assets")) && Directory.Exists(Path.Combine(dir.FullName, "src")))
-            {
-                return Path.Combine(dir.FullName, "Assets");
-            }
-        }
-        return "Assets";
-    }
-
-    private static bool RunUntil(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++)
-        {
-            EngineHost.Frame();
-        }
-        return done();
-    }
-
     private static string ActiveScene => SceneManager.GetActiveScene().name;
 
     // Boots as the host does and opens the scene through TG_InitScene; setUp runs once the global data exists.
     private void BootInto(string scene, Action setUp)
     {
         EngineHost.Log = line => { };
-        EngineHost.Boot(FindAssets(), dataDir, 1);
+        EngineHost.Boot(null, dataDir, 1);
         TG_SaveLoadManager.SetFirstPlay(false);
         TG_Static.lastSceneName = scene;
         EngineHost.LoadScene("TG_InitScene");
-        Assert.True(RunUntil(() => TG_Static.haveBeenInitialized, 10f));
+        Assert.True(GameRun.Until(() => TG_Static.haveBeenInitialized, 10f));
         setUp();
-        Assert.True(RunUntil(() => ActiveScene == scene, 20f));
+        Assert.True(GameRun.Until(() => ActiveScene == scene, 20f));
     }
 
     // What TG_MenuScreen._Play does for a new game in an empty slot.
@@ -88,7 +67,7 @@ public class WorldMapTests : IDisposable
     private static bool MapRuns(float seconds)
     {
         EngineHost.Frame();
-        return RunUntil(() => WorldMap.realtimeRun && !Find("WorldMap/HUD/Disabler").activeSelf, seconds);
+        return GameRun.Until(() => WorldMap.realtimeRun && !Find("WorldMap/HUD/Disabler").activeSelf, seconds);
     }
 
     private static TG_CitySaveData City(string continent, string city) => TG_Static.gameData.citySaveDataDictionary[continent + "-" + city];
@@ -97,7 +76,7 @@ public class WorldMapTests : IDisposable
     private void StartInAmerica()
     {
         BootInto("TG_WorldMapScene", NewRun);
-        RunUntil(() => Find("PopUpManager").activeInHierarchy, 5f);
+        GameRun.Until(() => Find("PopUpManager").activeInHierarchy, 5f);
         ClosePopUps();
         Click(Map + "America/NewYork");
         Click("WorldMap/ContinentInfo/InfectButton");
@@ -123,7 +102,7 @@ public class WorldMapTests : IDisposable
     public void PickingAContinentUnlocksTwoCitiesAndGivesItsBonus()
     {
         BootInto("TG_WorldMapScene", NewRun);
-        Assert.True(RunUntil(() => Find("PopUpManager").activeInHierarchy, 5f));
+        Assert.True(GameRun.Until(() => Find("PopUpManager").activeInHierarchy, 5f));
         Assert.Equal(TG_WorldMap.MapState.PICK_STARTING_CONTINENT, WorldMap.state);
         ClosePopUps();
         int money = TG_Static.gameData.GetRemainingMoney();
@@ -180,7 +159,7 @@ public class WorldMapTests : IDisposable
         Click(Map + "America/" + FirstUnlockedCity("America"));
         Click("WorldMap/CityPanel/CityInfo/InfectButton");
 
-        Assert.True(RunUntil(() => ActiveScene == "TG_GameScene", 10f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_GameScene", 10f));
         Assert.Equal(TG_MapSizeType.Small, TG_Static.temp.currentCity.mapData.sizeType);
     }
 
@@ -213,7 +192,7 @@ public class WorldMapTests : IDisposable
         Assert.True(Find("WorldMap/HUD/BossPanel/FightButton").GetComponent<Button>().interactable);
 
         Click("WorldMap/HUD/BossPanel/FightButton");
-        Assert.True(RunUntil(() => ActiveScene == "TG_GameScene", 10f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_GameScene", 10f));
         Assert.Equal(TG_CharacterHumanType.Rambeau, TG_Static.temp.currentCity.bossToSpawn);
         Assert.Equal("America-Boss", TG_Static.temp.currentCity.cityName);
     }
@@ -271,8 +250,8 @@ public class WorldMapTests : IDisposable
             TG_Static.gameData.continentSaveDataDictionary["Europe"].isBossMapDestroyed = true;
         });
 
-        Assert.True(RunUntil(() => ActiveScene == "TG_CutScene", 10f));
-        Assert.True(RunUntil(() => ActiveScene == "TG_VictoryScene", 20f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_CutScene", 10f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_VictoryScene", 20f));
     }
 
     [Fact]
@@ -286,7 +265,7 @@ public class WorldMapTests : IDisposable
             TG_Static.gameData.needToIncreaseDay = true;
         });
 
-        Assert.True(RunUntil(() => ActiveScene == "TG_VictoryScene", 20f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_VictoryScene", 20f));
         Assert.True(TG_Static.gameData.IsCureMaxed());
     }
 
@@ -304,8 +283,8 @@ public class WorldMapTests : IDisposable
         EngineHost.Key(KeyCode.Space);
         EngineHost.Run(0.1f);
         Assert.True(WorldMap.realtimeDoubleSpeed);
-        Assert.True(RunUntil(() => TG_Static.gameData.day == 1, 3f));
-        Assert.True(RunUntil(() => Find("WorldMap/News").activeInHierarchy, 5f));
+        Assert.True(GameRun.Until(() => TG_Static.gameData.day == 1, 3f));
+        Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 5f));
         Assert.Equal(250, TG_Static.gameData.GetCure());
         Assert.Equal("CURE 25%", Find("WorldMap/News/Screen/NewsPanel/Headline").GetComponent<Text>().text);
 
@@ -322,7 +301,7 @@ public class WorldMapTests : IDisposable
     {
         BootInto("TG_ResultScene", () => LevelPlayed(15));
 
-        Assert.True(RunUntil(() => Find("ResultScreen/RewardScreen").activeInHierarchy, 20f));
+        Assert.True(GameRun.Until(() => Find("ResultScreen/RewardScreen").activeInHierarchy, 20f));
         Assert.Equal(2, City("America", "NewYork").infectionProgress);
         Assert.True(TG_Static.gameData.needToIncreaseDay);
         Assert.Equal("NEW YORK ATTACKED BY ZOMBIES!", Find("ResultScreen/Screen/InfoStats/Title").GetComponent<Text>().text);
@@ -332,7 +311,7 @@ public class WorldMapTests : IDisposable
         Vector2 zipper = EngineHost.ScreenPoint(Find("ResultScreen/RewardScreen/Zipper"));
         EngineHost.SetMouse(zipper.x + 190f, zipper.y);
         EngineHost.Click();
-        Assert.True(RunUntil(() => Find("ResultScreen/RewardScreen/ContinueButton").activeInHierarchy, 10f));
+        Assert.True(GameRun.Until(() => Find("ResultScreen/RewardScreen/ContinueButton").activeInHierarchy, 10f));
         Assert.Equal(4, Find("ResultScreen/RewardScreen/Cards").transform.childCount);
         Assert.True(TG_Static.gameData.GetTotalMoney() > money);
     }
@@ -370,7 +349,7 @@ public class WorldMapTests : IDisposable
     public void AFailedLevelRaisesPanicAndTheNewsLeadsBackToTheWorldMap()
     {
         BootInto("TG_ResultScene", () => LevelPlayed(2));
-        Assert.True(RunUntil(() => Find("ResultScreen/Screen/ContinueButton").activeInHierarchy, 20f));
+        Assert.True(GameRun.Until(() => Find("ResultScreen/Screen/ContinueButton").activeInHierarchy, 20f));
         Assert.Equal(2, TG_Static.gameData.continentSaveDataDictionary["America"].panicLevel);
         Assert.Equal(0, City("America", "NewYork").infectionProgress);
 
@@ -386,9 +365,9 @@ public class WorldMapTests : IDisposable
         {
             Click("ResultScreen/Screen/ContinueButton");
         }
-        Assert.True(RunUntil(() => Find("MissionCompletionManagerUI").activeInHierarchy, 5f));
+        Assert.True(GameRun.Until(() => Find("MissionCompletionManagerUI").activeInHierarchy, 5f));
         Click("MissionCompletionManagerUI/Container/ContinueButton");
-        Assert.True(RunUntil(() => ActiveScene == "TG_WorldMapScene", 10f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
         Assert.True(MapRuns(10f));
         Assert.Equal(1, TG_Static.gameData.day);
     }
@@ -419,10 +398,10 @@ public class WorldMapTests : IDisposable
             TG_Static.gameData.SetSeenTutorial(seen);
         }
         Click("WorldMap/HUD/Footer/Menu/LabButton");
-        Assert.True(RunUntil(() => ActiveScene == "TG_LabScene", 10f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_LabScene", 10f));
         EngineHost.Run(2f);
         Click("LabCanvas/BackButton");
-        Assert.True(RunUntil(() => ActiveScene == "TG_WorldMapScene", 10f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
     }
 
     [Fact]
@@ -435,7 +414,7 @@ public class WorldMapTests : IDisposable
         });
         Assert.True(MapRuns(10f));
 
-        Assert.True(RunUntil(() => Find("WorldMap/News").activeInHierarchy, 10f));
+        Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 10f));
         string headline = Find("WorldMap/News/Screen/NewsPanel/Headline").GetComponent<Text>().text;
         Assert.Contains(headline, new[] { "HEAT WAVE", "STORM IN AMERICA", "MARKET CRASH" });
         Assert.Contains(TG_Static.temp.listEvent, e => e is TG_SO_EventDuration);
@@ -479,7 +458,7 @@ public class WorldMapTests : IDisposable
             TG_Static.gameData.researchLabCityList.Add("Europe-Paris", new TG_ResearchLabData(0, false, 1));
         });
 
-        Assert.True(RunUntil(() => Find("PopUpManager").activeInHierarchy, 10f));
+        Assert.True(GameRun.Until(() => Find("PopUpManager").activeInHierarchy, 10f));
         Assert.Equal("Humans built a research lab. Each day it adds to the cure.",
             Find("PopUpManager/Panel/NormalPanel/DescriptionText").GetComponent<Text>().text);
         Assert.NotNull(Find("WorldMap/ContinentContainer/LabEurope-Paris"));
@@ -498,7 +477,7 @@ public class WorldMapTests : IDisposable
         }));
         int zombies = TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Common].counter;
 
-        Assert.True(RunUntil(() => Find("WorldMap/News").activeInHierarchy, 10f));
+        Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 10f));
         Assert.Equal(1, TG_Static.gameData.day);
         Assert.Equal("OUTBREAK IN AMERICA", Find("WorldMap/News/Screen/NewsPanel/Headline").GetComponent<Text>().text);
         Assert.Equal(1, TG_Static.gameData.continentSaveDataDictionary["America"].panicLevel);
@@ -530,7 +509,7 @@ public class WorldMapTests : IDisposable
             TG_Static.gameData.needToCheckCityLevelUp = true;
         });
 
-        Assert.True(RunUntil(() => Find("PopUpManager").activeInHierarchy, 10f));
+        Assert.True(GameRun.Until(() => Find("PopUpManager").activeInHierarchy, 10f));
         Assert.Equal(TG_Static.TutorialState.TUTORIAL_DNA, TG_Static.tutorialState);
         Assert.Equal("A city grew: you earned DNA.", Find("PopUpManager/Panel/NormalPanel/DescriptionText").GetComponent<Text>().text);
         EngineHost.Run(0.5f);
@@ -538,6 +517,6 @@ public class WorldMapTests : IDisposable
         Assert.NotNull(Find("PopUpManager/TutorialPanel(Clone)"));
 
         Click("WorldMap/HUD/Footer/Menu/LabButton");
-        Assert.True(RunUntil(() => ActiveScene == "TG_LabScene", 10f));
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_LabScene", 10f));
     }
 }
