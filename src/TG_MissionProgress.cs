@@ -147,7 +147,9 @@ public class TG_MissionProgress {
 			result = new TG_GlobalMissionProgressData (gms, true);
 			globalMissionProgressList [targetIndex] = result;
 		} else {
-			result = new TG_GlobalMissionProgressData (new TG_GlobalMissionSaveData (targetIndex), true);
+			gms = new TG_GlobalMissionSaveData (targetIndex);
+			TG_Static.gameData.globalMissionSaveDataList.Add (gms);
+			result = new TG_GlobalMissionProgressData (gms, true);
 			globalMissionProgressList.Add (result);
 		}
 		return result;

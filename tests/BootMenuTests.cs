@@ -187,6 +187,7 @@ public class BootMenuTests : IDisposable
 
         Assert.Equal("2", TG_Static.gameData.saveName);
         Assert.Equal(4, TG_Static.gameData.day);
+        Assert.Equal(3, TG_Static.temp.missionProgress.globalMissionProgressList.Count);
         Assert.Equal("TG_WorldMapScene", TG_Static.currentSceneName);
     }
 
