@@ -66,6 +66,7 @@ public class TG_ContinetBonus : MonoBehaviour
     {
 		TG_GenericSingleton<TG_PopUpManager>.Instance.Hide();
 		TG_GenericSingleton<TG_WorldMap>.Instance.EnableAllMap();
+		TG_GenericSingleton<TG_WorldMap>.Instance.uiManager.AnimateProgressUI();
     }
 
     private void EquipZombieDnaIngridient(TG_SO_ZombieData zombieData)

@@ -108,7 +108,9 @@ public static class TG_SaveLoadManager
 
     public static void SaveCurrentGameData()
     {
+        TG_Static.gameData.eventSaveDataList = TG_Static.temp.listEvent.ConvertAll(e => e.GetEventSaveData());
         WriteFile(TG_Static.gameData.saveName, TG_Static.gameData);
+        SaveMainData();
     }
 
     public static void DeleteGameData(string saveName)

@@ -399,6 +399,7 @@ public class TG_WorldMap : TG_UpdateManager<TG_WorldMap>
                         }
 
                         uiManager._RealtimePauseButtonDown();
+                        TG_Static.isWorldMapPausedWhenEnteringLab = false;
                     }
                 }
             break;
