@@ -346,7 +346,7 @@ public class WorldMapTests : IDisposable
     }
 
     [Fact]
-    public void AFailedLevelRaisesPanicAndTheNewsLeadsBackToTheWorldMap()
+    public void AFailedLevelRaisesPanicTheNewsLeadsBackToTheWorldMapAndTheReporterStaysPicked()
     {
         BootInto("TG_ResultScene", () => LevelPlayed(2));
         Assert.True(GameRun.Until(() => Find("ResultScreen/Screen/ContinueButton").activeInHierarchy, 20f));
@@ -370,6 +370,10 @@ public class WorldMapTests : IDisposable
         Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
         Assert.True(MapRuns(10f));
         Assert.Equal(1, TG_Static.gameData.day);
+
+        EngineHost.Quit();
+        BootInto("TG_Menu", () => { });
+        Assert.Equal(1, TG_Static.mainData.lastReporterIndex);
     }
 
     [Fact]
@@ -422,6 +426,40 @@ public class WorldMapTests : IDisposable
         Click("WorldMap/News/Screen/ContinueButton");
         Assert.True(MapRuns(10f));
         Assert.True(Find("WorldMap/HUD/RealtimeMenu/NewsButton").GetComponent<Button>().interactable);
+    }
+
+    [Fact]
+    public void ARunningEventComesBackWhenTheSlotIsContinued()
+    {
+        BootInto("TG_WorldMapScene", () =>
+        {
+            SavedRun((name, save) => save.unlocked = name == "America-NewYork");
+            TG_Static.gameData.randomEventDayCounter = 29;
+            TG_Static.gameData.SetSeenTutorial(TG_Static.TutorialState.TUTORIAL_STATS_UPGRADE);
+        });
+        TG_RandomEventManager events = WorldMap.randomEventManager;
+        events.randomEventGroupList = events.randomEventGroupList.Where(g => g.eventType == TG_RandomEventManager.RandomEventType.WEATHER).ToArray();
+        Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 20f));
+        Click("WorldMap/News/Screen/ContinueButton");
+        Assert.True(MapRuns(10f));
+        int id = TG_Static.gameData.currentEventID;
+        int duration = ((TG_SO_EventDuration)TG_Static.GetActiveEventByID(id)).duration;
+        Click("WorldMap/HUD/Footer/MenuButton");
+        Click("WorldMap/HUD/Footer/Menu/LabButton");
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_LabScene", 10f));
+        EngineHost.Run(2f);
+        Click("LabCanvas/BackButton");
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
+        EngineHost.Quit();
+
+        BootInto("TG_Menu", () => { });
+        EngineHost.Run(2f);
+        Click("Canvas/MainMenu/PlayButton");
+        Click("Canvas/SaveMenu/SaveSlots/SaveSlot(Clone)");
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
+        Assert.Equal(duration, ((TG_SO_EventDuration)TG_Static.GetActiveEventByID(id)).duration);
+        Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 20f));
+        Assert.Equal("CLEAR SKIES", Find("WorldMap/News/Screen/NewsPanel/Headline").GetComponent<Text>().text);
     }
 
     [Fact]
