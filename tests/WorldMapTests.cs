@@ -308,7 +308,7 @@ public class WorldMapTests : IDisposable
 
         int money = TG_Static.gameData.GetTotalMoney();
         EngineHost.Run(2f);
-        Vector2 zipper = EngineHost.ScreenPoint(Find("ResultScreen/RewardScreen/Zipper"));
+        Vector2 zipper = EngineHost.ScreenPoint(Find("ResultScreen/RewardScreen/BodyBag/Zipper"));
         EngineHost.SetMouse(zipper.x + 190f, zipper.y);
         EngineHost.Click();
         Assert.True(GameRun.Until(() => Find("ResultScreen/RewardScreen/ContinueButton").activeInHierarchy, 10f));
