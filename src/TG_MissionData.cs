@@ -91,6 +91,6 @@ public class TG_MissionData
         {
             desc = desc.Replace("[VAR]", TG_Static.localizer.MissionAdditionalVarLocalization(gameStatisticData.TargetAdditionalVarKey));
         }
-        return desc;
+        return desc.Replace(" [VAR]", string.Empty).Replace("[VAR]", string.Empty);
     }
 }

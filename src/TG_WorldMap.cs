@@ -2029,7 +2029,7 @@ public class TG_WorldMap : TG_UpdateManager<TG_WorldMap>
                 cityDotIconObject = Instantiate(cityDotIconPrefab, continentContainer.transform);
             }
 
-            cityDotIconObject.GetComponentInChildren<Text>().text = cityController.cityData.targetDot.name;
+            cityDotIconObject.GetComponentInChildren<Text>(true).text = cityController.cityData.targetDot.name;
             cityDotIconObject.transform.position = cityController.transform.TransformPoint(cityController.cityData.targetDot.pos);
             cityDotIconObject.transform.SetAsLastSibling();
             cityDotIconObject.SetActive(true);

@@ -149,6 +149,16 @@ public class WorldMapTests : IDisposable
         Assert.Equal(15, TG_Static.temp.currentCity.population);
         Assert.Equal("5", TG_Static.temp.currentCity.mainMission.TargetVarValue);
         Assert.Equal("Kill 5 humans", Find("WorldMap/CityPanel/CityInfo/MainObjective").GetComponent<Text>().text);
+        Assert.Equal("Spawn 10 zombies", TextAt("WorldMap/CityPanel/CityInfo/Missions/MissionUI(Clone)/Desc"));
+
+        string second = Cities.Last(c => City(c[0], c[1]).unlocked)[1];
+        City("America", second).cityLevel = 3;
+        EngineHost.Key(KeyCode.Escape);
+        EngineHost.Run(1f);
+        Click(Map + "America/" + second);
+        Assert.Equal("Kill every human", TextAt("WorldMap/CityPanel/CityInfo/MainObjective"));
+        Assert.Equal(TG_Static.temp.currentCity.targetDot.name, TextAt(Map + "CityDotIcon(Clone)/Name"));
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -309,11 +319,16 @@ public class WorldMapTests : IDisposable
         int money = TG_Static.gameData.GetTotalMoney();
         EngineHost.Run(2f);
         Vector2 zipper = EngineHost.ScreenPoint(Find("ResultScreen/RewardScreen/BodyBag/Zipper"));
-        EngineHost.SetMouse(zipper.x + 190f, zipper.y);
-        EngineHost.Click();
+        EngineHost.SetMouse(zipper.x - 190f, zipper.y);
+        EngineHost.MouseDown();
+        EngineHost.Frame();
+        EngineHost.SetMouse(zipper.x + 300f, zipper.y);
+        EngineHost.Run(0.5f);
+        EngineHost.MouseUp();
         Assert.True(GameRun.Until(() => Find("ResultScreen/RewardScreen/ContinueButton").activeInHierarchy, 10f));
         Assert.Equal(4, Find("ResultScreen/RewardScreen/Cards").transform.childCount);
-        Assert.True(TG_Static.gameData.GetTotalMoney() > money);
+        Text[] cards = Find("ResultScreen/RewardScreen/Cards").GetComponentsInChildren<Text>(true);
+        Assert.Equal(money + cards.Sum(t => int.TryParse(t.text, out int n) ? n : 0), TG_Static.gameData.GetTotalMoney());
     }
 
     // What the world map and TG_GameScene leave for the result screen after a level in New York.
@@ -345,6 +360,18 @@ public class WorldMapTests : IDisposable
         TG_Static.resultTex = new Texture2D(4, 4);
     }
 
+    private static string TextAt(string path) => Find(path).GetComponent<Text>().text;
+
+    // Continue through the news to the missions screen.
+    private static void ContinueToMissions()
+    {
+        for (int i = 0; i < 5 && Find("ResultScreen/Screen/ContinueButton").activeInHierarchy; i++)
+        {
+            Click("ResultScreen/Screen/ContinueButton");
+        }
+        Assert.True(GameRun.Until(() => Find("MissionCompletionManagerUI").activeInHierarchy, 5f));
+    }
+
     [Fact]
     public void AFailedLevelRaisesPanicAndTheNewsLeadsBackToTheWorldMap()
     {
@@ -352,6 +379,9 @@ public class WorldMapTests : IDisposable
         Assert.True(GameRun.Until(() => Find("ResultScreen/Screen/ContinueButton").activeInHierarchy, 20f));
         Assert.Equal(2, TG_Static.gameData.continentSaveDataDictionary["America"].panicLevel);
         Assert.Equal(0, City("America", "NewYork").infectionProgress);
+        Assert.Equal("2 / 15", TextAt("ResultScreen/Screen/InfoStats/KillBar/Number"));
+        Assert.Contains("FAILED", TextAt("ResultScreen/Screen/InfoStats/KillBar/MissionSuccess"));
+        int money = TG_Static.gameData.GetRemainingMoney();
 
         Click("ResultScreen/Screen/ChangeReporterButton");
         ClosePopUps();
@@ -361,15 +391,37 @@ public class WorldMapTests : IDisposable
 
         Click("ResultScreen/Screen/ContinueButton");
         Assert.Equal("OUTBREAK IN AMERICA", Find("ResultScreen/Screen/NewsPanel/Headline").GetComponent<Text>().text);
-        for (int i = 0; i < 5 && Find("ResultScreen/Screen/ContinueButton").activeInHierarchy; i++)
-        {
-            Click("ResultScreen/Screen/ContinueButton");
-        }
-        Assert.True(GameRun.Until(() => Find("MissionCompletionManagerUI").activeInHierarchy, 5f));
+        ContinueToMissions();
+        EngineHost.Run(2f);
         Click("MissionCompletionManagerUI/Container/ContinueButton");
         Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
+        Assert.Equal(money + 100, TG_Static.gameData.GetRemainingMoney());
+        Assert.Equal(1, TG_Static.gameData.globalMissionSaveDataList[2].missionLevel);
         Assert.True(MapRuns(10f));
         Assert.Equal(1, TG_Static.gameData.day);
+    }
+
+    [Fact]
+    public void AUniqueZombieMissionShowsItsUnlockAndTheResultScreenIsLeft()
+    {
+        BootInto("TG_ResultScene", () =>
+        {
+            LevelPlayed(2);
+            TG_Static.gameData.uniqueZombieMissionSaveDataList[0].missionProgress[0] = 100;
+        });
+        Assert.True(GameRun.Until(() => Find("ResultScreen/Screen/ContinueButton").activeInHierarchy, 20f));
+        ContinueToMissions();
+        EngineHost.Run(2f);
+        Click("MissionCompletionManagerUI/Container/ContinueButton");
+        Assert.True(GameRun.Until(() => Find("PopUpManager").activeInHierarchy, 10f));
+        Assert.Equal("Jason", TextAt("PopUpManager/Panel/ZombiePanel/TitleDescriptionText"));
+
+        EngineHost.Run(0.5f);
+        Click(PopUpButton);
+        Assert.False(Find("PopUpManager").activeInHierarchy);
+        Assert.False(TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Jason].isLocked);
+        Click("MissionCompletionManagerUI/Container/ContinueButton");
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
     }
 
     [Fact]
