@@ -69,15 +69,12 @@ public class LevelTests
         EngineHost.Click();
     }
 
-    // The four item buttons share one place on screen (layout groups are plain holders), so the press and
-    // release go through Input and the click through the button's own event.
+    // Clicks a support button at its own place on its bar.
     private static void PressButton(UnityEngine.UI.Button button)
     {
-        EngineHost.MouseDown();
-        EngineHost.Frame();
-        button.onClick.Invoke();
-        EngineHost.MouseUp();
-        EngineHost.Frame();
+        Vector2 place = EngineHost.ScreenPoint(button.gameObject);
+        EngineHost.SetMouse(place.x, place.y);
+        EngineHost.Click();
     }
 
     private static Vector3 FirstHuman(TG_GameManager gm)
@@ -113,6 +110,28 @@ public class LevelTests
         Assert.True(gm.charaManager.infectedCount > 0);
         EngineHost.Run(5f);
         Assert.Equal(errors, EngineHost.Exceptions.Count);
+    }
+
+    [Fact]
+    public void VirusSpreadsEightWaysAndStopsAtAWall()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_NewGamePlusManager.tempActivationData[TG_NewGamePlusType.VIRUS_EIGHT_WAY] = true;
+        });
+        TG_GameManager gm = StartLevel();
+
+        ClickMap(new Vector3(8 * TG_Static.TILE_SIZE, 2 * TG_Static.TILE_SIZE));
+        EngineHost.Run(0.5f);
+        var tiles = new System.Collections.Generic.List<Vector2>();
+        foreach (Transform virus in gm.virusManager.transform)
+        {
+            tiles.Add(TG_MapManager.ConvertMapPosToTilePos(virus.position));
+        }
+        Assert.Contains(new Vector2(6, 2), tiles);
+        Assert.Contains(new Vector2(7, 3), tiles);
+        Assert.DoesNotContain(tiles, tile => tile.x > 8);
     }
 
     [Fact]
@@ -160,9 +179,43 @@ public class LevelTests
         Assert.True(GameRun.Until(() => gm.isSupportReady && button.button.interactable, 3f));
         PressButton(button.button);
         Assert.Same(button, gm.ui.supportItemUI.currentButton);
-        ClickMap(Vector3.zero);
+        Vector3 place = new Vector3(1f, 1f);
+        ClickMap(place);
         Assert.Equal(0, grenade.counter);
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<TG_ExplosionController>(), e => (e.transform.position - place).magnitude < 0.01f);
         Assert.False(button.button.interactable);
+    }
+
+    [Fact]
+    public void ZombieButtonDeploysAtTheClickedTile()
+    {
+        TG_ZombieSaveData chubby = null;
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            chubby = TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Chubby];
+            chubby.equipSlot = 1;
+        });
+        TG_GameManager gm = StartLevel();
+        int counter = chubby.counter;
+        Vector3 tile = new Vector3(6 * TG_Static.TILE_SIZE, 4 * TG_Static.TILE_SIZE);
+
+        Assert.True(GameRun.Until(() => gm.isSupportReady, 3f));
+        PressButton(gm.ui.supportZombieUI.buttonScripts[1].button);
+        Assert.Same(gm.ui.supportZombieUI.buttonScripts[1], gm.ui.supportZombieUI.currentButton);
+        ClickMap(tile + new Vector3(0.1f, -0.1f));
+        Assert.Equal(counter - 1, chubby.counter);
+        Assert.Contains(gm.charaManager.zombieList, z => z.name == "Chubby" && (z.transform.position - tile).magnitude < 0.01f);
+    }
+
+    [Fact]
+    public void CoinsUnderTheMouseGoToTheLevelMoney()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+
+        ClickMap(FirstHuman(gm));
+        Assert.True(GameRun.Until(() => gm.ui.inGameUI.coinText.text != "0G", 10f));
     }
 
     [Fact]
