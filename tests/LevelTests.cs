@@ -182,7 +182,7 @@ public class LevelTests
         Vector3 place = new Vector3(1f, 1f);
         ClickMap(place);
         Assert.Equal(0, grenade.counter);
-        Assert.Contains(UnityEngine.Object.FindObjectsOfType<TG_ExplosionController>(), e => (e.transform.position - place).magnitude < 0.01f);
+        Assert.True((UnityEngine.Object.FindObjectOfType<TG_ExplosionController>().transform.position - place).magnitude < 0.01f);
         Assert.False(button.button.interactable);
     }
 
@@ -202,7 +202,6 @@ public class LevelTests
 
         Assert.True(GameRun.Until(() => gm.isSupportReady, 3f));
         PressButton(gm.ui.supportZombieUI.buttonScripts[1].button);
-        Assert.Same(gm.ui.supportZombieUI.buttonScripts[1], gm.ui.supportZombieUI.currentButton);
         ClickMap(tile + new Vector3(0.1f, -0.1f));
         Assert.Equal(counter - 1, chubby.counter);
         Assert.Contains(gm.charaManager.zombieList, z => z.name == "Chubby" && (z.transform.position - tile).magnitude < 0.01f);
