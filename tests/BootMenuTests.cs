@@ -326,6 +326,7 @@ public class BootMenuTests : IDisposable
         StartInMenu();
         StartNewGameInSlot(1, withTutorial: false);
         TG_Static.gameData.day = 10;
+        TG_Static.gameData.hasPickStartingContinent = true;
         TG_Static.gameData.startTrackingGameStatistic = true;
         TG_Static.gameData.citySaveDataDictionary = new TG_Dictionary_string_TG_CitySaveData();
         TG_SaveLoadManager.SaveCurrentGameData();

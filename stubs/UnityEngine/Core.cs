@@ -506,8 +506,15 @@ namespace UnityEngine
                 r.y + r.height * (aMin.y + (aMax.y - aMin.y) * pivotF.y));
         }
 
+        // A root canvas in screen space covers the current screen, as in Unity.
+        private bool FillsScreen => parentT == null && GetComponent<Canvas>() is Canvas c && c.renderMode != RenderMode.WorldSpace;
+
         internal override Vector3 GetLocalPosition()
         {
+            if (FillsScreen)
+            {
+                return new Vector3(Screen.width * pivotF.x, Screen.height * pivotF.y, localZ);
+            }
             var a = AnchorReference();
             return new Vector3(a.x + anchored.x, a.y + anchored.y, localZ);
         }
@@ -552,6 +559,10 @@ namespace UnityEngine
         {
             get
             {
+                if (FillsScreen)
+                {
+                    return new Rect(-pivotF.x * Screen.width, -pivotF.y * Screen.height, Screen.width, Screen.height);
+                }
                 float pw = 0, ph = 0;
                 if (parentT is RectTransform p)
                 {
@@ -958,14 +969,6 @@ namespace UnityEngine
             w = width;
             h = height;
             full = fullscreen;
-            foreach (var root in Engine.roots)
-            {
-                if (root.tr is RectTransform rt && root.GetComponent<Canvas>() != null)
-                {
-                    rt.size = new Vector2(w, h);
-                    rt.position = new Vector3(w / 2f, h / 2f, 0);
-                }
-            }
         }
     }
 
