@@ -179,6 +179,7 @@ public class TG_SettingMenu : MonoBehaviour
 		prevbloodColorButton.onClick.AddListener(delegate {
 			_SwitchBlood(prev);
 		});
+		bloodColorIndex = TG_Static.bloodColorIndex;
 		bloodColorImage.color = avaiableBloodColorList[TG_Static.bloodColorIndex];
 
 		// Back to menu
