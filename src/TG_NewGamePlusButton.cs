@@ -81,7 +81,7 @@ public class TG_NewGamePlusButton : MonoBehaviour
         SetBuyButtonAppearance();
     }
 
-    private void SetBuyButtonAppearance() {
+    public void SetBuyButtonAppearance() {
         if (buyButton.gameObject.activeSelf) {
             bool status = TG_NewGamePlusManager.IsFeatureCanBePurchased(featureType);
             if (status) {

@@ -182,12 +182,13 @@ public static class TG_NewGamePlusManager {
     }
 
     public static bool GetFeatureActivationStatusFromTempActivationData(TG_NewGamePlusType type, bool oneTimeOnly = false) {
+        bool val = tempActivationData[type];
         if (TG_Static.gameData.newGamePlusActivationSaveData.ContainsKey(type)) {
             if (oneTimeOnly) {
                 TG_Static.gameData.newGamePlusActivationSaveData[type] = false;
             }
         }
-        return tempActivationData[type];
+        return val;
     }
 
     public static int GetTokenAmount() {

@@ -67,9 +67,11 @@ public class TG_NewGamePlusUI : MonoBehaviour
         backButton.onClick.AddListener(action);
     }
 
-    // A click may have bought the feature with biohazard coins, so the main data is saved at once.
+    // A click may have bought the feature with biohazard coins, so every buy button follows the coins left
+    // and the main data is saved at once.
     private void FeatureButtonDown(TG_NewGamePlusType featureType)
     {
+        featureButtonList.ForEach(button => button.SetBuyButtonAppearance());
         ShowFeatureInformation(featureType);
         TG_SaveLoadManager.SaveMainData();
     }

@@ -73,11 +73,15 @@ public class BootMenuTests : IDisposable
         EngineHost.Run(0.1f);
     }
 
-    private void StartNewGameInSlot(int slot, bool withTutorial)
+    private void StartNewGameInSlot(int slot, bool withTutorial, params string[] buy)
     {
         Click("Canvas/MainMenu/PlayButton");
         ClickSlot(slot);
         Assert.True(Find("Canvas/NewGamePlus").activeInHierarchy);
+        foreach (string feature in buy)
+        {
+            Click("Canvas/NewGamePlus/Features/" + feature + "/BuyHolder/BuyButton");
+        }
         if (!withTutorial)
         {
             Click("Canvas/NewGamePlus/Features/TUTORIAL_STATUS/ActivationHolder/ActivationButton");
@@ -227,6 +231,28 @@ public class BootMenuTests : IDisposable
         Start();
         Assert.Equal(2, TG_Static.mainData.biohazardCoin);
         Assert.True(TG_NewGamePlusManager.GetFeaturePurchaseStatus(TG_NewGamePlusType.STARTING_MONEY));
+    }
+
+    [Fact]
+    public void NewGamePlusFeatureThatCannotBePaidForStaysUnboughtAndOff()
+    {
+        StartInMenu();
+        TG_Static.mainData.biohazardCoin = 2;
+        TG_Static.mainData.playerExp = 500000;
+        StartNewGameInSlot(0, false, "STARTING_MONEY", "CURE_PROGRESS");
+
+        Assert.False(TG_Static.mainData.newGamePlusPurchaseSaveData[TG_NewGamePlusType.CURE_PROGRESS]);
+        Assert.False(TG_Static.gameData.newGamePlusActivationSaveData[TG_NewGamePlusType.CURE_PROGRESS]);
+    }
+
+    [Fact]
+    public void StartingMoneyPaysAtANewGame()
+    {
+        StartInMenu();
+        TG_Static.mainData.biohazardCoin = 1;
+        StartNewGameInSlot(0, false, "STARTING_MONEY");
+
+        Assert.Equal(10500, TG_Static.gameData.GetRemainingMoney());
     }
 
     [Fact]
