@@ -606,7 +606,10 @@ public class TG_DnaUpgradePanel : TG_LabPanel
             {
                 TG_Static.gameData.UseDNA(TG_Static.dnaUpgradeList.shufflePrice);
                 labManager.UpdateDnaText(TG_Static.dnaUpgradeList.shufflePrice, false);
-                EnableShuffleButton();
+                if (TG_Static.gameData.GetRemainingDNA() < TG_Static.dnaUpgradeList.shufflePrice)
+                {
+                    DisableShuffleButton();
+                }
                 canUse = true;
             }
             else
