@@ -198,6 +198,24 @@ public class LabTests
     }
 
     [Fact]
+    public void BuyingTheLastDnaAZombieNeedsUnlocksIt()
+    {
+        EnterLab(() =>
+        {
+            AllTabsOpen();
+            TG_Static.gameData.dnaSaveDataList[TG_DnaType.THICK_SKINNED].isEquiped = true;
+            TG_Static.gameData.dnaSaveDataList[TG_DnaType.UNSTABLE_BELLY].isDrawn = true;
+        });
+        Click("LabCanvas/Navigation/NavDnaUpgradeButton");
+        ClickOn(UnityEngine.Object.FindObjectOfType<TG_DnaUpgradePanel>().drawnDnaUIList[0]);
+        Assert.True(TG_Static.gameData.GetZombieSaveData(TG_CharacterZombieType.Blobber).isLocked);
+
+        Click("LabCanvas/InfoPanel/BuyButton");
+        EngineHost.Run(3f);
+        Assert.False(TG_Static.gameData.GetZombieSaveData(TG_CharacterZombieType.Blobber).isLocked);
+    }
+
+    [Fact]
     public void ZombiesAreCraftedAndLevelledUp()
     {
         EnterLab(AllTabsOpen);

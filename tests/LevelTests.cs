@@ -116,6 +116,25 @@ public class LevelTests
     }
 
     [Fact]
+    public void ASpawnedChubbyCountsForTheMissionThatNamesIt()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_Static.gameData.startTrackingGameStatistic = true;
+        });
+        TG_GameManager gm = StartLevel();
+        float[] clown = TG_Static.temp.missionProgress.uniqueZombieMissionProgressList.Find(m => m.uniqueZombieMissionData.targetZombie == TG_CharacterZombieType.Clown).uniqueZombieMissionSaveData.missionProgress;
+
+        ClickMap(FirstHuman(gm));
+        EngineHost.Key(KeyCode.Alpha7);
+        EngineHost.Run(0.1f);
+        ClickMap(Vector3.zero);
+
+        Assert.Equal(1f, clown[1]);
+    }
+
+    [Fact]
     public void ClickWithNoVirusLeftSpawnsNothing()
     {
         BootInto("TG_GameScene", () => SetUpCity(6));
@@ -211,11 +230,12 @@ public class LevelTests
     [Fact]
     public void AutoFpsPicksAQualityAndGoesToTheMenu()
     {
-        BootInto("TG_AutoFPS");
+        BootInto("TG_AutoFPS", () => TG_Static.quality = null);
         Assert.True(GameRun.Until(() => SceneManager.GetActiveScene().name == "TG_Menu", 20f));
 
+        Assert.Equal(QualitySettings.names[QualitySettings.GetQualityLevel()], TG_Static.quality);
+        EngineHost.Boot(null, EngineHost.DataDir, 1);
         Assert.Equal(1, PlayerPrefs.GetInt("hasSetAutoFPS"));
-        Assert.Contains(TG_Static.quality, TG_SettingMenu.avaiableQualityList);
     }
 
     [Fact]
