@@ -73,11 +73,15 @@ public class BootMenuTests : IDisposable
         EngineHost.Run(0.1f);
     }
 
-    private void StartNewGameInSlot(int slot, bool withTutorial)
+    private void StartNewGameInSlot(int slot, bool withTutorial, params string[] buy)
     {
         Click("Canvas/MainMenu/PlayButton");
         ClickSlot(slot);
         Assert.True(Find("Canvas/NewGamePlus").activeInHierarchy);
+        foreach (string feature in buy)
+        {
+            Click("Canvas/NewGamePlus/Features/" + feature + "/BuyHolder/BuyButton");
+        }
         if (!withTutorial)
         {
             Click("Canvas/NewGamePlus/Features/TUTORIAL_STATUS/ActivationHolder/ActivationButton");
@@ -230,6 +234,28 @@ public class BootMenuTests : IDisposable
     }
 
     [Fact]
+    public void NewGamePlusFeatureThatCannotBePaidForStaysUnboughtAndOff()
+    {
+        StartInMenu();
+        TG_Static.mainData.biohazardCoin = 2;
+        TG_Static.mainData.playerExp = 500000;
+        StartNewGameInSlot(0, false, "STARTING_MONEY", "CURE_PROGRESS");
+
+        Assert.False(TG_Static.mainData.newGamePlusPurchaseSaveData[TG_NewGamePlusType.CURE_PROGRESS]);
+        Assert.False(TG_Static.gameData.newGamePlusActivationSaveData[TG_NewGamePlusType.CURE_PROGRESS]);
+    }
+
+    [Fact]
+    public void StartingMoneyPaysAtANewGame()
+    {
+        StartInMenu();
+        TG_Static.mainData.biohazardCoin = 1;
+        StartNewGameInSlot(0, false, "STARTING_MONEY");
+
+        Assert.Equal(10500, TG_Static.gameData.GetRemainingMoney());
+    }
+
+    [Fact]
     public void DeleteASaveSlot()
     {
         StartInMenu();
@@ -326,6 +352,7 @@ public class BootMenuTests : IDisposable
         StartInMenu();
         StartNewGameInSlot(1, withTutorial: false);
         TG_Static.gameData.day = 10;
+        TG_Static.gameData.hasPickStartingContinent = true;
         TG_Static.gameData.startTrackingGameStatistic = true;
         TG_Static.gameData.citySaveDataDictionary = new TG_Dictionary_string_TG_CitySaveData();
         TG_SaveLoadManager.SaveCurrentGameData();
