@@ -36,8 +36,8 @@ public class BootMenuTests : IDisposable
     private void StartInMenu()
     {
         Start();
-        EngineHost.Run(4f);
-        Assert.Equal("TG_Menu", SceneManager.GetActiveScene().name);
+        Assert.True(GameRun.Until(() => SceneManager.GetActiveScene().name == "TG_Menu", 10f));
+        EngineHost.Run(1f);
     }
 
     private static GameObject Find(string path)
@@ -143,7 +143,9 @@ public class BootMenuTests : IDisposable
     public void SplashAndTrailerLeadToTheMenu()
     {
         Start();
-        EngineHost.Run(0.6f);
+        EngineHost.Run(3.9f);
+        Assert.Equal("TG_SplashScene", SceneManager.GetActiveScene().name);
+        EngineHost.Run(0.4f);
         Assert.Equal("TG_IdleTrailer", SceneManager.GetActiveScene().name);
 
         EngineHost.Key(KeyCode.Space);

@@ -100,6 +100,22 @@ public class LevelTests
     }
 
     [Fact]
+    public void ThePanicNewsPoliceWaveArrivesDuringTheLevel()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_SO_Event[] outbreak = TG_Static.chaosSettingRegion[0].eventContainer[0].events;
+            TG_EventManager.AddNewEvent(Array.Find(outbreak, e => e is TG_SO_EventAddHuman), "TestContinent", false);
+        });
+        TG_GameManager gm = StartLevel();
+
+        ClickMap(FirstHuman(gm));
+        Assert.True(GameRun.Until(() => gm.charaManager.humanPopulation > 6, 30f));
+        Assert.Contains(gm.charaManager.humanList, h => h.name.StartsWith("HUMAN_Police"));
+    }
+
+    [Fact]
     public void VirusClickInfectsHumansAndUsesACharge()
     {
         BootInto("TG_GameScene", () => SetUpCity(6));

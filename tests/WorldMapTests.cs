@@ -473,6 +473,7 @@ public class WorldMapTests : IDisposable
         BootInto("TG_WorldMapScene", () => SavedRun((name, save) =>
         {
             save.unlocked = name == "America-NewYork" || name == "America-Miami";
+            save.SetInfectionValues(0);
             save.cityLevel = save.unlocked ? 3 : 0;
         }));
         int zombies = TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Common].counter;
