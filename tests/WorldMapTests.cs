@@ -416,7 +416,7 @@ public class WorldMapTests : IDisposable
 
         Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 10f));
         string headline = Find("WorldMap/News/Screen/NewsPanel/Headline").GetComponent<Text>().text;
-        Assert.Contains(headline, new[] { "HEAT WAVE", "STORM IN AMERICA", "MARKET CRASH" });
+        Assert.Contains(headline, new[] { "HEAT WAVE", "STORM IN AMERICA", "MARKET CRASH", "BLOOD MOON" });
         Assert.Contains(TG_Static.temp.listEvent, e => e is TG_SO_EventDuration);
 
         Click("WorldMap/News/Screen/ContinueButton");
