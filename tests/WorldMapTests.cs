@@ -472,7 +472,7 @@ public class WorldMapTests : IDisposable
 
         Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 10f));
         string headline = Find("WorldMap/News/Screen/NewsPanel/Headline").GetComponent<Text>().text;
-        Assert.Contains(headline, new[] { "HEAT WAVE", "STORM IN AMERICA", "MARKET CRASH" });
+        Assert.Contains(headline, new[] { "HEAT WAVE", "STORM IN AMERICA", "MARKET CRASH", "BLOOD MOON" });
         Assert.Contains(TG_Static.temp.listEvent, e => e is TG_SO_EventDuration);
 
         Click("WorldMap/News/Screen/ContinueButton");
@@ -563,6 +563,7 @@ public class WorldMapTests : IDisposable
         BootInto("TG_WorldMapScene", () => SavedRun((name, save) =>
         {
             save.unlocked = name == "America-NewYork" || name == "America-Miami";
+            save.SetInfectionValues(0);
             save.cityLevel = save.unlocked ? 3 : 0;
         }));
         int zombies = TG_Static.gameData.zombieSaveDataList[TG_CharacterZombieType.Common].counter;
