@@ -147,7 +147,7 @@ public class BootMenuTests : IDisposable
     public void SplashAndTrailerLeadToTheMenu()
     {
         Start();
-        EngineHost.Run(3.9f);
+        EngineHost.Run(5.9f);
         Assert.Equal("TG_SplashScene", SceneManager.GetActiveScene().name);
         EngineHost.Run(0.4f);
         Assert.Equal("TG_IdleTrailer", SceneManager.GetActiveScene().name);
