@@ -26,10 +26,7 @@ namespace UnityEngine.EventSystems
     public abstract class AbstractEventData
     {
         protected bool m_Used;
-
-        public virtual bool used => m_Used;
         public virtual void Use() => m_Used = true;
-        public virtual void Reset() => m_Used = false;
     }
 
     public class BaseEventData : AbstractEventData
@@ -39,12 +36,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
             m_EventSystem = eventSystem;
-        }
-
-        public GameObject selectedObject
-        {
-            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
-            set => m_EventSystem?.SetSelectedGameObject(value);
         }
     }
 
@@ -58,7 +49,6 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
         public InputButton button { get; set; }
-        public int pointerId { get; set; } = -1;
         public int clickCount { get; set; }
         public float clickTime { get; set; }
         public bool eligibleForClick { get; set; }
@@ -83,12 +73,6 @@ namespace UnityEngine.EventSystems
         public Vector2 screenPosition;
 
         public GameObject gameObject { get => m_GameObject; set => m_GameObject = value; }
-        public bool isValid => module != null && m_GameObject != null;
-
-        public void Clear()
-        {
-            this = default;
-        }
 
         public override string ToString() => "Name: " + (m_GameObject != null ? m_GameObject.name : "null") + " depth: " + depth;
     }
@@ -109,11 +93,6 @@ namespace UnityEngine.EventSystems
 
         private void OnDisable() => active.Remove(this);
     }
-
-    // The pointer is run by EventSystem itself; input modules are holders so that scenes can name them.
-    public abstract class BaseInputModule : UIBehaviour { }
-    public abstract class PointerInputModule : BaseInputModule { }
-    public class StandaloneInputModule : PointerInputModule { }
 
     public static class ExecuteEvents
     {
@@ -204,10 +183,6 @@ namespace UnityEngine.EventSystems
         private static readonly PointerState[] buttons = { new PointerState(), new PointerState(), new PointerState() };
         private static GameObject hovered;
         private static Vector2 lastPosition;
-
-        [SerializeField] private GameObject m_FirstSelected;
-        [SerializeField] private bool m_sendNavigationEvents = true;
-        [SerializeField] private int m_DragThreshold = 10;
         [NonSerialized] private GameObject selected;
 
         private sealed class PointerState
@@ -253,11 +228,6 @@ namespace UnityEngine.EventSystems
                 systems.Insert(0, value);
             }
         }
-
-        public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
-        public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
-        public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
-        public GameObject currentSelectedGameObject => selected;
 
         public void SetSelectedGameObject(GameObject selected)
         {
@@ -525,25 +495,12 @@ namespace UnityEngine.UI
         public virtual Material material { get => m_Material; set => m_Material = value; }
         public Canvas canvas => GetComponentInParent<Canvas>();
         public RectTransform rectTransform => transform as RectTransform;
-        public int depth => -1;
 
         public virtual void SetNativeSize() { }
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = m_Color;
-            c.a = alpha;
-            color = c;
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
     }
 
     public class TextGenerator
@@ -560,38 +517,25 @@ namespace UnityEngine.UI
         public int fontSizeUsedForBestFit => owner == null ? 0 : owner.resizeTextForBestFit ? Mathf.Clamp(owner.fontSize, owner.resizeTextMinSize, owner.resizeTextMaxSize) : owner.fontSize;
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
-
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
         [SerializeField] private Font m_Font;
         [SerializeField] private int m_FontSize = 14;
-        [SerializeField] private FontStyle m_FontStyle;
         [SerializeField] private TextAnchor m_Alignment;
         [SerializeField] private bool m_BestFit;
         [SerializeField] private int m_MinSize = 10;
         [SerializeField] private int m_MaxSize = 40;
-        [SerializeField] private bool m_RichText = true;
         [SerializeField] private float m_LineSpacing = 1f;
-        [SerializeField] private HorizontalWrapMode m_HorizontalOverflow;
-        [SerializeField] private VerticalWrapMode m_VerticalOverflow;
         [NonSerialized] private TextGenerator generator;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get => m_Font; set => m_Font = value; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
-        public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
         public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
         public bool resizeTextForBestFit { get => m_BestFit; set => m_BestFit = value; }
         public int resizeTextMinSize { get => m_MinSize; set => m_MinSize = value; }
         public int resizeTextMaxSize { get => m_MaxSize; set => m_MaxSize = value; }
-        public bool supportRichText { get => m_RichText; set => m_RichText = value; }
-        public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
-        public HorizontalWrapMode horizontalOverflow { get => m_HorizontalOverflow; set => m_HorizontalOverflow = value; }
-        public VerticalWrapMode verticalOverflow { get => m_VerticalOverflow; set => m_VerticalOverflow = value; }
         public TextGenerator cachedTextGenerator => generator ?? (generator = new TextGenerator(this));
         public float preferredWidth => m_Text.Length * m_FontSize * 0.5f;
         public float preferredHeight => m_FontSize * m_LineSpacing * m_Text.Split('\n').Length;
@@ -600,25 +544,16 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private Type m_Type;
-        [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] private float m_FillAmount = 1f;
-        [SerializeField] private bool m_FillClockwise = true;
-        [SerializeField] private int m_FillOrigin;
         [NonSerialized] private Sprite m_OverrideSprite;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Sprite overrideSprite { get => m_OverrideSprite ?? m_Sprite; set => m_OverrideSprite = value; }
         public Type type { get => m_Type; set => m_Type = value; }
-        public bool preserveAspect { get => m_PreserveAspect; set => m_PreserveAspect = value; }
-        public FillMethod fillMethod { get => m_FillMethod; set => m_FillMethod = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public bool fillClockwise { get => m_FillClockwise; set => m_FillClockwise = value; }
-        public int fillOrigin { get => m_FillOrigin; set => m_FillOrigin = value; }
 
         public override void SetNativeSize()
         {
@@ -640,12 +575,10 @@ namespace UnityEngine.UI
         [SerializeField] private Sprite m_HighlightedSprite;
         [SerializeField] private Sprite m_PressedSprite;
         [SerializeField] private Sprite m_SelectedSprite;
-        [SerializeField] private Sprite m_DisabledSprite;
 
         public Sprite highlightedSprite { get => m_HighlightedSprite; set => m_HighlightedSprite = value; }
         public Sprite pressedSprite { get => m_PressedSprite; set => m_PressedSprite = value; }
         public Sprite selectedSprite { get => m_SelectedSprite; set => m_SelectedSprite = value; }
-        public Sprite disabledSprite { get => m_DisabledSprite; set => m_DisabledSprite = value; }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -653,12 +586,10 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private SpriteState m_SpriteState;
         [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Transition transition { get => m_Transition; set => m_Transition = value; }
         public SpriteState spriteState { get => m_SpriteState; set => m_SpriteState = value; }
         public Graphic targetGraphic { get => m_TargetGraphic ? m_TargetGraphic : GetComponent<Graphic>(); set => m_TargetGraphic = value; }
         public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
@@ -733,8 +664,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
         private void Set(bool value, bool sendCallback)
         {
             if (m_IsOn == value)
@@ -769,8 +698,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public Direction direction { get => m_Direction; set => m_Direction = value; }
         public SliderEvent onValueChanged { get => m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent()); set => m_OnValueChanged = value; }
 
         public float minValue
@@ -793,16 +720,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool wholeNumbers
-        {
-            get => m_WholeNumbers;
-            set
-            {
-                m_WholeNumbers = value;
-                Set(m_Value, true);
-            }
-        }
-
         public virtual float value
         {
             get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
@@ -814,8 +731,6 @@ namespace UnityEngine.UI
             get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
             set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
         }
-
-        public void SetValueWithoutNotify(float input) => Set(input, false);
 
         private void Set(float input, bool sendCallback)
         {
@@ -893,41 +808,8 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] private RectTransform m_Content;
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
         [SerializeField] private Scrollbar m_HorizontalScrollbar;
-        [SerializeField] private Scrollbar m_VerticalScrollbar;
-
-        public RectTransform content { get => m_Content; set => m_Content = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
         public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set => m_HorizontalScrollbar = value; }
-        public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set => m_VerticalScrollbar = value; }
-
-        public float horizontalNormalizedPosition
-        {
-            get => m_HorizontalScrollbar != null ? m_HorizontalScrollbar.value : 0f;
-            set
-            {
-                if (m_HorizontalScrollbar != null)
-                {
-                    m_HorizontalScrollbar.value = value;
-                }
-            }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get => m_VerticalScrollbar != null ? m_VerticalScrollbar.value : 0f;
-            set
-            {
-                if (m_VerticalScrollbar != null)
-                {
-                    m_VerticalScrollbar.value = value;
-                }
-            }
-        }
     }
 
     public class Dropdown : Selectable, IPointerClickHandler
@@ -942,8 +824,6 @@ namespace UnityEngine.UI
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
             public string text { get => m_Text; set => m_Text = value; }
             public Sprite image { get => m_Image; set => m_Image = value; }
@@ -953,8 +833,6 @@ namespace UnityEngine.UI
         [SerializeField] private int m_Value;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
-
-        public Text captionText { get => m_CaptionText; set => m_CaptionText = value; }
         public List<OptionData> options { get => m_Options ?? (m_Options = new List<OptionData>()); set => m_Options = value; }
         public DropdownEvent onValueChanged { get => m_OnValueChanged ?? (m_OnValueChanged = new DropdownEvent()); set => m_OnValueChanged = value; }
 
@@ -982,22 +860,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> options)
-        {
-            foreach (var s in options)
-            {
-                this.options.Add(new OptionData(s));
-            }
-            RefreshShownValue();
-        }
-
         // Without a drop-down list on screen, a click picks the next option.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
@@ -1017,7 +879,6 @@ namespace UnityEngine.UI
         [SerializeField] private TextAnchor m_ChildAlignment;
 
         public RectOffset padding { get => m_Padding ?? (m_Padding = new RectOffset()); set => m_Padding = value; }
-        public TextAnchor childAlignment { get => m_ChildAlignment; set => m_ChildAlignment = value; }
 
         protected RectTransform rectTransform => transform as RectTransform;
 
@@ -1066,8 +927,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_ChildForceExpandHeight = true;
 
         public float spacing { get => m_Spacing; set => m_Spacing = value; }
-        public bool childForceExpandWidth { get => m_ChildForceExpandWidth; set => m_ChildForceExpandWidth = value; }
-        public bool childForceExpandHeight { get => m_ChildForceExpandHeight; set => m_ChildForceExpandHeight = value; }
 
         internal abstract bool Vertical { get; }
 
@@ -1150,7 +1009,6 @@ namespace UnityEngine.UI
 
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
-        public Constraint constraint { get => m_Constraint; set => m_Constraint = value; }
         public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Math.Max(1, value); }
 
         private int Columns(int count)
@@ -1210,7 +1068,6 @@ namespace UnityEngine.UI
         [SerializeField] private FitMode m_VerticalFit;
 
         public FitMode horizontalFit { get => m_HorizontalFit; set => m_HorizontalFit = value; }
-        public FitMode verticalFit { get => m_VerticalFit; set => m_VerticalFit = value; }
 
         internal void Fit()
         {
@@ -1270,33 +1127,15 @@ namespace UnityEngine.UI
         }
     }
 
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-
-        [SerializeField] private ScaleMode m_UiScaleMode;
-        [SerializeField] private Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
-
-        public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
-        public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
-    }
-
     // Clips raycasts of the graphics under it to its own rect.
     public class Mask : UIBehaviour
     {
-        [SerializeField] private bool m_ShowMaskGraphic = true;
-
-        public bool showMaskGraphic { get => m_ShowMaskGraphic; set => m_ShowMaskGraphic = value; }
     }
 
     public class RectMask2D : UIBehaviour { }
 
     public class GraphicRaycaster : BaseRaycaster
     {
-        [SerializeField] private bool m_IgnoreReversedGraphics = true;
-
-        public bool ignoreReversedGraphics { get => m_IgnoreReversedGraphics; set => m_IgnoreReversedGraphics = value; }
-
         // Appends the graphics of this canvas under the pointer, topmost first.
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
@@ -1421,13 +1260,6 @@ namespace UnityEngine.UI
 
     public class Shadow : BaseMeshEffect
     {
-        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] private bool m_UseGraphicAlpha = true;
-
-        public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
-        public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set => m_UseGraphicAlpha = value; }
     }
 
     public class Outline : Shadow { }
@@ -1445,18 +1277,8 @@ namespace UnityEngine
 
         public RectOffset() { }
 
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            m_Left = left;
-            m_Right = right;
-            m_Top = top;
-            m_Bottom = bottom;
-        }
-
         public int left { get => m_Left; set => m_Left = value; }
-        public int right { get => m_Right; set => m_Right = value; }
         public int top { get => m_Top; set => m_Top = value; }
-        public int bottom { get => m_Bottom; set => m_Bottom = value; }
         public int horizontal => m_Left + m_Right;
         public int vertical => m_Top + m_Bottom;
     }
@@ -1469,13 +1291,10 @@ namespace UnityEngine.Video
     public sealed class VideoClip : Object
     {
         [SerializeField] private double m_Length = 1.0;
-        [SerializeField] private double m_FrameRate = 30.0;
 
         private VideoClip() { }
 
         public double length { get => m_Length; private set => m_Length = value; }
-        public double frameRate => m_FrameRate;
-        public ulong frameCount => (ulong)Math.Round(m_Length * m_FrameRate);
     }
 
     // Plays in real time: time advances while playing; at the clip's end loopPointReached fires and
@@ -1497,38 +1316,15 @@ namespace UnityEngine.Video
 
         public event EventHandler loopPointReached;
         public event EventHandler started;
-        public event EventHandler prepareCompleted;
 
         public VideoClip clip { get => m_Clip; set => m_Clip = value; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-        public bool isLooping { get => m_Looping; set => m_Looping = value; }
-        public float playbackSpeed { get => m_PlaybackSpeed; set => m_PlaybackSpeed = value; }
         public VideoAudioOutputMode audioOutputMode { get => m_AudioOutputMode; set => m_AudioOutputMode = value; }
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isPrepared => m_Clip != null;
         public double length => m_Clip != null ? m_Clip.length : 0.0;
-        public double frameRate => m_Clip != null ? m_Clip.frameRate : 0.0;
-        public ulong frameCount => m_Clip != null ? m_Clip.frameCount : 0UL;
 
         public double time
         {
             get => playTime;
             set => playTime = Math.Max(0.0, Math.Min(value, length));
-        }
-
-        public long frame
-        {
-            get => (long)Math.Floor(playTime * frameRate);
-            set => time = frameRate > 0 ? value / frameRate : 0.0;
-        }
-
-        public void Prepare()
-        {
-            if (m_Clip != null)
-            {
-                prepareCompleted?.Invoke(this);
-            }
         }
 
         public void Play()
@@ -1546,15 +1342,6 @@ namespace UnityEngine.Video
             paused = false;
         }
 
-        public void Pause()
-        {
-            autoPlayPending = false;
-            if (playing)
-            {
-                paused = true;
-            }
-        }
-
         public void Stop()
         {
             autoPlayPending = false;
@@ -1565,7 +1352,6 @@ namespace UnityEngine.Video
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled) { }
         public void SetTargetAudioSource(ushort trackIndex, AudioSource source) => audioTargets[trackIndex] = source;
-        public AudioSource GetTargetAudioSource(ushort trackIndex) => audioTargets.TryGetValue(trackIndex, out var s) ? s : null;
 
         private void OnEnable()
         {
@@ -1614,8 +1400,6 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName) => AnalyticsResult.Ok;
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => AnalyticsResult.Ok;
     }
 }
