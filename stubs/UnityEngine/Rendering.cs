@@ -10,12 +10,9 @@ namespace UnityEngine
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material[] m_Materials = new Material[0];
         [SerializeField] private int m_SortingOrder;
-        [SerializeField] private string m_SortingLayerName = "Default";
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
-        public bool isVisible => m_Enabled && gameObject != null && gameObject.activeInHierarchy;
 
         [NonSerialized] private Material ownedMaterial;
 
@@ -132,23 +129,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         [SerializeField] private Vector3[] m_Positions = new Vector3[0];
-        [SerializeField] private float m_StartWidth = 1f;
-        [SerializeField] private float m_EndWidth = 1f;
-        [SerializeField] private Color m_StartColor = Color.white;
-        [SerializeField] private Color m_EndColor = Color.white;
-        [SerializeField] private bool m_UseWorldSpace = true;
-
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, Math.Max(0, value));
-        }
-
-        public float startWidth { get => m_StartWidth; set => m_StartWidth = value; }
-        public float endWidth { get => m_EndWidth; set => m_EndWidth = value; }
-        public Color startColor { get => m_StartColor; set => m_StartColor = value; }
-        public Color endColor { get => m_EndColor; set => m_EndColor = value; }
-        public bool useWorldSpace { get => m_UseWorldSpace; set => m_UseWorldSpace = value; }
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -159,10 +139,6 @@ namespace UnityEngine
             }
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => m_Positions[index];
-
-        public void SetPositions(Vector3[] positions) => m_Positions = (Vector3[])positions.Clone();
     }
 
     public struct CombineInstance
@@ -204,7 +180,6 @@ namespace UnityEngine
         public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])(value ?? new Vector3[0]).Clone(); }
         public Vector2[] uv { get => (Vector2[])m_Uv.Clone(); set => m_Uv = (Vector2[])(value ?? new Vector2[0]).Clone(); }
         public int[] triangles { get => (int[])m_Triangles.Clone(); set => m_Triangles = (int[])(value ?? new int[0]).Clone(); }
-        public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get; set; }
 
         public void Clear()
@@ -309,8 +284,6 @@ namespace UnityEngine
 
         private Texture2D() : this(4, 4) { }
 
-        public TextureFormat format => m_Format;
-
         public override int width { get => m_Width; set { } }
         public override int height { get => m_Height; set { } }
 
@@ -339,8 +312,6 @@ namespace UnityEngine
         }
 
         public Color GetPixel(int x, int y) => pixels[Index(x, y)];
-
-        public Color[] GetPixels() => (Color[])pixels.Clone();
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -398,8 +369,6 @@ namespace UnityEngine
 
         public void Apply() { }
 
-        public void Apply(bool updateMipmaps) { }
-
         // The headless screen is blank: reading it gives opaque black.
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -431,10 +400,8 @@ namespace UnityEngine
         public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
         public Rect textureRect => m_Rect;
-        public Vector2 textureRectOffset => Vector2.zero;
         public Vector2 pivot => m_Pivot;
         public float pixelsPerUnit => m_PixelsPerUnit;
-        public bool packed => false;
 
         public Bounds bounds
         {
@@ -474,8 +441,6 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         private Shader() { }
-
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
@@ -516,12 +481,7 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => colors[name] = value;
         public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : default;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
-        public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name);
-        public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public class Font : Object
@@ -540,8 +500,6 @@ namespace UnityEngine
         public int advance { get; set; }
     }
 
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public sealed class Camera : Behaviour
     {
         private static readonly List<Camera> cameras = new List<Camera>();
@@ -550,12 +508,6 @@ namespace UnityEngine
         [SerializeField] private bool m_Orthographic = true;
         [SerializeField] private float m_OrthographicSize = 5f;
         [SerializeField] private float m_FieldOfView = 60f;
-        [SerializeField] private float m_NearClipPlane = 0.3f;
-        [SerializeField] private float m_FarClipPlane = 1000f;
-        [SerializeField] private float m_Depth;
-        [SerializeField] private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-        [SerializeField] private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-        [SerializeField] private int m_CullingMask = -1;
         [NonSerialized] private float aspectOverride = -1f;
 
         static Camera()
@@ -602,28 +554,16 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current => main;
-
         public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-        public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
-        public float depth { get => m_Depth; set => m_Depth = value; }
-        public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
-        public CameraClearFlags clearFlags { get => m_ClearFlags; set => m_ClearFlags = value; }
-        public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public Rect pixelRect => new Rect(0f, 0f, Screen.width, Screen.height);
 
         public float aspect
         {
             get => aspectOverride > 0f ? aspectOverride : (float)Screen.width / Math.Max(1, Screen.height);
             set => aspectOverride = value;
         }
-
-        public void ResetAspect() => aspectOverride = -1f;
 
         // Half the view's height and width in world units at the given view depth.
         private Vector2 HalfView(float depthFromCamera)
@@ -652,21 +592,6 @@ namespace UnityEngine
             float vy = half.y != 0f ? local.y / half.y : 0f;
             return new Vector3((vx + 1f) * 0.5f * pixelWidth, (vy + 1f) * 0.5f * pixelHeight, local.z);
         }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position) =>
-            ScreenToWorldPoint(new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z));
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Math.Max(1, pixelWidth), s.y / Math.Max(1, pixelHeight), s.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position) =>
-            new Vector3(position.x / Math.Max(1, pixelWidth), position.y / Math.Max(1, pixelHeight), position.z);
-
-        public Vector3 ViewportToScreenPoint(Vector3 position) =>
-            new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
 
         private void OnEnable()
         {
@@ -700,12 +625,10 @@ namespace UnityEngine
     public sealed class AnimationClip : Motion
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private float m_FrameRate = 60f;
 
         public AnimationClip() { }
 
         public float length { get => m_Length; set => m_Length = value; }
-        public float frameRate { get => m_FrameRate; set => m_FrameRate = value; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -735,12 +658,7 @@ namespace UnityEngine
         }
 
         public float length => m_Length;
-        public float normalizedTime => m_NormalizedTime;
         public float speed => m_Speed;
-        public bool loop => m_Loop;
-        public int shortNameHash => m_Name;
-        public int fullPathHash => m_Path;
-        public bool IsName(string name) => Animator.StringToHash(name) == m_Name || Animator.StringToHash(name) == m_Path;
     }
 
     // Holds parameters and one current state whose normalized time advances with the frames.
@@ -769,7 +687,6 @@ namespace UnityEngine
         }
 
         public float speed { get => m_Speed; set => m_Speed = value; }
-        public bool isInitialized => m_Controller != null && isActiveAndEnabled;
 
         public static int StringToHash(string name)
         {
@@ -785,15 +702,8 @@ namespace UnityEngine
         }
 
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
-
-        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
 
         public void Play(string stateName, int layer, float normalizedTime)
@@ -849,18 +759,10 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private int m_Frequency = 44100;
-        [SerializeField] private int m_Channels = 1;
 
         private AudioClip() { }
 
         public float length => m_Length;
-        public int frequency => m_Frequency;
-        public int channels => m_Channels;
-        public int samples => (int)(m_Length * m_Frequency);
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f, m_Frequency = frequency, m_Channels = channels };
     }
 
     // Plays in real time: isPlaying stays true until the clip's length (scaled by pitch) has elapsed, or forever when looping.
@@ -870,7 +772,6 @@ namespace UnityEngine
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Mute;
         [SerializeField] private bool m_PlayOnAwake = true;
         [NonSerialized] private bool playing;
         [NonSerialized] private bool paused;
@@ -881,8 +782,6 @@ namespace UnityEngine
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool mute { get => m_Mute; set => m_Mute = value; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
         public bool isPlaying => (playing && !paused) || oneShotRemaining > 0f;
 
         public float time
@@ -909,20 +808,6 @@ namespace UnityEngine
             paused = false;
             playTime = 0f;
             oneShotRemaining = 0f;
-        }
-
-        public void Pause() => paused = true;
-        public void UnPause() => paused = false;
-
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !isActiveAndEnabled)
-            {
-                return;
-            }
-            oneShotRemaining = Math.Max(oneShotRemaining, clip.length / Math.Max(Math.Abs(m_Pitch), 0.01f));
         }
 
         private void OnEnable()
@@ -988,10 +873,7 @@ namespace UnityEngine
         [NonSerialized] private float elapsed;
 
         public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
         public float time => elapsed;
-        public int particleCount => 0;
 
         public MainModule main => new MainModule(this);
         public ShapeModule shape => new ShapeModule(this);
@@ -1020,24 +902,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void Stop() => Stop(true);
-
-        public void Stop(bool withChildren)
-        {
-            playing = false;
-            paused = false;
-            if (withChildren)
-            {
-                foreach (var child in ChildSystems())
-                {
-                    child.Stop(false);
-                }
-            }
-        }
-
-        public void Pause() => paused = true;
-        public void Clear() { }
 
         public int GetParticles(Particle[] particles) => 0;
 
@@ -1089,10 +953,7 @@ namespace UnityEngine
             }
 
             public float duration { get => system.m_Duration; set => system.m_Duration = value; }
-            public bool loop { get => system.m_Looping; set => system.m_Looping = value; }
-            public bool playOnAwake { get => system.m_PlayOnAwake; set => system.m_PlayOnAwake = value; }
             public int maxParticles { get => system.m_MaxParticles; set => system.m_MaxParticles = value; }
-            public float simulationSpeed { get => system.m_SimulationSpeed; set => system.m_SimulationSpeed = value; }
         }
 
         public struct ShapeModule
@@ -1110,11 +971,6 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-            public float remainingLifetime { get; set; }
-            public float startLifetime { get; set; }
-            public float startSize { get; set; }
-            public Color32 startColor { get; set; }
         }
     }
 }
