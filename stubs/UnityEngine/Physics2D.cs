@@ -24,8 +24,6 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public Bounds bounds => Physics2D.ShapeOf(this).Bounds;
 
-        public bool OverlapPoint(Vector2 point) => Physics2D.ShapeOf(this).Contains(point);
-
         internal virtual Physics2D.Shape WorldShape() => Physics2D.Shape.Box(transform.position, Vector2.zero);
 
         internal void Invalidate() => cacheFrame = -1;
@@ -74,42 +72,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class CircleCollider2D : Collider2D
-    {
-        [SerializeField] private float m_Radius = 0.5f;
-
-        public float radius { get => m_Radius; set { m_Radius = value; Invalidate(); } }
-
-        internal override Physics2D.Shape WorldShape()
-        {
-            Transform t = transform;
-            Vector3 scale = t.lossyScale;
-            float r = m_Radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
-            return Physics2D.Shape.Circle(t.TransformPoint(offset), r);
-        }
-    }
-
-    public sealed class PolygonCollider2D : Collider2D
-    {
-        [SerializeField] private Vector2[] m_Points =
-        {
-            new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f),
-        };
-
-        public Vector2[] points { get => (Vector2[])m_Points.Clone(); set { m_Points = value ?? new Vector2[0]; Invalidate(); } }
-
-        internal override Physics2D.Shape WorldShape()
-        {
-            Transform t = transform;
-            var world = new Vector2[m_Points.Length];
-            for (int i = 0; i < world.Length; i++)
-            {
-                world[i] = t.TransformPoint(m_Points[i] + offset);
-            }
-            return world.Length > 0 ? Physics2D.Shape.FromPoints(world) : Physics2D.Shape.Box(t.position, Vector2.zero);
-        }
-    }
-
     public sealed class Rigidbody2D : Component
     {
         // Unity applies a Force over one fixed step of its default length.
@@ -118,28 +80,11 @@ namespace UnityEngine
         [SerializeField] private RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
         [SerializeField] private float m_Mass = 1f;
         [SerializeField] private float m_LinearDrag;
-        [SerializeField] private float m_AngularDrag = 0.05f;
-        [SerializeField] private float m_GravityScale = 1f;
         [SerializeField] private bool m_Simulated = true;
         [NonSerialized] private Vector2 m_Velocity;
-        [NonSerialized] private float m_AngularVelocity;
         [NonSerialized] private bool hasMoveTarget;
         [NonSerialized] private Vector2 moveTarget;
-
-        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public float angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
-        public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 0.0001f); }
         public float drag { get => m_LinearDrag; set => m_LinearDrag = Math.Max(value, 0f); }
-        public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = Math.Max(value, 0f); }
-        public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
-        public bool simulated { get => m_Simulated; set => m_Simulated = value; }
-        public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
-
-        public bool isKinematic
-        {
-            get => m_BodyType == RigidbodyType2D.Kinematic;
-            set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-        }
 
         public Vector2 position
         {
@@ -163,12 +108,6 @@ namespace UnityEngine
             }
             float scale = mode == ForceMode2D.Impulse ? 1f / m_Mass : ForceStep / m_Mass;
             m_Velocity += force * scale;
-        }
-
-        public void MovePosition(Vector2 position)
-        {
-            moveTarget = position;
-            hasMoveTarget = true;
         }
 
         internal void Step(float dt)
@@ -224,22 +163,14 @@ namespace UnityEngine
         }
 
         public Collider2D collider => m_Collider;
-        public Rigidbody2D rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Vector2 point { get => m_Point; set => m_Point = value; }
         public Vector2 normal { get => m_Normal; set => m_Normal = value; }
-        public Vector2 centroid { get => m_Centroid; set => m_Centroid = value; }
         public float distance { get => m_Distance; set => m_Distance = value; }
-        public float fraction { get => m_Fraction; set => m_Fraction = value; }
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
     }
 
     public class Physics2D
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         private static readonly List<Collider2D> colliders = new List<Collider2D>();
         private static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
@@ -280,10 +211,6 @@ namespace UnityEngine
 
         internal static void Unregister(Rigidbody2D b) => bodies.Remove(b);
 
-        // ---------- queries ----------
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
-
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
             Vector2 delta = end - start;
@@ -292,33 +219,10 @@ namespace UnityEngine
             return hits.Count > 0 ? hits[0] : default;
         }
 
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
-        {
-            Vector2 delta = end - start;
-            float length = delta.magnitude;
-            return Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask, false).ToArray();
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            var hits = Cast(origin, direction.normalized, distance, Vector2.zero, layerMask, true);
-            return hits.Count > 0 ? hits[0] : default;
-        }
-
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
             Cast(origin, direction.normalized, distance, Vector2.zero, layerMask, false).ToArray();
-
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction) =>
-            BoxCast(origin, size, angle, direction, Mathf.Infinity, DefaultRaycastLayers);
-
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance) =>
-            BoxCast(origin, size, angle, direction, distance, DefaultRaycastLayers);
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
         {
@@ -326,35 +230,11 @@ namespace UnityEngine
             return hits.Count > 0 ? hits[0] : default;
         }
 
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask, false).ToArray();
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            var found = Overlap(Shape.Box(point, Vector2.zero), layerMask, true);
-            return found.Count > 0 ? found[0] : null;
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape.Box(point, Vector2.zero), layerMask, false).ToArray();
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            var found = Overlap(Shape.Circle(point, radius), layerMask, true);
-            return found.Count > 0 ? found[0] : null;
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape.Circle(point, radius), layerMask, false).ToArray();
-
         public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
             var found = Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask, true);
             return found.Count > 0 ? found[0] : null;
         }
-
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask, false).ToArray();
 
         private static Vector2 BoxExtents(Vector2 size, float angle)
         {
@@ -592,7 +472,6 @@ namespace UnityEngine
             internal bool circle;
 
             internal static Shape Box(Vector2 center, Vector2 half) => new Shape { center = center, half = half };
-            internal static Shape Circle(Vector2 center, float radius) => new Shape { center = center, radius = radius, half = new Vector2(radius, radius), circle = true };
 
             internal static Shape FromPoints(Vector2[] points)
             {
