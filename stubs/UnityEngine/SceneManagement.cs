@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     // A listener wired in scene data: a method of a target object, with an optional fixed argument.
     [Serializable]
@@ -86,23 +85,10 @@ namespace UnityEngine.Events
         internal readonly List<Delegate> calls = new List<Delegate>();
 
         public void RemoveAllListeners() => calls.Clear();
-        public int GetPersistentEventCount() => persistentCalls.Count;
 
         internal void AddPersistent(Object target, string methodName, string argument)
         {
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = argument != null });
-        }
-
-        internal void InvokeAll(object[] args)
-        {
-            foreach (var p in persistentCalls.ToArray())
-            {
-                p.Invoke(args);
-            }
-            foreach (var d in calls.ToArray())
-            {
-                d.DynamicInvoke(args);
-            }
         }
     }
 
@@ -129,7 +115,6 @@ namespace UnityEngine.Events
     public abstract class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {
@@ -146,8 +131,6 @@ namespace UnityEngine.Events
 }
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
-
     public struct Scene
     {
         private readonly int sceneHandle;
@@ -158,23 +141,15 @@ namespace UnityEngine.SceneManagement
         }
 
         private SceneRecord Record => Engine.scenes.TryGetValue(sceneHandle, out var r) ? r : null;
-        public int handle => sceneHandle;
         public string name => Record?.name;
-        public int buildIndex => Record?.buildIndex ?? -1;
         public bool isLoaded => Record?.loaded ?? false;
-        public bool IsValid() => Record != null;
-        public static bool operator ==(Scene lhs, Scene rhs) => lhs.sceneHandle == rhs.sceneHandle;
-        public static bool operator !=(Scene lhs, Scene rhs) => lhs.sceneHandle != rhs.sceneHandle;
         public override bool Equals(object other) => other is Scene s && s.sceneHandle == sceneHandle;
         public override int GetHashCode() => sceneHandle;
     }
 
     public static class SceneManager
     {
-        public static int sceneCount => 1;
-        public static int sceneCountInBuildSettings => Engine.BuildScenes.Length;
         public static Scene GetActiveScene() => new Scene(Engine.active.handle);
-        public static Scene GetSceneAt(int index) => GetActiveScene();
 
         public static Scene GetSceneByName(string name)
         {
@@ -187,17 +162,11 @@ namespace UnityEngine.SceneManagement
             Engine.pendingLoad = sceneName;
         }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(Engine.BuildScenes[sceneBuildIndex]);
-
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation { sceneName = sceneName };
             Engine.asyncOps.Add(op);
             return op;
         }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => LoadSceneAsync(sceneName);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(Engine.BuildScenes[sceneBuildIndex]);
     }
 }
