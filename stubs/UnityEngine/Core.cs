@@ -100,25 +100,11 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)EngineClone.Instantiate(original, parent, worldPositionStays, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)EngineClone.Instantiate(original, null, true, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)EngineClone.Instantiate(original, parent, true, position, rotation);
-        public static Object Instantiate(Object original) => EngineClone.Instantiate(original, null, false, null, null);
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
         public static T FindObjectOfType<T>() where T : Object => (T)Engine.FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) => Engine.FindObjectOfType(type);
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            var found = Engine.FindObjectsOfType(typeof(T));
-            var result = new T[found.Count];
-            for (int i = 0; i < result.Length; i++)
-            {
-                result[i] = (T)found[i];
-            }
-            return result;
-        }
-
-        public static Object[] FindObjectsOfType(Type type) => Engine.FindObjectsOfType(type).ToArray();
     }
 
     public class Component : Object
@@ -145,21 +131,12 @@ namespace UnityEngine
         public string tag { get => go != null ? go.tag : null; set { if (go != null) go.tag = value; } }
         public bool CompareTag(string tag) => go != null && go.CompareTag(tag);
         public T GetComponent<T>() => go != null ? go.GetComponent<T>() : default;
-        public Component GetComponent(Type type) => go != null ? go.GetComponent(type) : null;
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
-        }
 
         public T GetComponentInChildren<T>() => go != null ? go.GetComponentInChildren<T>() : default;
         public T GetComponentInChildren<T>(bool includeInactive) => go != null ? go.GetComponentInChildren<T>(includeInactive) : default;
         public T GetComponentInParent<T>() => go != null ? go.GetComponentInParent<T>() : default;
         public T[] GetComponents<T>() => go != null ? go.GetComponents<T>() : new T[0];
         public T[] GetComponentsInChildren<T>() => go != null ? go.GetComponentsInChildren<T>() : new T[0];
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go != null ? go.GetComponentsInChildren<T>(includeInactive) : new T[0];
-        public Component[] GetComponentsInChildren(Type t) => go != null ? go.GetComponentsInChildren(t) : new Component[0];
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) => go != null ? go.GetComponentsInChildren(t, includeInactive) : new Component[0];
     }
 
     public class Behaviour : Component
@@ -180,18 +157,8 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => EngineCoroutines.Start(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => EngineCoroutines.StartByName(this, methodName, null, false);
-        public Coroutine StartCoroutine(string methodName, object value) => EngineCoroutines.StartByName(this, methodName, value, true);
         public void StopCoroutine(Coroutine routine) => EngineCoroutines.Stop(routine);
-        public void StopCoroutine(IEnumerator routine) => EngineCoroutines.Stop(this, routine);
-        public void StopCoroutine(string methodName) => EngineCoroutines.Stop(this, methodName);
-        public void StopAllCoroutines() => EngineCoroutines.StopAll(this);
         public void Invoke(string methodName, float time) => EngineCoroutines.Invoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineCoroutines.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => EngineCoroutines.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => EngineCoroutines.CancelInvoke(this, methodName);
-        public bool IsInvoking() => EngineCoroutines.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineCoroutines.IsInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
@@ -226,19 +193,6 @@ namespace UnityEngine
             Engine.MakeLive(this);
         }
 
-        public GameObject(string name, params Type[] components)
-        {
-            Engine.InitGameObject(this, name, Array.IndexOf(components, typeof(RectTransform)) >= 0);
-            Engine.MakeLive(this);
-            foreach (var t in components)
-            {
-                if (!typeof(Transform).IsAssignableFrom(t))
-                {
-                    AddComponent(t);
-                }
-            }
-        }
-
         internal GameObject(string name, bool rect)
         {
             Engine.InitGameObject(this, name, rect);
@@ -267,7 +221,6 @@ namespace UnityEngine
         public string tag { get => tagField; set => tagField = value; }
         public int layer { get => layerField; set => layerField = value; }
         public bool CompareTag(string tag) => tagField == tag;
-        public SceneManagement.Scene scene => Engine.SceneOf(this);
 
         public T GetComponent<T>()
         {
@@ -291,12 +244,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            component = GetComponent<T>();
-            return component != null;
         }
 
         public T[] GetComponents<T>()
@@ -398,7 +345,6 @@ namespace UnityEngine
         public Vector3 lossyScale => parentT == null ? localScl : TMath.Scale(parentT.lossyScale, localScl);
         public Vector3 right { get => TMath.Rotate(rotation, new Vector3(1, 0, 0)); set => rotation = Quaternion.FromToRotation(new Vector3(1, 0, 0), value); }
         public Vector3 up { get => TMath.Rotate(rotation, new Vector3(0, 1, 0)); set => rotation = Quaternion.FromToRotation(new Vector3(0, 1, 0), value); }
-        public Vector3 forward => TMath.Rotate(rotation, new Vector3(0, 0, 1));
         public Transform parent { get => parentT; set => SetParent(value, true); }
 
         public Transform root
@@ -447,25 +393,11 @@ namespace UnityEngine
             return t;
         }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (var t = this; t != null; t = t.parentT)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public int GetSiblingIndex() => parentT != null ? parentT.children.IndexOf(this) : Engine.RootIndex(go);
         public void SetSiblingIndex(int index) => Engine.SetSiblingIndex(this, index);
         public void SetAsFirstSibling() => Engine.SetSiblingIndex(this, 0);
         public void SetAsLastSibling() => Engine.SetSiblingIndex(this, int.MaxValue);
         public void Translate(Vector3 translation) => position = TMath.Add(position, TMath.Rotate(rotation, translation));
-        public Vector3 TransformDirection(Vector3 direction) => TMath.Rotate(rotation, direction);
-        public Vector3 InverseTransformDirection(Vector3 direction) => TMath.Rotate(TMath.Inverse(rotation), direction);
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -520,7 +452,6 @@ namespace UnityEngine
         }
 
         public Vector2 anchoredPosition { get => anchored; set => anchored = value; }
-        public Vector3 anchoredPosition3D { get => new Vector3(anchored.x, anchored.y, localZ); set { anchored = new Vector2(value.x, value.y); localZ = value.z; } }
         public Vector2 sizeDelta { get => size; set => size = value; }
         public Vector2 anchorMin { get => aMin; set => aMin = value; }
         public Vector2 anchorMax { get => aMax; set => aMax = value; }
@@ -573,13 +504,6 @@ namespace UnityEngine
             var b = TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0));
             return new Rect(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Abs(b.x - a.x), Math.Abs(b.y - a.y));
         }
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            this.size = axis == Axis.Horizontal ? new Vector2(size, this.size.y) : new Vector2(this.size.x, size);
-        }
-
-        public enum Axis { Horizontal, Vertical }
     }
 
     public static class RectTransformUtility
@@ -717,28 +641,6 @@ namespace UnityEngine
         public override bool keepWaiting => Engine.realtime < until - 1e-6;
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal string sceneName;
@@ -748,7 +650,6 @@ namespace UnityEngine
 
         public bool isDone => done;
         public float progress => progressValue;
-        public int priority { get; set; }
         public bool allowSceneActivation { get => allowActivation; set => allowActivation = value; }
     }
 
@@ -758,20 +659,15 @@ namespace UnityEngine
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.timeScale * Engine.FrameStep;
         public static float unscaledDeltaTime => Engine.FrameStep;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get => Engine.FrameStep; set { } }
         public static float unscaledTime => (float)Engine.unscaledTime;
-        public static float timeSinceLevelLoad => (float)(Engine.time - Engine.sceneLoadTime);
         public static float timeScale { get => Engine.timeScale; set => Engine.timeScale = value < 0 ? 0 : value; }
         public static float realtimeSinceStartup => (float)Engine.realtime;
-        public static int frameCount => Engine.frameCount;
     }
 
     public struct Touch
     {
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public int fingerId { get; set; }
     }
 
     public static class Input
@@ -784,14 +680,10 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? EngineInput.scroll : 0f;
-        public static float GetAxisRaw(string axisName) => 0f;
-        public static bool anyKey => EngineInput.held.Count > 0;
         public static bool anyKeyDown => EngineInput.down.Count > 0;
-        public static Vector2 mouseScrollDelta => default;
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
         public static bool touchSupported => false;
-        public static bool mousePresent => true;
     }
 
     internal static class EngineInput
@@ -876,19 +768,9 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Write(Text(message));
-        public static void Log(object message, Object context) => Log(message);
         public static void LogWarning(object message) => EngineHost.Write("[warning] " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => EngineHost.Write("[error] " + Text(message));
-        public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Engine.LogException(exception);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static bool isDebugBuild => false;
         private static string Text(object message) => message == null ? "Null" : message.ToString();
     }
 
@@ -897,24 +779,13 @@ namespace UnityEngine
         public static Color color { get; set; }
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
     }
-
-    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13 }
 
     public static class Application
     {
         public static string version => "1.0.0";
-        public static string productName => "TG";
         public static string persistentDataPath => EngineHost.DataDir;
         public static string dataPath => EngineHost.AssetsDir;
-        public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; } = true;
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
         public static int targetFrameRate { get; set; } = -1;
         public static void Quit() => Engine.Quit();
     }
@@ -941,8 +812,6 @@ namespace UnityEngine
 
         public static int width => w;
         public static int height => h;
-        public static float dpi => 96f;
-        public static bool fullScreen { get => full; set => full = value; }
 
         public static Resolution[] resolutions => new[]
         {
@@ -950,8 +819,6 @@ namespace UnityEngine
             new Resolution { width = 1600, height = 900, refreshRate = 60 },
             new Resolution { width = 1920, height = 1080, refreshRate = 60 },
         };
-
-        public static Resolution currentResolution => new Resolution { width = w, height = h, refreshRate = 60 };
 
         public static void SetResolution(int width, int height, bool fullscreen)
         {
@@ -985,8 +852,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static DeviceType deviceType => DeviceType.Desktop;
-        public static string deviceUniqueIdentifier => "headless";
-        public static string operatingSystem => "Headless";
     }
 
     public static class PlayerPrefs
@@ -1030,12 +895,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => values.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             values.Clear();
@@ -1064,7 +923,6 @@ namespace UnityEngine
             Save();
         }
 
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 
         public static void Save()
@@ -1104,9 +962,6 @@ namespace UnityEngine
             return SceneLoader.AsType(o, systemTypeInstance);
         }
 
-        public static Object[] LoadAll(string path) => SceneLoader.LoadAll("Resources/" + path, typeof(Object)).ToArray();
-        public static Object[] LoadAll(string path, Type systemTypeInstance) => SceneLoader.LoadAll("Resources/" + path, systemTypeInstance).ToArray();
-
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var found = SceneLoader.LoadAll("Resources/" + path, typeof(T));
@@ -1117,19 +972,15 @@ namespace UnityEngine
             }
             return result;
         }
-
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true, progressValue = 1 };
     }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
 
     public struct LayerMask
     {
@@ -1151,8 +1002,6 @@ namespace UnityEngine
             }
             return Array.IndexOf(layerNames, layerName);
         }
-
-        public static string LayerToName(int layer) => layer >= 0 && layer < layerNames.Length ? layerNames[layer] ?? "" : "";
 
         public static int GetMask(params string[] layerNames)
         {
