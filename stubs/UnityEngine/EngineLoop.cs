@@ -560,8 +560,6 @@ namespace UnityEngine
             go.sceneHandle = DontDestroyHandle;
         }
 
-        internal static Scene SceneOf(GameObject go) => new Scene(go.tr.root.go.sceneHandle);
-
         // ---------- finding ----------
         internal static void Walk(GameObject g, bool includeInactive, Func<GameObject, bool> visit)
         {
@@ -605,8 +603,6 @@ namespace UnityEngine
             var all = FindObjects(type, true);
             return all.Count > 0 ? all[0] : null;
         }
-
-        internal static List<Object> FindObjectsOfType(Type type) => FindObjects(type, false);
 
         private static List<Object> FindObjects(Type type, bool first)
         {
