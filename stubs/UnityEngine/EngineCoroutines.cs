@@ -265,28 +265,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in running)
-            {
-                if (co.owner == owner && co.routine == routine)
-                {
-                    Stop(co);
-                }
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, string method)
-        {
-            foreach (var co in running)
-            {
-                if (co.owner == owner && co.method == method)
-                {
-                    Stop(co);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (var co in running)
@@ -314,18 +292,6 @@ namespace UnityEngine
                 }
             }
             invokes.RemoveAll(e => e.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (var e in invokes)
-            {
-                if (!e.cancelled && ReferenceEquals(e.owner, owner) && (methodName == null || e.method == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         internal static void RunInvokes()
