@@ -30,11 +30,6 @@ public class TG_CharStateAttack_ZombieNormal : TG_CharStateAttack
         }
     }
 
-    public override void EndState()
-    {
-        base.EndState();
-    }
-
     public virtual void DamageEnemy()
     {
         characterZombie = (TG_CharacterZombie)character;
