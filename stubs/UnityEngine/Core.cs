@@ -155,8 +155,8 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) => EngineCoroutines.Start(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => EngineCoroutines.StartByName(this, methodName, null, false);
+        public Coroutine StartCoroutine(IEnumerator routine) => EngineCoroutines.Start(this, routine);
+        public Coroutine StartCoroutine(string methodName) => EngineCoroutines.StartByName(this, methodName);
         public void StopCoroutine(Coroutine routine) => EngineCoroutines.Stop(routine);
         public void Invoke(string methodName, float time) => EngineCoroutines.Invoke(this, methodName, time, -1f);
     }
@@ -599,7 +599,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal bool done, stepping, nested;
         internal int waitKind, waitFrame, waitMark;
         internal double waitUntil;
@@ -801,13 +800,11 @@ namespace UnityEngine
     public static class Screen
     {
         internal static int w = 1920, h = 1080;
-        internal static bool full = true;
 
         internal static void Reset()
         {
             w = 1920;
             h = 1080;
-            full = true;
         }
 
         public static int width => w;
@@ -824,7 +821,6 @@ namespace UnityEngine
         {
             w = width;
             h = height;
-            full = fullscreen;
             foreach (var root in Engine.roots)
             {
                 if (root.tr is RectTransform rt && root.GetComponent<Canvas>() != null)

@@ -36,7 +36,7 @@ namespace UnityEngine
         private static bool OwnerAlive(MonoBehaviour owner) =>
             !owner.destroyed && owner.go != null && owner.go.live && !owner.go.destroyed && owner.go.activeInHierarchy;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -48,13 +48,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, method = method };
+            var co = new Coroutine { owner = owner, routine = routine };
             running.Add(co);
             Step(co);
             return co;
         }
 
-        internal static Coroutine StartByName(MonoBehaviour owner, string methodName, object value, bool withValue)
+        internal static Coroutine StartByName(MonoBehaviour owner, string methodName)
         {
             for (var t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -64,13 +64,12 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    var ps = m.GetParameters();
-                    if (ps.Length > 1 || (ps.Length == 1) != withValue)
+                    if (m.GetParameters().Length != 0)
                     {
                         continue;
                     }
-                    var routine = (IEnumerator)m.Invoke(owner, BindingFlags.DoNotWrapExceptions, null, ps.Length == 1 ? new[] { value } : null, null);
-                    return Start(owner, routine, methodName);
+                    var routine = (IEnumerator)m.Invoke(owner, BindingFlags.DoNotWrapExceptions, null, null, null);
+                    return Start(owner, routine);
                 }
             }
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     internal sealed class Messages
@@ -51,7 +50,6 @@ namespace UnityEngine
     internal sealed class SceneRecord
     {
         internal string name;
-        internal int buildIndex;
         internal int handle;
         internal bool loaded;
     }
@@ -61,15 +59,8 @@ namespace UnityEngine
         internal const float FrameStep = 1f / 60f;
         internal const int DontDestroyHandle = -1;
 
-        internal static readonly string[] BuildScenes =
-        {
-            "TG_InitScene", "TG_Menu", "TG_WorldMapScene", "TG_GameScene", "TG_GameTutorialScene", "TG_LabScene",
-            "TG_ResultScene", "TG_GameOverScene", "TG_VictoryScene", "TG_CutScene", "TG_SplashScene", "TG_AutoFPS",
-            "TG_ExpoThankYouScene", "TG_IdleTrailer",
-        };
-
         private static int nextId;
-        internal static double time, unscaledTime, realtime, sceneLoadTime;
+        internal static double time, unscaledTime, realtime;
         internal static float timeScale = 1f;
         internal static int frameCount;
         internal static bool inFrame, quitRequested, loading;
@@ -108,15 +99,15 @@ namespace UnityEngine
             EngineCoroutines.Reset();
             nextId = 0;
             Application.targetFrameRate = -1;
-            time = unscaledTime = realtime = sceneLoadTime = 0;
+            time = unscaledTime = realtime = 0;
             timeScale = 1f;
             frameCount = 0;
             inFrame = false;
             loading = false;
             quitRequested = false;
             scenes.Clear();
-            scenes[DontDestroyHandle] = new SceneRecord { name = "DontDestroyOnLoad", buildIndex = -1, handle = DontDestroyHandle, loaded = true };
-            active = new SceneRecord { name = "", buildIndex = -1, handle = ++nextSceneHandle, loaded = true };
+            scenes[DontDestroyHandle] = new SceneRecord { name = "DontDestroyOnLoad", handle = DontDestroyHandle, loaded = true };
+            active = new SceneRecord { name = "", handle = ++nextSceneHandle, loaded = true };
             scenes[active.handle] = active;
             Screen.Reset();
             EngineInput.Reset();
@@ -239,7 +230,7 @@ namespace UnityEngine
                 var r = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
                 if (r is IEnumerator e && target is MonoBehaviour mb)
                 {
-                    EngineCoroutines.Start(mb, e, m.Name);
+                    EngineCoroutines.Start(mb, e);
                 }
             }
             catch (Exception e)
@@ -879,8 +870,6 @@ namespace UnityEngine
         }
 
         // ---------- scenes ----------
-        internal static int BuildIndex(string name) => Array.IndexOf(BuildScenes, name);
-
         internal static void LoadSceneNow(string name, AsyncOperation op)
         {
             foreach (var r in roots.ToArray())
@@ -891,9 +880,8 @@ namespace UnityEngine
                 }
             }
             active.loaded = false;
-            active = new SceneRecord { name = name, buildIndex = BuildIndex(name), handle = ++nextSceneHandle, loaded = true };
+            active = new SceneRecord { name = name, handle = ++nextSceneHandle, loaded = true };
             scenes[active.handle] = active;
-            sceneLoadTime = time;
             EngineHost.Write("[scene] " + name);
             loading = true;
             try

@@ -146,20 +146,14 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         private Collider2D m_Collider;
-        private Vector2 m_Point;
         private Vector2 m_Normal;
-        private Vector2 m_Centroid;
         private float m_Distance;
-        private float m_Fraction;
 
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, Vector2 centroid, float distance, float fraction)
+        internal RaycastHit2D(Collider2D collider, Vector2 normal, float distance)
         {
             m_Collider = collider;
-            m_Point = point;
             m_Normal = normal;
-            m_Centroid = centroid;
             m_Distance = distance;
-            m_Fraction = fraction;
         }
 
         public Collider2D collider => m_Collider;
@@ -303,7 +297,7 @@ namespace UnityEngine
                 {
                     if (queriesStartInColliders)
                     {
-                        hits.Add(new RaycastHit2D(c, origin, -dir, origin, 0f, 0f));
+                        hits.Add(new RaycastHit2D(c, -dir, 0f));
                     }
                     continue;
                 }
@@ -313,10 +307,7 @@ namespace UnityEngine
                 }
                 if (grown.Ray(origin, dir, distance, out float t, out Vector2 normal))
                 {
-                    Vector2 centroid = origin + dir * t;
-                    Vector2 point = centroid - new Vector2(normal.x * extents.x, normal.y * extents.y);
-                    float fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance;
-                    hits.Add(new RaycastHit2D(c, point, normal, centroid, t, fraction));
+                    hits.Add(new RaycastHit2D(c, normal, t));
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));

@@ -265,7 +265,6 @@ namespace UnityEngine
         private Color[] pixels;
         // A copy made by Instantiate shares the pixel array until its first write.
         private Texture2D pixelsOwner;
-        private TextureFormat m_Format;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
@@ -273,7 +272,6 @@ namespace UnityEngine
         {
             m_Width = Math.Max(1, width);
             m_Height = Math.Max(1, height);
-            m_Format = textureFormat;
             pixels = new Color[m_Width * m_Height];
             for (int i = 0; i < pixels.Length; i++)
             {
@@ -488,15 +486,13 @@ namespace UnityEngine
     {
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
         {
-            info = new CharacterInfo { index = ch, size = size, advance = Math.Max(1, (int)Math.Round(size * 0.5f)) };
+            info = new CharacterInfo { advance = Math.Max(1, (int)Math.Round(size * 0.5f)) };
             return true;
         }
     }
 
     public struct CharacterInfo
     {
-        public int index;
-        public int size;
         public int advance { get; set; }
     }
 
@@ -640,40 +636,27 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private int m_Name;
-        private int m_Path;
-        private float m_NormalizedTime;
         private float m_Length;
         private float m_Speed;
-        private bool m_Loop;
 
-        internal AnimatorStateInfo(string stateName, float normalizedTime, float length, float speed, bool loop)
+        internal AnimatorStateInfo(float length, float speed)
         {
-            m_Name = Animator.StringToHash(stateName ?? "");
-            m_Path = Animator.StringToHash("Base Layer." + (stateName ?? ""));
-            m_NormalizedTime = normalizedTime;
             m_Length = length;
             m_Speed = speed;
-            m_Loop = loop;
         }
 
         public float length => m_Length;
         public float speed => m_Speed;
     }
 
-    // Holds parameters and one current state whose normalized time advances with the frames.
+    // Holds the current state, whose length comes from the controller's clip of that name.
     public class Animator : Behaviour
     {
         private const float DefaultStateLength = 1f;
 
         [SerializeField] private RuntimeAnimatorController m_Controller;
         [SerializeField] private float m_Speed = 1f;
-        [NonSerialized] private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        [NonSerialized] private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        [NonSerialized] private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] private readonly HashSet<string> triggers = new HashSet<string>();
         [NonSerialized] private string stateName = "";
-        [NonSerialized] private float stateTime;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -682,51 +665,27 @@ namespace UnityEngine
             {
                 m_Controller = value;
                 stateName = "";
-                stateTime = 0f;
             }
         }
 
         public float speed { get => m_Speed; set => m_Speed = value; }
 
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (char ch in name ?? "")
-                {
-                    h = (h ^ ch) * 16777619;
-                }
-                return h;
-            }
-        }
-
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public void SetTrigger(string name) => triggers.Add(name);
+        public void SetBool(string name, bool value) { }
+        public void SetFloat(string name, float value) { }
+        public void SetTrigger(string name) { }
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
             this.stateName = stateName ?? "";
-            stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength();
         }
 
         public void Rebind()
         {
-            floats.Clear();
-            ints.Clear();
-            bools.Clear();
-            triggers.Clear();
             stateName = "";
-            stateTime = 0f;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            float length = StateLength();
-            return new AnimatorStateInfo(stateName, length > 0f ? stateTime / length : 0f, length, m_Speed, true);
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(StateLength(), m_Speed);
 
         private float StateLength()
         {
@@ -741,17 +700,6 @@ namespace UnityEngine
                 }
             }
             return DefaultStateLength;
-        }
-
-        private void OnDisable()
-        {
-            stateTime = 0f;
-        }
-
-        private void Update()
-        {
-            triggers.Clear();
-            stateTime += Time.deltaTime * m_Speed;
         }
     }
 
@@ -774,15 +722,13 @@ namespace UnityEngine
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_PlayOnAwake = true;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private float playTime;
-        [NonSerialized] private float oneShotRemaining;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool isPlaying => (playing && !paused) || oneShotRemaining > 0f;
+        public bool isPlaying => playing;
 
         public float time
         {
@@ -798,16 +744,13 @@ namespace UnityEngine
                 return;
             }
             playing = true;
-            paused = false;
             playTime = 0f;
         }
 
         public void Stop()
         {
             playing = false;
-            paused = false;
             playTime = 0f;
-            oneShotRemaining = 0f;
         }
 
         private void OnEnable()
@@ -821,18 +764,12 @@ namespace UnityEngine
         private void OnDisable()
         {
             playing = false;
-            paused = false;
-            oneShotRemaining = 0f;
         }
 
         private void Update()
         {
             float dt = Time.unscaledDeltaTime;
-            if (oneShotRemaining > 0f)
-            {
-                oneShotRemaining = Math.Max(0f, oneShotRemaining - dt);
-            }
-            if (!playing || paused)
+            if (!playing)
             {
                 return;
             }
@@ -869,10 +806,9 @@ namespace UnityEngine
         [SerializeField] private float m_EmissionRate = 10f;
         [SerializeField] private Color m_StartColor = Color.white;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private float elapsed;
 
-        public bool isPlaying => playing && !paused;
+        public bool isPlaying => playing;
         public float time => elapsed;
 
         public MainModule main => new MainModule(this);
@@ -885,14 +821,10 @@ namespace UnityEngine
 
         public void Play(bool withChildren)
         {
-            if (!playing || paused)
+            if (!playing)
             {
-                if (!playing)
-                {
-                    elapsed = 0f;
-                }
+                elapsed = 0f;
                 playing = true;
-                paused = false;
             }
             if (withChildren)
             {
@@ -927,12 +859,11 @@ namespace UnityEngine
         private void OnDisable()
         {
             playing = false;
-            paused = false;
         }
 
         private void Update()
         {
-            if (!playing || paused)
+            if (!playing)
             {
                 return;
             }

@@ -25,17 +25,13 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-        public virtual void Use() => m_Used = true;
+        public virtual void Use() { }
     }
 
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
         }
     }
 
@@ -64,13 +60,8 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         private GameObject m_GameObject;
-        public BaseRaycaster module;
-        public float distance;
-        public float index;
         public int depth;
         public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
 
         public GameObject gameObject { get => m_GameObject; set => m_GameObject = value; }
 
@@ -183,7 +174,6 @@ namespace UnityEngine.EventSystems
         private static readonly PointerState[] buttons = { new PointerState(), new PointerState(), new PointerState() };
         private static GameObject hovered;
         private static Vector2 lastPosition;
-        [NonSerialized] private GameObject selected;
 
         private sealed class PointerState
         {
@@ -231,7 +221,6 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected)
         {
-            this.selected = selected;
         }
 
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
@@ -1153,9 +1142,7 @@ namespace UnityEngine.UI
             Collect(transform, eventData.position, canvas, sortingOrder, hits);
             for (int i = hits.Count - 1; i >= 0; i--)
             {
-                RaycastResult r = hits[i];
-                r.index = resultAppendList.Count;
-                resultAppendList.Add(r);
+                resultAppendList.Add(hits[i]);
             }
         }
 
@@ -1181,11 +1168,8 @@ namespace UnityEngine.UI
                     hits.Add(new RaycastResult
                     {
                         gameObject = go,
-                        module = this,
                         depth = hits.Count,
                         sortingOrder = sortingOrder,
-                        screenPosition = point,
-                        worldPosition = new Vector3(point.x, point.y, 0f),
                     });
                     break;
                 }
@@ -1309,10 +1293,8 @@ namespace UnityEngine.Video
         [SerializeField] private float m_PlaybackSpeed = 1f;
         [SerializeField] private VideoAudioOutputMode m_AudioOutputMode = VideoAudioOutputMode.Direct;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private bool autoPlayPending;
         [NonSerialized] private double playTime;
-        [NonSerialized] private readonly Dictionary<ushort, AudioSource> audioTargets = new Dictionary<ushort, AudioSource>();
 
         public event EventHandler loopPointReached;
         public event EventHandler started;
@@ -1339,19 +1321,17 @@ namespace UnityEngine.Video
                 started?.Invoke(this);
             }
             playing = true;
-            paused = false;
         }
 
         public void Stop()
         {
             autoPlayPending = false;
             playing = false;
-            paused = false;
             playTime = 0.0;
         }
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled) { }
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) => audioTargets[trackIndex] = source;
+        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
 
         private void OnEnable()
         {
@@ -1361,7 +1341,6 @@ namespace UnityEngine.Video
         private void OnDisable()
         {
             playing = false;
-            paused = false;
             playTime = 0.0;
         }
 
@@ -1371,7 +1350,7 @@ namespace UnityEngine.Video
             {
                 Play();
             }
-            if (!playing || paused || m_Clip == null)
+            if (!playing || m_Clip == null)
             {
                 return;
             }
