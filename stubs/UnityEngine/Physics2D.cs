@@ -82,8 +82,6 @@ namespace UnityEngine
         [SerializeField] private float m_LinearDrag;
         [SerializeField] private bool m_Simulated = true;
         [NonSerialized] private Vector2 m_Velocity;
-        [NonSerialized] private bool hasMoveTarget;
-        [NonSerialized] private Vector2 moveTarget;
         public float drag { get => m_LinearDrag; set => m_LinearDrag = Math.Max(value, 0f); }
 
         public Vector2 position
@@ -115,13 +113,6 @@ namespace UnityEngine
             if (!m_Simulated || m_BodyType == RigidbodyType2D.Static)
             {
                 m_Velocity = Vector2.zero;
-                hasMoveTarget = false;
-                return;
-            }
-            if (hasMoveTarget)
-            {
-                hasMoveTarget = false;
-                position = moveTarget;
                 return;
             }
             if (m_Velocity.sqrMagnitude == 0f)
@@ -454,13 +445,11 @@ namespace UnityEngine
             return found;
         }
 
-        // A world-space collider shape: an axis-aligned box (center, half extents) or a circle.
+        // A world-space collider shape: an axis-aligned box (center, half extents).
         internal struct Shape
         {
             internal Vector2 center;
             internal Vector2 half;
-            internal float radius;
-            internal bool circle;
 
             internal static Shape Box(Vector2 center, Vector2 half) => new Shape { center = center, half = half };
 
@@ -489,29 +478,11 @@ namespace UnityEngine
 
             internal bool Contains(Vector2 p)
             {
-                if (circle)
-                {
-                    return (p - center).sqrMagnitude <= radius * radius;
-                }
                 return Math.Abs(p.x - center.x) <= half.x && Math.Abs(p.y - center.y) <= half.y;
             }
 
             internal bool Overlaps(Shape o)
             {
-                if (circle && o.circle)
-                {
-                    float r = radius + o.radius;
-                    return (center - o.center).sqrMagnitude <= r * r;
-                }
-                if (circle || o.circle)
-                {
-                    Shape c = circle ? this : o;
-                    Shape b = circle ? o : this;
-                    Vector2 closest = new Vector2(
-                        Mathf.Clamp(c.center.x, b.center.x - b.half.x, b.center.x + b.half.x),
-                        Mathf.Clamp(c.center.y, b.center.y - b.half.y, b.center.y + b.half.y));
-                    return (closest - c.center).sqrMagnitude <= c.radius * c.radius;
-                }
                 return Math.Abs(center.x - o.center.x) <= half.x + o.half.x && Math.Abs(center.y - o.center.y) <= half.y + o.half.y;
             }
 
@@ -519,24 +490,6 @@ namespace UnityEngine
             {
                 t = 0f;
                 normal = Vector2.zero;
-                if (circle)
-                {
-                    Vector2 m = origin - center;
-                    float b = Vector2.Dot(m, dir);
-                    float c = m.sqrMagnitude - radius * radius;
-                    float disc = b * b - c;
-                    if (disc < 0f)
-                    {
-                        return false;
-                    }
-                    t = -b - (float)Math.Sqrt(disc);
-                    if (t < 0f || t > maxDistance)
-                    {
-                        return false;
-                    }
-                    normal = (origin + dir * t - center).normalized;
-                    return true;
-                }
                 float tMin = float.NegativeInfinity;
                 float tMax = float.PositiveInfinity;
                 Vector2 n = Vector2.zero;
