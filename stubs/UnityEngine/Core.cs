@@ -158,7 +158,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => EngineCoroutines.Start(this, routine);
         public Coroutine StartCoroutine(string methodName) => EngineCoroutines.StartByName(this, methodName);
         public void StopCoroutine(Coroutine routine) => EngineCoroutines.Stop(routine);
-        public void Invoke(string methodName, float time) => EngineCoroutines.Invoke(this, methodName, time, -1f);
+        public void Invoke(string methodName, float time) => EngineCoroutines.Invoke(this, methodName, time);
     }
 
     public class ScriptableObject : Object

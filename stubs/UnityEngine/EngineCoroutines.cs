@@ -14,7 +14,6 @@ namespace UnityEngine
             internal MonoBehaviour owner;
             internal string method;
             internal double due;
-            internal float rate;
             internal bool cancelled;
         }
 
@@ -276,16 +275,16 @@ namespace UnityEngine
         }
 
         // ---------- Invoke ----------
-        internal static void Invoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void Invoke(MonoBehaviour owner, string methodName, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = methodName, due = Engine.time + Math.Max(0f, time), rate = repeatRate });
+            invokes.Add(new InvokeEntry { owner = owner, method = methodName, due = Engine.time + Math.Max(0f, time) });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
             foreach (var e in invokes)
             {
-                if (ReferenceEquals(e.owner, owner) && (methodName == null || e.method == methodName))
+                if (ReferenceEquals(e.owner, owner))
                 {
                     e.cancelled = true;
                 }
@@ -306,14 +305,7 @@ namespace UnityEngine
                     e.cancelled = true;
                     continue;
                 }
-                if (e.rate > 0)
-                {
-                    e.due += e.rate;
-                }
-                else
-                {
-                    e.cancelled = true;
-                }
+                e.cancelled = true;
                 var m = FindMethod(e.owner.GetType(), e.method);
                 if (m == null)
                 {

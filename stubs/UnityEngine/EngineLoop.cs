@@ -591,11 +591,11 @@ namespace UnityEngine
 
         internal static Object FindObjectOfType(Type type)
         {
-            var all = FindObjects(type, true);
+            var all = FindObjects(type);
             return all.Count > 0 ? all[0] : null;
         }
 
-        private static List<Object> FindObjects(Type type, bool first)
+        private static List<Object> FindObjects(Type type)
         {
             var result = new List<Object>();
             if (type == typeof(GameObject))
@@ -606,7 +606,7 @@ namespace UnityEngine
                     {
                         result.Add(g);
                     }
-                    return first && result.Count > 0;
+                    return result.Count > 0;
                 });
                 return result;
             }
@@ -617,10 +617,7 @@ namespace UnityEngine
                     if (!c.destroyed && type.IsInstanceOfType(c))
                     {
                         result.Add(c);
-                        if (first)
-                        {
-                            return true;
-                        }
+                        return true;
                     }
                 }
                 return false;
@@ -835,7 +832,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 EngineCoroutines.StopAll(mb);
-                EngineCoroutines.CancelInvoke(mb, null);
+                EngineCoroutines.CancelInvoke(mb);
             }
         }
 

@@ -217,7 +217,7 @@ namespace UnityEngine
 
         public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
-            var found = Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask, true);
+            var found = Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask);
             return found.Count > 0 ? found[0] : null;
         }
 
@@ -240,7 +240,7 @@ namespace UnityEngine
             return c.isActiveAndEnabled;
         }
 
-        private static List<Collider2D> Overlap(Shape query, int layerMask, bool firstOnly)
+        private static List<Collider2D> Overlap(Shape query, int layerMask)
         {
             var result = new List<Collider2D>();
             for (int i = 0; i < colliders.Count; i++)
@@ -251,7 +251,7 @@ namespace UnityEngine
                     result.Add(c);
                 }
             }
-            if (firstOnly && result.Count > 1)
+            if (result.Count > 1)
             {
                 result.Sort((a, b) => (ShapeOf(a).center - query.center).sqrMagnitude.CompareTo((ShapeOf(b).center - query.center).sqrMagnitude));
             }

@@ -650,20 +650,17 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => m_IsOn;
-            set => Set(value, true);
+            set => Set(value);
         }
 
-        private void Set(bool value, bool sendCallback)
+        private void Set(bool value)
         {
             if (m_IsOn == value)
             {
                 return;
             }
             m_IsOn = value;
-            if (sendCallback)
-            {
-                onValueChanged?.Invoke(m_IsOn);
-            }
+            onValueChanged?.Invoke(m_IsOn);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -695,7 +692,7 @@ namespace UnityEngine.UI
             set
             {
                 m_MinValue = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
@@ -705,14 +702,14 @@ namespace UnityEngine.UI
             set
             {
                 m_MaxValue = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
         public virtual float value
         {
             get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
-            set => Set(value, true);
+            set => Set(value);
         }
 
         public float normalizedValue
@@ -721,7 +718,7 @@ namespace UnityEngine.UI
             set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
         }
 
-        private void Set(float input, bool sendCallback)
+        private void Set(float input)
         {
             float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
             if (m_WholeNumbers)
@@ -733,10 +730,7 @@ namespace UnityEngine.UI
                 return;
             }
             m_Value = v;
-            if (sendCallback)
-            {
-                onValueChanged.Invoke(v);
-            }
+            onValueChanged.Invoke(v);
         }
 
         public override void OnPointerDown(PointerEventData eventData) => UpdateDrag(eventData);
