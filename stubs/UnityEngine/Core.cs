@@ -340,7 +340,6 @@ namespace UnityEngine
         }
 
         public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localScale { get => localScl; set => localScl = value; }
         public Vector3 lossyScale => parentT == null ? localScl : TMath.Scale(parentT.lossyScale, localScl);
         public Vector3 right { get => TMath.Rotate(rotation, new Vector3(1, 0, 0)); set => rotation = Quaternion.FromToRotation(new Vector3(1, 0, 0), value); }
@@ -648,7 +647,6 @@ namespace UnityEngine
         internal bool allowActivation = true;
 
         public bool isDone => done;
-        public float progress => progressValue;
         public bool allowSceneActivation { get => allowActivation; set => allowActivation = value; }
     }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
 
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
-        public static Vector2 up => new Vector2(0f, 1f);
-        public static Vector2 down => new Vector2(0f, -1f);
         public static Vector2 right => new Vector2(1f, 0f);
 
         public float this[int index]
@@ -59,7 +57,6 @@ namespace UnityEngine
         }
 
         public static float Dot(Vector2 lhs, Vector2 rhs) => lhs.x * rhs.x + lhs.y * rhs.y;
-        public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
         public static float Angle(Vector2 from, Vector2 to)
         {
@@ -77,7 +74,6 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
@@ -229,8 +225,6 @@ namespace UnityEngine
             this.z = z;
             this.w = w;
         }
-
-        public static Vector4 one => new Vector4(1f, 1f, 1f, 1f);
 
         public float sqrMagnitude => x * x + y * y + z * z + w * w;
         public static Vector4 operator -(Vector4 a, Vector4 b) => new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
@@ -546,9 +540,6 @@ namespace UnityEngine
                 m_Height = value.y;
             }
         }
-
-        public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
-        public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
 
         public float xMin
         {

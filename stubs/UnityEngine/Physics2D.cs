@@ -82,18 +82,11 @@ namespace UnityEngine
         [SerializeField] private float m_LinearDrag;
         [SerializeField] private bool m_Simulated = true;
         [NonSerialized] private Vector2 m_Velocity;
-        public float drag { get => m_LinearDrag; set => m_LinearDrag = Math.Max(value, 0f); }
 
         public Vector2 position
         {
             get => transform.position;
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
-        }
-
-        public float rotation
-        {
-            get => transform.eulerAngles.z;
-            set => transform.rotation = Quaternion.Euler(0f, 0f, value);
         }
 
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
@@ -137,18 +130,15 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         private Collider2D m_Collider;
-        private Vector2 m_Normal;
         private float m_Distance;
 
-        internal RaycastHit2D(Collider2D collider, Vector2 normal, float distance)
+        internal RaycastHit2D(Collider2D collider, float distance)
         {
             m_Collider = collider;
-            m_Normal = normal;
             m_Distance = distance;
         }
 
         public Collider2D collider => m_Collider;
-        public Vector2 normal { get => m_Normal; set => m_Normal = value; }
         public float distance { get => m_Distance; set => m_Distance = value; }
     }
 
@@ -200,18 +190,18 @@ namespace UnityEngine
         {
             Vector2 delta = end - start;
             float length = delta.magnitude;
-            var hits = Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask, true);
+            var hits = Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask);
             return hits.Count > 0 ? hits[0] : default;
         }
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
-            Cast(origin, direction.normalized, distance, Vector2.zero, layerMask, false).ToArray();
+            Cast(origin, direction.normalized, distance, Vector2.zero, layerMask).ToArray();
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
         {
-            var hits = Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask, true);
+            var hits = Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask);
             return hits.Count > 0 ? hits[0] : default;
         }
 
@@ -259,7 +249,7 @@ namespace UnityEngine
         }
 
         // Sweeps a point (extents zero) or an axis-aligned box of the given half extents from origin along dir.
-        private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 dir, float distance, Vector2 extents, int layerMask, bool firstOnly)
+        private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 dir, float distance, Vector2 extents, int layerMask)
         {
             var hits = new List<RaycastHit2D>();
             bool pointQuery = dir.sqrMagnitude == 0f;
@@ -288,7 +278,7 @@ namespace UnityEngine
                 {
                     if (queriesStartInColliders)
                     {
-                        hits.Add(new RaycastHit2D(c, -dir, 0f));
+                        hits.Add(new RaycastHit2D(c, 0f));
                     }
                     continue;
                 }
@@ -296,9 +286,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (grown.Ray(origin, dir, distance, out float t, out Vector2 normal))
+                if (grown.Ray(origin, dir, distance, out float t))
                 {
-                    hits.Add(new RaycastHit2D(c, normal, t));
+                    hits.Add(new RaycastHit2D(c, t));
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
@@ -486,13 +476,11 @@ namespace UnityEngine
                 return Math.Abs(center.x - o.center.x) <= half.x + o.half.x && Math.Abs(center.y - o.center.y) <= half.y + o.half.y;
             }
 
-            internal bool Ray(Vector2 origin, Vector2 dir, float maxDistance, out float t, out Vector2 normal)
+            internal bool Ray(Vector2 origin, Vector2 dir, float maxDistance, out float t)
             {
                 t = 0f;
-                normal = Vector2.zero;
                 float tMin = float.NegativeInfinity;
                 float tMax = float.PositiveInfinity;
-                Vector2 n = Vector2.zero;
                 for (int axis = 0; axis < 2; axis++)
                 {
                     float o = origin[axis];
@@ -509,17 +497,11 @@ namespace UnityEngine
                     }
                     float t1 = (lo - o) / d;
                     float t2 = (hi - o) / d;
-                    float sign = -1f;
                     if (t1 > t2)
                     {
                         (t1, t2) = (t2, t1);
-                        sign = 1f;
                     }
-                    if (t1 > tMin)
-                    {
-                        tMin = t1;
-                        n = axis == 0 ? new Vector2(sign, 0f) : new Vector2(0f, sign);
-                    }
+                    tMin = Math.Max(tMin, t1);
                     tMax = Math.Min(tMax, t2);
                     if (tMin > tMax)
                     {
@@ -531,7 +513,6 @@ namespace UnityEngine
                     return false;
                 }
                 t = tMin;
-                normal = n;
                 return true;
             }
         }

@@ -600,16 +600,11 @@ namespace UnityEngine
         private void OnDisable() => cameras.Remove(this);
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-
     public sealed class Light : Behaviour
     {
-        [SerializeField] private LightType m_Type = LightType.Point;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private float m_Intensity = 1f;
         [SerializeField] private float m_Range = 10f;
-
-        public LightType type { get => m_Type; set => m_Type = value; }
         public Color color { get => m_Color; set => m_Color = value; }
         public float intensity { get => m_Intensity; set => m_Intensity = value; }
         public float range { get => m_Range; set => m_Range = value; }
@@ -637,16 +632,13 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         private float m_Length;
-        private float m_Speed;
 
-        internal AnimatorStateInfo(float length, float speed)
+        internal AnimatorStateInfo(float length)
         {
             m_Length = length;
-            m_Speed = speed;
         }
 
         public float length => m_Length;
-        public float speed => m_Speed;
     }
 
     // Holds the current state, whose length comes from the controller's clip of that name.
@@ -685,7 +677,7 @@ namespace UnityEngine
             stateName = "";
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(StateLength(), m_Speed);
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(StateLength());
 
         private float StateLength()
         {
@@ -729,12 +721,6 @@ namespace UnityEngine
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool isPlaying => playing;
-
-        public float time
-        {
-            get => playTime;
-            set => playTime = Math.Max(0f, value);
-        }
 
         public void Play()
         {
@@ -809,7 +795,6 @@ namespace UnityEngine
         [NonSerialized] private float elapsed;
 
         public bool isPlaying => playing;
-        public float time => elapsed;
 
         public MainModule main => new MainModule(this);
         public ShapeModule shape => new ShapeModule(this);

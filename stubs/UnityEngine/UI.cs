@@ -25,7 +25,6 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        public virtual void Use() { }
     }
 
     public class BaseEventData : AbstractEventData
@@ -219,10 +218,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public void SetSelectedGameObject(GameObject selected)
-        {
-        }
-
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
 
         // As in Unity, the answer comes from this frame's pointer raycast, made before the scripts' Update.
@@ -317,7 +312,7 @@ namespace UnityEngine.EventSystems
             for (int i = 0; i < buttons.Length; i++)
             {
                 data.button = (PointerEventData.InputButton)i;
-                ProcessButton(es, data, buttons[i], i, over);
+                ProcessButton(data, buttons[i], i, over);
             }
         }
 
@@ -358,7 +353,7 @@ namespace UnityEngine.EventSystems
             return chain;
         }
 
-        private static void ProcessButton(EventSystem es, PointerEventData data, PointerState state, int button, GameObject over)
+        private static void ProcessButton(PointerEventData data, PointerState state, int button, GameObject over)
         {
             data.pointerEnter = over;
             if (Input.GetMouseButtonDown(button))
@@ -376,10 +371,6 @@ namespace UnityEngine.EventSystems
                 state.pressPosition = data.position;
                 state.drag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
                 state.dragging = false;
-                if (over != null && button == 0)
-                {
-                    es.SetSelectedGameObject(press);
-                }
             }
             data.pointerPress = state.press;
             data.rawPointerPress = state.rawPress;
@@ -532,16 +523,13 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
 
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Type m_Type;
         [SerializeField] private float m_FillAmount = 1f;
         [NonSerialized] private Sprite m_OverrideSprite;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Sprite overrideSprite { get => m_OverrideSprite ?? m_Sprite; set => m_OverrideSprite = value; }
-        public Type type { get => m_Type; set => m_Type = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 
         public override void SetNativeSize()
@@ -563,11 +551,9 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Sprite m_HighlightedSprite;
         [SerializeField] private Sprite m_PressedSprite;
-        [SerializeField] private Sprite m_SelectedSprite;
 
         public Sprite highlightedSprite { get => m_HighlightedSprite; set => m_HighlightedSprite = value; }
         public Sprite pressedSprite { get => m_PressedSprite; set => m_PressedSprite = value; }
-        public Sprite selectedSprite { get => m_SelectedSprite; set => m_SelectedSprite = value; }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -615,7 +601,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { }
         public virtual void OnPointerExit(PointerEventData eventData) { }
-        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -767,11 +752,9 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
 
         [SerializeField] private float m_Value;
-        [SerializeField] private float m_Size = 0.2f;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         public ScrollEvent onValueChanged { get => m_OnValueChanged ?? (m_OnValueChanged = new ScrollEvent()); set => m_OnValueChanged = value; }
-        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
 
         public float value
         {
@@ -803,13 +786,11 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
 
             public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
         }
 
         [SerializeField] private Text m_CaptionText;
