@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's math value types (Vector2/3/4, Quaternion, Matrix4x4, Rect, Bounds, Color, Color32, Mathf) and Random.
+// Stand-in for UnityEngine's math value types (Vector2/3/4, Quaternion, Matrix4x4, Rect, Bounds, Color, Mathf) and Random.
 using System;
 using System.Globalization;
 
