@@ -14,7 +14,6 @@ namespace UnityEngine
             internal MonoBehaviour owner;
             internal string method;
             internal double due;
-            internal float rate;
             internal bool cancelled;
         }
 
@@ -36,7 +35,7 @@ namespace UnityEngine
         private static bool OwnerAlive(MonoBehaviour owner) =>
             !owner.destroyed && owner.go != null && owner.go.live && !owner.go.destroyed && owner.go.activeInHierarchy;
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -48,13 +47,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine, method = method };
+            var co = new Coroutine { owner = owner, routine = routine };
             running.Add(co);
             Step(co);
             return co;
         }
 
-        internal static Coroutine StartByName(MonoBehaviour owner, string methodName, object value, bool withValue)
+        internal static Coroutine StartByName(MonoBehaviour owner, string methodName)
         {
             for (var t = owner.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
@@ -64,13 +63,12 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                    var ps = m.GetParameters();
-                    if (ps.Length > 1 || (ps.Length == 1) != withValue)
+                    if (m.GetParameters().Length != 0)
                     {
                         continue;
                     }
-                    var routine = (IEnumerator)m.Invoke(owner, BindingFlags.DoNotWrapExceptions, null, ps.Length == 1 ? new[] { value } : null, null);
-                    return Start(owner, routine, methodName);
+                    var routine = (IEnumerator)m.Invoke(owner, BindingFlags.DoNotWrapExceptions, null, null, null);
+                    return Start(owner, routine);
                 }
             }
             Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
@@ -265,28 +263,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in running)
-            {
-                if (co.owner == owner && co.routine == routine)
-                {
-                    Stop(co);
-                }
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, string method)
-        {
-            foreach (var co in running)
-            {
-                if (co.owner == owner && co.method == method)
-                {
-                    Stop(co);
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (var co in running)
@@ -299,33 +275,21 @@ namespace UnityEngine
         }
 
         // ---------- Invoke ----------
-        internal static void Invoke(MonoBehaviour owner, string methodName, float time, float repeatRate)
+        internal static void Invoke(MonoBehaviour owner, string methodName, float time)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = methodName, due = Engine.time + Math.Max(0f, time), rate = repeatRate });
+            invokes.Add(new InvokeEntry { owner = owner, method = methodName, due = Engine.time + Math.Max(0f, time) });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string methodName)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
             foreach (var e in invokes)
             {
-                if (ReferenceEquals(e.owner, owner) && (methodName == null || e.method == methodName))
+                if (ReferenceEquals(e.owner, owner))
                 {
                     e.cancelled = true;
                 }
             }
             invokes.RemoveAll(e => e.cancelled);
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-        {
-            foreach (var e in invokes)
-            {
-                if (!e.cancelled && ReferenceEquals(e.owner, owner) && (methodName == null || e.method == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         internal static void RunInvokes()
@@ -341,14 +305,7 @@ namespace UnityEngine
                     e.cancelled = true;
                     continue;
                 }
-                if (e.rate > 0)
-                {
-                    e.due += e.rate;
-                }
-                else
-                {
-                    e.cancelled = true;
-                }
+                e.cancelled = true;
                 var m = FindMethod(e.owner.GetType(), e.method);
                 if (m == null)
                 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     internal sealed class Messages
@@ -51,7 +50,6 @@ namespace UnityEngine
     internal sealed class SceneRecord
     {
         internal string name;
-        internal int buildIndex;
         internal int handle;
         internal bool loaded;
     }
@@ -61,15 +59,8 @@ namespace UnityEngine
         internal const float FrameStep = 1f / 60f;
         internal const int DontDestroyHandle = -1;
 
-        internal static readonly string[] BuildScenes =
-        {
-            "TG_InitScene", "TG_Menu", "TG_WorldMapScene", "TG_GameScene", "TG_GameTutorialScene", "TG_LabScene",
-            "TG_ResultScene", "TG_GameOverScene", "TG_VictoryScene", "TG_CutScene", "TG_SplashScene", "TG_AutoFPS",
-            "TG_ExpoThankYouScene", "TG_IdleTrailer",
-        };
-
         private static int nextId;
-        internal static double time, unscaledTime, realtime, sceneLoadTime;
+        internal static double time, unscaledTime, realtime;
         internal static float timeScale = 1f;
         internal static int frameCount;
         internal static bool inFrame, quitRequested, loading;
@@ -108,15 +99,15 @@ namespace UnityEngine
             EngineCoroutines.Reset();
             nextId = 0;
             Application.targetFrameRate = -1;
-            time = unscaledTime = realtime = sceneLoadTime = 0;
+            time = unscaledTime = realtime = 0;
             timeScale = 1f;
             frameCount = 0;
             inFrame = false;
             loading = false;
             quitRequested = false;
             scenes.Clear();
-            scenes[DontDestroyHandle] = new SceneRecord { name = "DontDestroyOnLoad", buildIndex = -1, handle = DontDestroyHandle, loaded = true };
-            active = new SceneRecord { name = "", buildIndex = -1, handle = ++nextSceneHandle, loaded = true };
+            scenes[DontDestroyHandle] = new SceneRecord { name = "DontDestroyOnLoad", handle = DontDestroyHandle, loaded = true };
+            active = new SceneRecord { name = "", handle = ++nextSceneHandle, loaded = true };
             scenes[active.handle] = active;
             Screen.Reset();
             EngineInput.Reset();
@@ -239,7 +230,7 @@ namespace UnityEngine
                 var r = m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
                 if (r is IEnumerator e && target is MonoBehaviour mb)
                 {
-                    EngineCoroutines.Start(mb, e, m.Name);
+                    EngineCoroutines.Start(mb, e);
                 }
             }
             catch (Exception e)
@@ -560,8 +551,6 @@ namespace UnityEngine
             go.sceneHandle = DontDestroyHandle;
         }
 
-        internal static Scene SceneOf(GameObject go) => new Scene(go.tr.root.go.sceneHandle);
-
         // ---------- finding ----------
         internal static void Walk(GameObject g, bool includeInactive, Func<GameObject, bool> visit)
         {
@@ -602,13 +591,11 @@ namespace UnityEngine
 
         internal static Object FindObjectOfType(Type type)
         {
-            var all = FindObjects(type, true);
+            var all = FindObjects(type);
             return all.Count > 0 ? all[0] : null;
         }
 
-        internal static List<Object> FindObjectsOfType(Type type) => FindObjects(type, false);
-
-        private static List<Object> FindObjects(Type type, bool first)
+        private static List<Object> FindObjects(Type type)
         {
             var result = new List<Object>();
             if (type == typeof(GameObject))
@@ -619,7 +606,7 @@ namespace UnityEngine
                     {
                         result.Add(g);
                     }
-                    return first && result.Count > 0;
+                    return result.Count > 0;
                 });
                 return result;
             }
@@ -630,10 +617,7 @@ namespace UnityEngine
                     if (!c.destroyed && type.IsInstanceOfType(c))
                     {
                         result.Add(c);
-                        if (first)
-                        {
-                            return true;
-                        }
+                        return true;
                     }
                 }
                 return false;
@@ -848,7 +832,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 EngineCoroutines.StopAll(mb);
-                EngineCoroutines.CancelInvoke(mb, null);
+                EngineCoroutines.CancelInvoke(mb);
             }
         }
 
@@ -883,8 +867,6 @@ namespace UnityEngine
         }
 
         // ---------- scenes ----------
-        internal static int BuildIndex(string name) => Array.IndexOf(BuildScenes, name);
-
         internal static void LoadSceneNow(string name, AsyncOperation op)
         {
             foreach (var r in roots.ToArray())
@@ -895,9 +877,8 @@ namespace UnityEngine
                 }
             }
             active.loaded = false;
-            active = new SceneRecord { name = name, buildIndex = BuildIndex(name), handle = ++nextSceneHandle, loaded = true };
+            active = new SceneRecord { name = name, handle = ++nextSceneHandle, loaded = true };
             scenes[active.handle] = active;
-            sceneLoadTime = time;
             EngineHost.Write("[scene] " + name);
             loading = true;
             try

@@ -24,8 +24,6 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         public Bounds bounds => Physics2D.ShapeOf(this).Bounds;
 
-        public bool OverlapPoint(Vector2 point) => Physics2D.ShapeOf(this).Contains(point);
-
         internal virtual Physics2D.Shape WorldShape() => Physics2D.Shape.Box(transform.position, Vector2.zero);
 
         internal void Invalidate() => cacheFrame = -1;
@@ -74,42 +72,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class CircleCollider2D : Collider2D
-    {
-        [SerializeField] private float m_Radius = 0.5f;
-
-        public float radius { get => m_Radius; set { m_Radius = value; Invalidate(); } }
-
-        internal override Physics2D.Shape WorldShape()
-        {
-            Transform t = transform;
-            Vector3 scale = t.lossyScale;
-            float r = m_Radius * Math.Max(Math.Abs(scale.x), Math.Abs(scale.y));
-            return Physics2D.Shape.Circle(t.TransformPoint(offset), r);
-        }
-    }
-
-    public sealed class PolygonCollider2D : Collider2D
-    {
-        [SerializeField] private Vector2[] m_Points =
-        {
-            new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f),
-        };
-
-        public Vector2[] points { get => (Vector2[])m_Points.Clone(); set { m_Points = value ?? new Vector2[0]; Invalidate(); } }
-
-        internal override Physics2D.Shape WorldShape()
-        {
-            Transform t = transform;
-            var world = new Vector2[m_Points.Length];
-            for (int i = 0; i < world.Length; i++)
-            {
-                world[i] = t.TransformPoint(m_Points[i] + offset);
-            }
-            return world.Length > 0 ? Physics2D.Shape.FromPoints(world) : Physics2D.Shape.Box(t.position, Vector2.zero);
-        }
-    }
-
     public sealed class Rigidbody2D : Component
     {
         // Unity applies a Force over one fixed step of its default length.
@@ -118,39 +80,13 @@ namespace UnityEngine
         [SerializeField] private RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
         [SerializeField] private float m_Mass = 1f;
         [SerializeField] private float m_LinearDrag;
-        [SerializeField] private float m_AngularDrag = 0.05f;
-        [SerializeField] private float m_GravityScale = 1f;
         [SerializeField] private bool m_Simulated = true;
         [NonSerialized] private Vector2 m_Velocity;
-        [NonSerialized] private float m_AngularVelocity;
-        [NonSerialized] private bool hasMoveTarget;
-        [NonSerialized] private Vector2 moveTarget;
-
-        public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public float angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
-        public float mass { get => m_Mass; set => m_Mass = Math.Max(value, 0.0001f); }
-        public float drag { get => m_LinearDrag; set => m_LinearDrag = Math.Max(value, 0f); }
-        public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = Math.Max(value, 0f); }
-        public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
-        public bool simulated { get => m_Simulated; set => m_Simulated = value; }
-        public RigidbodyType2D bodyType { get => m_BodyType; set => m_BodyType = value; }
-
-        public bool isKinematic
-        {
-            get => m_BodyType == RigidbodyType2D.Kinematic;
-            set => m_BodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
-        }
 
         public Vector2 position
         {
             get => transform.position;
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
-        }
-
-        public float rotation
-        {
-            get => transform.eulerAngles.z;
-            set => transform.rotation = Quaternion.Euler(0f, 0f, value);
         }
 
         public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
@@ -165,24 +101,11 @@ namespace UnityEngine
             m_Velocity += force * scale;
         }
 
-        public void MovePosition(Vector2 position)
-        {
-            moveTarget = position;
-            hasMoveTarget = true;
-        }
-
         internal void Step(float dt)
         {
             if (!m_Simulated || m_BodyType == RigidbodyType2D.Static)
             {
                 m_Velocity = Vector2.zero;
-                hasMoveTarget = false;
-                return;
-            }
-            if (hasMoveTarget)
-            {
-                hasMoveTarget = false;
-                position = moveTarget;
                 return;
             }
             if (m_Velocity.sqrMagnitude == 0f)
@@ -207,39 +130,22 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         private Collider2D m_Collider;
-        private Vector2 m_Point;
-        private Vector2 m_Normal;
-        private Vector2 m_Centroid;
         private float m_Distance;
-        private float m_Fraction;
 
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, Vector2 centroid, float distance, float fraction)
+        internal RaycastHit2D(Collider2D collider, float distance)
         {
             m_Collider = collider;
-            m_Point = point;
-            m_Normal = normal;
-            m_Centroid = centroid;
             m_Distance = distance;
-            m_Fraction = fraction;
         }
 
         public Collider2D collider => m_Collider;
-        public Rigidbody2D rigidbody => m_Collider != null ? m_Collider.attachedRigidbody : null;
-        public Transform transform => m_Collider != null ? m_Collider.transform : null;
-        public Vector2 point { get => m_Point; set => m_Point = value; }
-        public Vector2 normal { get => m_Normal; set => m_Normal = value; }
-        public Vector2 centroid { get => m_Centroid; set => m_Centroid = value; }
         public float distance { get => m_Distance; set => m_Distance = value; }
-        public float fraction { get => m_Fraction; set => m_Fraction = value; }
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.m_Collider != null;
     }
 
     public class Physics2D
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         private static readonly List<Collider2D> colliders = new List<Collider2D>();
         private static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
@@ -280,81 +186,36 @@ namespace UnityEngine
 
         internal static void Unregister(Rigidbody2D b) => bodies.Remove(b);
 
-        // ---------- queries ----------
-
-        public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
-
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
         {
             Vector2 delta = end - start;
             float length = delta.magnitude;
-            var hits = Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask, true);
-            return hits.Count > 0 ? hits[0] : default;
-        }
-
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers)
-        {
-            Vector2 delta = end - start;
-            float length = delta.magnitude;
-            return Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask, false).ToArray();
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-        {
-            var hits = Cast(origin, direction.normalized, distance, Vector2.zero, layerMask, true);
+            var hits = Cast(start, length > 0f ? delta / length : Vector2.zero, length, Vector2.zero, layerMask);
             return hits.Count > 0 ? hits[0] : default;
         }
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) => RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers);
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance) => RaycastAll(origin, direction, distance, DefaultRaycastLayers);
 
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) =>
-            Cast(origin, direction.normalized, distance, Vector2.zero, layerMask, false).ToArray();
-
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction) =>
-            BoxCast(origin, size, angle, direction, Mathf.Infinity, DefaultRaycastLayers);
-
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance) =>
-            BoxCast(origin, size, angle, direction, distance, DefaultRaycastLayers);
+            Cast(origin, direction.normalized, distance, Vector2.zero, layerMask).ToArray();
 
         public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask)
         {
-            var hits = Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask, true);
+            var hits = Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask);
             return hits.Count > 0 ? hits[0] : default;
         }
 
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(origin, direction.normalized, distance, BoxExtents(size, angle), layerMask, false).ToArray();
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-        {
-            var found = Overlap(Shape.Box(point, Vector2.zero), layerMask, true);
-            return found.Count > 0 ? found[0] : null;
-        }
-
-        public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape.Box(point, Vector2.zero), layerMask, false).ToArray();
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            var found = Overlap(Shape.Circle(point, radius), layerMask, true);
-            return found.Count > 0 ? found[0] : null;
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape.Circle(point, radius), layerMask, false).ToArray();
-
         public static Collider2D OverlapBox(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
-            var found = Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask, true);
+            var found = Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask);
             return found.Count > 0 ? found[0] : null;
         }
 
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers) =>
-            Overlap(Shape.Box(point, BoxExtents(size, angle)), layerMask, false).ToArray();
+        public static Collider2D OverlapPoint(Vector2 point, int layerMask)
+        {
+            var found = Overlap(Shape.Box(point, Vector2.zero), layerMask);
+            return found.Count > 0 ? found[0] : null;
+        }
 
         private static Vector2 BoxExtents(Vector2 size, float angle)
         {
@@ -375,7 +236,7 @@ namespace UnityEngine
             return c.isActiveAndEnabled;
         }
 
-        private static List<Collider2D> Overlap(Shape query, int layerMask, bool firstOnly)
+        private static List<Collider2D> Overlap(Shape query, int layerMask)
         {
             var result = new List<Collider2D>();
             for (int i = 0; i < colliders.Count; i++)
@@ -386,7 +247,7 @@ namespace UnityEngine
                     result.Add(c);
                 }
             }
-            if (firstOnly && result.Count > 1)
+            if (result.Count > 1)
             {
                 result.Sort((a, b) => (ShapeOf(a).center - query.center).sqrMagnitude.CompareTo((ShapeOf(b).center - query.center).sqrMagnitude));
             }
@@ -394,7 +255,7 @@ namespace UnityEngine
         }
 
         // Sweeps a point (extents zero) or an axis-aligned box of the given half extents from origin along dir.
-        private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 dir, float distance, Vector2 extents, int layerMask, bool firstOnly)
+        private static List<RaycastHit2D> Cast(Vector2 origin, Vector2 dir, float distance, Vector2 extents, int layerMask)
         {
             var hits = new List<RaycastHit2D>();
             bool pointQuery = dir.sqrMagnitude == 0f;
@@ -423,7 +284,7 @@ namespace UnityEngine
                 {
                     if (queriesStartInColliders)
                     {
-                        hits.Add(new RaycastHit2D(c, origin, -dir, origin, 0f, 0f));
+                        hits.Add(new RaycastHit2D(c, 0f));
                     }
                     continue;
                 }
@@ -431,12 +292,9 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (grown.Ray(origin, dir, distance, out float t, out Vector2 normal))
+                if (grown.Ray(origin, dir, distance, out float t))
                 {
-                    Vector2 centroid = origin + dir * t;
-                    Vector2 point = centroid - new Vector2(normal.x * extents.x, normal.y * extents.y);
-                    float fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance;
-                    hits.Add(new RaycastHit2D(c, point, normal, centroid, t, fraction));
+                    hits.Add(new RaycastHit2D(c, t));
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
@@ -583,16 +441,13 @@ namespace UnityEngine
             return found;
         }
 
-        // A world-space collider shape: an axis-aligned box (center, half extents) or a circle.
+        // A world-space collider shape: an axis-aligned box (center, half extents).
         internal struct Shape
         {
             internal Vector2 center;
             internal Vector2 half;
-            internal float radius;
-            internal bool circle;
 
             internal static Shape Box(Vector2 center, Vector2 half) => new Shape { center = center, half = half };
-            internal static Shape Circle(Vector2 center, float radius) => new Shape { center = center, radius = radius, half = new Vector2(radius, radius), circle = true };
 
             internal static Shape FromPoints(Vector2[] points)
             {
@@ -619,57 +474,19 @@ namespace UnityEngine
 
             internal bool Contains(Vector2 p)
             {
-                if (circle)
-                {
-                    return (p - center).sqrMagnitude <= radius * radius;
-                }
                 return Math.Abs(p.x - center.x) <= half.x && Math.Abs(p.y - center.y) <= half.y;
             }
 
             internal bool Overlaps(Shape o)
             {
-                if (circle && o.circle)
-                {
-                    float r = radius + o.radius;
-                    return (center - o.center).sqrMagnitude <= r * r;
-                }
-                if (circle || o.circle)
-                {
-                    Shape c = circle ? this : o;
-                    Shape b = circle ? o : this;
-                    Vector2 closest = new Vector2(
-                        Mathf.Clamp(c.center.x, b.center.x - b.half.x, b.center.x + b.half.x),
-                        Mathf.Clamp(c.center.y, b.center.y - b.half.y, b.center.y + b.half.y));
-                    return (closest - c.center).sqrMagnitude <= c.radius * c.radius;
-                }
                 return Math.Abs(center.x - o.center.x) <= half.x + o.half.x && Math.Abs(center.y - o.center.y) <= half.y + o.half.y;
             }
 
-            internal bool Ray(Vector2 origin, Vector2 dir, float maxDistance, out float t, out Vector2 normal)
+            internal bool Ray(Vector2 origin, Vector2 dir, float maxDistance, out float t)
             {
                 t = 0f;
-                normal = Vector2.zero;
-                if (circle)
-                {
-                    Vector2 m = origin - center;
-                    float b = Vector2.Dot(m, dir);
-                    float c = m.sqrMagnitude - radius * radius;
-                    float disc = b * b - c;
-                    if (disc < 0f)
-                    {
-                        return false;
-                    }
-                    t = -b - (float)Math.Sqrt(disc);
-                    if (t < 0f || t > maxDistance)
-                    {
-                        return false;
-                    }
-                    normal = (origin + dir * t - center).normalized;
-                    return true;
-                }
                 float tMin = float.NegativeInfinity;
                 float tMax = float.PositiveInfinity;
-                Vector2 n = Vector2.zero;
                 for (int axis = 0; axis < 2; axis++)
                 {
                     float o = origin[axis];
@@ -686,17 +503,11 @@ namespace UnityEngine
                     }
                     float t1 = (lo - o) / d;
                     float t2 = (hi - o) / d;
-                    float sign = -1f;
                     if (t1 > t2)
                     {
                         (t1, t2) = (t2, t1);
-                        sign = 1f;
                     }
-                    if (t1 > tMin)
-                    {
-                        tMin = t1;
-                        n = axis == 0 ? new Vector2(sign, 0f) : new Vector2(0f, sign);
-                    }
+                    tMin = Math.Max(tMin, t1);
                     tMax = Math.Min(tMax, t2);
                     if (tMin > tMax)
                     {
@@ -708,7 +519,6 @@ namespace UnityEngine
                     return false;
                 }
                 t = tMin;
-                normal = n;
                 return true;
             }
         }

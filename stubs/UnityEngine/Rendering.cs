@@ -10,12 +10,9 @@ namespace UnityEngine
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private Material[] m_Materials = new Material[0];
         [SerializeField] private int m_SortingOrder;
-        [SerializeField] private string m_SortingLayerName = "Default";
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
-        public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = value; }
-        public bool isVisible => m_Enabled && gameObject != null && gameObject.activeInHierarchy;
 
         [NonSerialized] private Material ownedMaterial;
 
@@ -132,23 +129,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         [SerializeField] private Vector3[] m_Positions = new Vector3[0];
-        [SerializeField] private float m_StartWidth = 1f;
-        [SerializeField] private float m_EndWidth = 1f;
-        [SerializeField] private Color m_StartColor = Color.white;
-        [SerializeField] private Color m_EndColor = Color.white;
-        [SerializeField] private bool m_UseWorldSpace = true;
-
-        public int positionCount
-        {
-            get => m_Positions.Length;
-            set => Array.Resize(ref m_Positions, Math.Max(0, value));
-        }
-
-        public float startWidth { get => m_StartWidth; set => m_StartWidth = value; }
-        public float endWidth { get => m_EndWidth; set => m_EndWidth = value; }
-        public Color startColor { get => m_StartColor; set => m_StartColor = value; }
-        public Color endColor { get => m_EndColor; set => m_EndColor = value; }
-        public bool useWorldSpace { get => m_UseWorldSpace; set => m_UseWorldSpace = value; }
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -159,10 +139,6 @@ namespace UnityEngine
             }
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index) => m_Positions[index];
-
-        public void SetPositions(Vector3[] positions) => m_Positions = (Vector3[])positions.Clone();
     }
 
     public struct CombineInstance
@@ -204,7 +180,6 @@ namespace UnityEngine
         public Vector3[] normals { get => (Vector3[])m_Normals.Clone(); set => m_Normals = (Vector3[])(value ?? new Vector3[0]).Clone(); }
         public Vector2[] uv { get => (Vector2[])m_Uv.Clone(); set => m_Uv = (Vector2[])(value ?? new Vector2[0]).Clone(); }
         public int[] triangles { get => (int[])m_Triangles.Clone(); set => m_Triangles = (int[])(value ?? new int[0]).Clone(); }
-        public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get; set; }
 
         public void Clear()
@@ -290,7 +265,6 @@ namespace UnityEngine
         private Color[] pixels;
         // A copy made by Instantiate shares the pixel array until its first write.
         private Texture2D pixelsOwner;
-        private TextureFormat m_Format;
 
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
@@ -298,7 +272,6 @@ namespace UnityEngine
         {
             m_Width = Math.Max(1, width);
             m_Height = Math.Max(1, height);
-            m_Format = textureFormat;
             pixels = new Color[m_Width * m_Height];
             for (int i = 0; i < pixels.Length; i++)
             {
@@ -308,8 +281,6 @@ namespace UnityEngine
         }
 
         private Texture2D() : this(4, 4) { }
-
-        public TextureFormat format => m_Format;
 
         public override int width { get => m_Width; set { } }
         public override int height { get => m_Height; set { } }
@@ -339,8 +310,6 @@ namespace UnityEngine
         }
 
         public Color GetPixel(int x, int y) => pixels[Index(x, y)];
-
-        public Color[] GetPixels() => (Color[])pixels.Clone();
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
@@ -398,8 +367,6 @@ namespace UnityEngine
 
         public void Apply() { }
 
-        public void Apply(bool updateMipmaps) { }
-
         // The headless screen is blank: reading it gives opaque black.
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -431,10 +398,8 @@ namespace UnityEngine
         public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
         public Rect textureRect => m_Rect;
-        public Vector2 textureRectOffset => Vector2.zero;
         public Vector2 pivot => m_Pivot;
         public float pixelsPerUnit => m_PixelsPerUnit;
-        public bool packed => false;
 
         public Bounds bounds
         {
@@ -474,8 +439,6 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         private Shader() { }
-
-        public static Shader Find(string name) => new Shader { name = name };
     }
 
     public class Material : Object
@@ -516,31 +479,22 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => colors[name] = value;
         public Color GetColor(string name) => colors.TryGetValue(name, out var c) ? c : default;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
-        public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name);
-        public void EnableKeyword(string keyword) => keywords.Add(keyword);
         public void DisableKeyword(string keyword) => keywords.Remove(keyword);
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
     }
 
     public class Font : Object
     {
         public bool GetCharacterInfo(char ch, out CharacterInfo info, int size)
         {
-            info = new CharacterInfo { index = ch, size = size, advance = Math.Max(1, (int)Math.Round(size * 0.5f)) };
+            info = new CharacterInfo { advance = Math.Max(1, (int)Math.Round(size * 0.5f)) };
             return true;
         }
     }
 
     public struct CharacterInfo
     {
-        public int index;
-        public int size;
         public int advance { get; set; }
     }
-
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
     public sealed class Camera : Behaviour
     {
@@ -550,12 +504,6 @@ namespace UnityEngine
         [SerializeField] private bool m_Orthographic = true;
         [SerializeField] private float m_OrthographicSize = 5f;
         [SerializeField] private float m_FieldOfView = 60f;
-        [SerializeField] private float m_NearClipPlane = 0.3f;
-        [SerializeField] private float m_FarClipPlane = 1000f;
-        [SerializeField] private float m_Depth;
-        [SerializeField] private Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-        [SerializeField] private CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
-        [SerializeField] private int m_CullingMask = -1;
         [NonSerialized] private float aspectOverride = -1f;
 
         static Camera()
@@ -602,28 +550,16 @@ namespace UnityEngine
             }
         }
 
-        public static Camera current => main;
-
         public bool orthographic { get => m_Orthographic; set => m_Orthographic = value; }
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
-        public float fieldOfView { get => m_FieldOfView; set => m_FieldOfView = value; }
-        public float nearClipPlane { get => m_NearClipPlane; set => m_NearClipPlane = value; }
-        public float farClipPlane { get => m_FarClipPlane; set => m_FarClipPlane = value; }
-        public float depth { get => m_Depth; set => m_Depth = value; }
-        public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
-        public CameraClearFlags clearFlags { get => m_ClearFlags; set => m_ClearFlags = value; }
-        public int cullingMask { get => m_CullingMask; set => m_CullingMask = value; }
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public Rect pixelRect => new Rect(0f, 0f, Screen.width, Screen.height);
 
         public float aspect
         {
             get => aspectOverride > 0f ? aspectOverride : (float)Screen.width / Math.Max(1, Screen.height);
             set => aspectOverride = value;
         }
-
-        public void ResetAspect() => aspectOverride = -1f;
 
         // Half the view's height and width in world units at the given view depth.
         private Vector2 HalfView(float depthFromCamera)
@@ -653,21 +589,6 @@ namespace UnityEngine
             return new Vector3((vx + 1f) * 0.5f * pixelWidth, (vy + 1f) * 0.5f * pixelHeight, local.z);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position) =>
-            ScreenToWorldPoint(new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z));
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Math.Max(1, pixelWidth), s.y / Math.Max(1, pixelHeight), s.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position) =>
-            new Vector3(position.x / Math.Max(1, pixelWidth), position.y / Math.Max(1, pixelHeight), position.z);
-
-        public Vector3 ViewportToScreenPoint(Vector3 position) =>
-            new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
-
         private void OnEnable()
         {
             if (!cameras.Contains(this))
@@ -679,16 +600,11 @@ namespace UnityEngine
         private void OnDisable() => cameras.Remove(this);
     }
 
-    public enum LightType { Spot = 0, Directional = 1, Point = 2 }
-
     public sealed class Light : Behaviour
     {
-        [SerializeField] private LightType m_Type = LightType.Point;
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private float m_Intensity = 1f;
         [SerializeField] private float m_Range = 10f;
-
-        public LightType type { get => m_Type; set => m_Type = value; }
         public Color color { get => m_Color; set => m_Color = value; }
         public float intensity { get => m_Intensity; set => m_Intensity = value; }
         public float range { get => m_Range; set => m_Range = value; }
@@ -700,12 +616,10 @@ namespace UnityEngine
     public sealed class AnimationClip : Motion
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private float m_FrameRate = 60f;
 
         public AnimationClip() { }
 
         public float length { get => m_Length; set => m_Length = value; }
-        public float frameRate { get => m_FrameRate; set => m_FrameRate = value; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -717,45 +631,24 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        private int m_Name;
-        private int m_Path;
-        private float m_NormalizedTime;
         private float m_Length;
-        private float m_Speed;
-        private bool m_Loop;
 
-        internal AnimatorStateInfo(string stateName, float normalizedTime, float length, float speed, bool loop)
+        internal AnimatorStateInfo(float length)
         {
-            m_Name = Animator.StringToHash(stateName ?? "");
-            m_Path = Animator.StringToHash("Base Layer." + (stateName ?? ""));
-            m_NormalizedTime = normalizedTime;
             m_Length = length;
-            m_Speed = speed;
-            m_Loop = loop;
         }
 
         public float length => m_Length;
-        public float normalizedTime => m_NormalizedTime;
-        public float speed => m_Speed;
-        public bool loop => m_Loop;
-        public int shortNameHash => m_Name;
-        public int fullPathHash => m_Path;
-        public bool IsName(string name) => Animator.StringToHash(name) == m_Name || Animator.StringToHash(name) == m_Path;
     }
 
-    // Holds parameters and one current state whose normalized time advances with the frames.
+    // Holds the current state, whose length comes from the controller's clip of that name.
     public class Animator : Behaviour
     {
         private const float DefaultStateLength = 1f;
 
         [SerializeField] private RuntimeAnimatorController m_Controller;
         [SerializeField] private float m_Speed = 1f;
-        [NonSerialized] private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        [NonSerialized] private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
-        [NonSerialized] private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        [NonSerialized] private readonly HashSet<string> triggers = new HashSet<string>();
         [NonSerialized] private string stateName = "";
-        [NonSerialized] private float stateTime;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -764,59 +657,27 @@ namespace UnityEngine
             {
                 m_Controller = value;
                 stateName = "";
-                stateTime = 0f;
             }
         }
 
         public float speed { get => m_Speed; set => m_Speed = value; }
-        public bool isInitialized => m_Controller != null && isActiveAndEnabled;
 
-        public static int StringToHash(string name)
-        {
-            unchecked
-            {
-                int h = (int)2166136261;
-                foreach (char ch in name ?? "")
-                {
-                    h = (h ^ ch) * 16777619;
-                }
-                return h;
-            }
-        }
-
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
-        public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0f;
-        public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
-        public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
-
-        public void Play(string stateName) => Play(stateName, -1, float.NegativeInfinity);
+        public void SetBool(string name, bool value) { }
+        public void SetFloat(string name, float value) { }
+        public void SetTrigger(string name) { }
         public void Play(string stateName, int layer) => Play(stateName, layer, float.NegativeInfinity);
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
             this.stateName = stateName ?? "";
-            stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * StateLength();
         }
 
         public void Rebind()
         {
-            floats.Clear();
-            ints.Clear();
-            bools.Clear();
-            triggers.Clear();
             stateName = "";
-            stateTime = 0f;
         }
 
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
-        {
-            float length = StateLength();
-            return new AnimatorStateInfo(stateName, length > 0f ? stateTime / length : 0f, length, m_Speed, true);
-        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(StateLength());
 
         private float StateLength()
         {
@@ -832,35 +693,16 @@ namespace UnityEngine
             }
             return DefaultStateLength;
         }
-
-        private void OnDisable()
-        {
-            stateTime = 0f;
-        }
-
-        private void Update()
-        {
-            triggers.Clear();
-            stateTime += Time.deltaTime * m_Speed;
-        }
     }
 
     // ---------------- audio ----------------
     public sealed class AudioClip : Object
     {
         [SerializeField] private float m_Length = 1f;
-        [SerializeField] private int m_Frequency = 44100;
-        [SerializeField] private int m_Channels = 1;
 
         private AudioClip() { }
 
         public float length => m_Length;
-        public int frequency => m_Frequency;
-        public int channels => m_Channels;
-        public int samples => (int)(m_Length * m_Frequency);
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, m_Length = frequency > 0 ? (float)lengthSamples / frequency : 0f, m_Frequency = frequency, m_Channels = channels };
     }
 
     // Plays in real time: isPlaying stays true until the clip's length (scaled by pitch) has elapsed, or forever when looping.
@@ -870,26 +712,15 @@ namespace UnityEngine
         [SerializeField] private float m_Volume = 1f;
         [SerializeField] private float m_Pitch = 1f;
         [SerializeField] private bool m_Loop;
-        [SerializeField] private bool m_Mute;
         [SerializeField] private bool m_PlayOnAwake = true;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private float playTime;
-        [NonSerialized] private float oneShotRemaining;
 
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
-        public bool mute { get => m_Mute; set => m_Mute = value; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-        public bool isPlaying => (playing && !paused) || oneShotRemaining > 0f;
-
-        public float time
-        {
-            get => playTime;
-            set => playTime = Math.Max(0f, value);
-        }
+        public bool isPlaying => playing;
 
         public void Play()
         {
@@ -899,30 +730,13 @@ namespace UnityEngine
                 return;
             }
             playing = true;
-            paused = false;
             playTime = 0f;
         }
 
         public void Stop()
         {
             playing = false;
-            paused = false;
             playTime = 0f;
-            oneShotRemaining = 0f;
-        }
-
-        public void Pause() => paused = true;
-        public void UnPause() => paused = false;
-
-        public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1f);
-
-        public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-            if (clip == null || !isActiveAndEnabled)
-            {
-                return;
-            }
-            oneShotRemaining = Math.Max(oneShotRemaining, clip.length / Math.Max(Math.Abs(m_Pitch), 0.01f));
         }
 
         private void OnEnable()
@@ -936,18 +750,12 @@ namespace UnityEngine
         private void OnDisable()
         {
             playing = false;
-            paused = false;
-            oneShotRemaining = 0f;
         }
 
         private void Update()
         {
             float dt = Time.unscaledDeltaTime;
-            if (oneShotRemaining > 0f)
-            {
-                oneShotRemaining = Math.Max(0f, oneShotRemaining - dt);
-            }
-            if (!playing || paused)
+            if (!playing)
             {
                 return;
             }
@@ -984,14 +792,9 @@ namespace UnityEngine
         [SerializeField] private float m_EmissionRate = 10f;
         [SerializeField] private Color m_StartColor = Color.white;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private float elapsed;
 
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
-        public float time => elapsed;
-        public int particleCount => 0;
+        public bool isPlaying => playing;
 
         public MainModule main => new MainModule(this);
         public ShapeModule shape => new ShapeModule(this);
@@ -1003,14 +806,10 @@ namespace UnityEngine
 
         public void Play(bool withChildren)
         {
-            if (!playing || paused)
+            if (!playing)
             {
-                if (!playing)
-                {
-                    elapsed = 0f;
-                }
+                elapsed = 0f;
                 playing = true;
-                paused = false;
             }
             if (withChildren)
             {
@@ -1020,24 +819,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void Stop() => Stop(true);
-
-        public void Stop(bool withChildren)
-        {
-            playing = false;
-            paused = false;
-            if (withChildren)
-            {
-                foreach (var child in ChildSystems())
-                {
-                    child.Stop(false);
-                }
-            }
-        }
-
-        public void Pause() => paused = true;
-        public void Clear() { }
 
         public int GetParticles(Particle[] particles) => 0;
 
@@ -1063,12 +844,11 @@ namespace UnityEngine
         private void OnDisable()
         {
             playing = false;
-            paused = false;
         }
 
         private void Update()
         {
-            if (!playing || paused)
+            if (!playing)
             {
                 return;
             }
@@ -1089,10 +869,7 @@ namespace UnityEngine
             }
 
             public float duration { get => system.m_Duration; set => system.m_Duration = value; }
-            public bool loop { get => system.m_Looping; set => system.m_Looping = value; }
-            public bool playOnAwake { get => system.m_PlayOnAwake; set => system.m_PlayOnAwake = value; }
             public int maxParticles { get => system.m_MaxParticles; set => system.m_MaxParticles = value; }
-            public float simulationSpeed { get => system.m_SimulationSpeed; set => system.m_SimulationSpeed = value; }
         }
 
         public struct ShapeModule
@@ -1110,11 +887,6 @@ namespace UnityEngine
         public struct Particle
         {
             public Vector3 position { get; set; }
-            public Vector3 velocity { get; set; }
-            public float remainingLifetime { get; set; }
-            public float startLifetime { get; set; }
-            public float startSize { get; set; }
-            public Color32 startColor { get; set; }
         }
     }
 }

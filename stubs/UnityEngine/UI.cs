@@ -25,26 +25,12 @@ namespace UnityEngine.EventSystems
 
     public abstract class AbstractEventData
     {
-        protected bool m_Used;
-
-        public virtual bool used => m_Used;
-        public virtual void Use() => m_Used = true;
-        public virtual void Reset() => m_Used = false;
     }
 
     public class BaseEventData : AbstractEventData
     {
-        private readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
-        }
-
-        public GameObject selectedObject
-        {
-            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
-            set => m_EventSystem?.SetSelectedGameObject(value);
         }
     }
 
@@ -58,7 +44,6 @@ namespace UnityEngine.EventSystems
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
         public InputButton button { get; set; }
-        public int pointerId { get; set; } = -1;
         public int clickCount { get; set; }
         public float clickTime { get; set; }
         public bool eligibleForClick { get; set; }
@@ -74,21 +59,10 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         private GameObject m_GameObject;
-        public BaseRaycaster module;
-        public float distance;
-        public float index;
         public int depth;
         public int sortingOrder;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
 
         public GameObject gameObject { get => m_GameObject; set => m_GameObject = value; }
-        public bool isValid => module != null && m_GameObject != null;
-
-        public void Clear()
-        {
-            this = default;
-        }
 
         public override string ToString() => "Name: " + (m_GameObject != null ? m_GameObject.name : "null") + " depth: " + depth;
     }
@@ -109,11 +83,6 @@ namespace UnityEngine.EventSystems
 
         private void OnDisable() => active.Remove(this);
     }
-
-    // The pointer is run by EventSystem itself; input modules are holders so that scenes can name them.
-    public abstract class BaseInputModule : UIBehaviour { }
-    public abstract class PointerInputModule : BaseInputModule { }
-    public class StandaloneInputModule : PointerInputModule { }
 
     public static class ExecuteEvents
     {
@@ -205,11 +174,6 @@ namespace UnityEngine.EventSystems
         private static GameObject hovered;
         private static Vector2 lastPosition;
 
-        [SerializeField] private GameObject m_FirstSelected;
-        [SerializeField] private bool m_sendNavigationEvents = true;
-        [SerializeField] private int m_DragThreshold = 10;
-        [NonSerialized] private GameObject selected;
-
         private sealed class PointerState
         {
             internal GameObject press;
@@ -252,16 +216,6 @@ namespace UnityEngine.EventSystems
                 systems.Remove(value);
                 systems.Insert(0, value);
             }
-        }
-
-        public GameObject firstSelectedGameObject { get => m_FirstSelected; set => m_FirstSelected = value; }
-        public bool sendNavigationEvents { get => m_sendNavigationEvents; set => m_sendNavigationEvents = value; }
-        public int pixelDragThreshold { get => m_DragThreshold; set => m_DragThreshold = value; }
-        public GameObject currentSelectedGameObject => selected;
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            this.selected = selected;
         }
 
         public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
@@ -358,7 +312,7 @@ namespace UnityEngine.EventSystems
             for (int i = 0; i < buttons.Length; i++)
             {
                 data.button = (PointerEventData.InputButton)i;
-                ProcessButton(es, data, buttons[i], i, over);
+                ProcessButton(data, buttons[i], i, over);
             }
         }
 
@@ -399,7 +353,7 @@ namespace UnityEngine.EventSystems
             return chain;
         }
 
-        private static void ProcessButton(EventSystem es, PointerEventData data, PointerState state, int button, GameObject over)
+        private static void ProcessButton(PointerEventData data, PointerState state, int button, GameObject over)
         {
             data.pointerEnter = over;
             if (Input.GetMouseButtonDown(button))
@@ -417,10 +371,6 @@ namespace UnityEngine.EventSystems
                 state.pressPosition = data.position;
                 state.drag = ExecuteEvents.GetEventHandler<IDragHandler>(over);
                 state.dragging = false;
-                if (over != null && button == 0)
-                {
-                    es.SetSelectedGameObject(press);
-                }
             }
             data.pointerPress = state.press;
             data.rawPointerPress = state.rawPress;
@@ -525,25 +475,12 @@ namespace UnityEngine.UI
         public virtual Material material { get => m_Material; set => m_Material = value; }
         public Canvas canvas => GetComponentInParent<Canvas>();
         public RectTransform rectTransform => transform as RectTransform;
-        public int depth => -1;
 
         public virtual void SetNativeSize() { }
-        public virtual void SetAllDirty() { }
-        public virtual void SetVerticesDirty() { }
-
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = m_Color;
-            c.a = alpha;
-            color = c;
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable { get => m_Maskable; set => m_Maskable = value; }
     }
 
     public class TextGenerator
@@ -560,38 +497,25 @@ namespace UnityEngine.UI
         public int fontSizeUsedForBestFit => owner == null ? 0 : owner.resizeTextForBestFit ? Mathf.Clamp(owner.fontSize, owner.resizeTextMinSize, owner.resizeTextMaxSize) : owner.fontSize;
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
-
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
         [SerializeField] private Font m_Font;
         [SerializeField] private int m_FontSize = 14;
-        [SerializeField] private FontStyle m_FontStyle;
         [SerializeField] private TextAnchor m_Alignment;
         [SerializeField] private bool m_BestFit;
         [SerializeField] private int m_MinSize = 10;
         [SerializeField] private int m_MaxSize = 40;
-        [SerializeField] private bool m_RichText = true;
         [SerializeField] private float m_LineSpacing = 1f;
-        [SerializeField] private HorizontalWrapMode m_HorizontalOverflow;
-        [SerializeField] private VerticalWrapMode m_VerticalOverflow;
         [NonSerialized] private TextGenerator generator;
 
         public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
         public Font font { get => m_Font; set => m_Font = value; }
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
-        public FontStyle fontStyle { get => m_FontStyle; set => m_FontStyle = value; }
         public TextAnchor alignment { get => m_Alignment; set => m_Alignment = value; }
         public bool resizeTextForBestFit { get => m_BestFit; set => m_BestFit = value; }
         public int resizeTextMinSize { get => m_MinSize; set => m_MinSize = value; }
         public int resizeTextMaxSize { get => m_MaxSize; set => m_MaxSize = value; }
-        public bool supportRichText { get => m_RichText; set => m_RichText = value; }
-        public float lineSpacing { get => m_LineSpacing; set => m_LineSpacing = value; }
-        public HorizontalWrapMode horizontalOverflow { get => m_HorizontalOverflow; set => m_HorizontalOverflow = value; }
-        public VerticalWrapMode verticalOverflow { get => m_VerticalOverflow; set => m_VerticalOverflow = value; }
         public TextGenerator cachedTextGenerator => generator ?? (generator = new TextGenerator(this));
         public float preferredWidth => m_Text.Length * m_FontSize * 0.5f;
         public float preferredHeight => m_FontSize * m_LineSpacing * m_Text.Split('\n').Length;
@@ -599,26 +523,14 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Type m_Type;
-        [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
         [SerializeField] private float m_FillAmount = 1f;
-        [SerializeField] private bool m_FillClockwise = true;
-        [SerializeField] private int m_FillOrigin;
         [NonSerialized] private Sprite m_OverrideSprite;
 
         public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
         public Sprite overrideSprite { get => m_OverrideSprite ?? m_Sprite; set => m_OverrideSprite = value; }
-        public Type type { get => m_Type; set => m_Type = value; }
-        public bool preserveAspect { get => m_PreserveAspect; set => m_PreserveAspect = value; }
-        public FillMethod fillMethod { get => m_FillMethod; set => m_FillMethod = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public bool fillClockwise { get => m_FillClockwise; set => m_FillClockwise = value; }
-        public int fillOrigin { get => m_FillOrigin; set => m_FillOrigin = value; }
 
         public override void SetNativeSize()
         {
@@ -639,13 +551,9 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Sprite m_HighlightedSprite;
         [SerializeField] private Sprite m_PressedSprite;
-        [SerializeField] private Sprite m_SelectedSprite;
-        [SerializeField] private Sprite m_DisabledSprite;
 
         public Sprite highlightedSprite { get => m_HighlightedSprite; set => m_HighlightedSprite = value; }
         public Sprite pressedSprite { get => m_PressedSprite; set => m_PressedSprite = value; }
-        public Sprite selectedSprite { get => m_SelectedSprite; set => m_SelectedSprite = value; }
-        public Sprite disabledSprite { get => m_DisabledSprite; set => m_DisabledSprite = value; }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
@@ -653,12 +561,10 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
 
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Transition m_Transition = Transition.ColorTint;
         [SerializeField] private SpriteState m_SpriteState;
         [SerializeField] private Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Transition transition { get => m_Transition; set => m_Transition = value; }
         public SpriteState spriteState { get => m_SpriteState; set => m_SpriteState = value; }
         public Graphic targetGraphic { get => m_TargetGraphic ? m_TargetGraphic : GetComponent<Graphic>(); set => m_TargetGraphic = value; }
         public Image image { get => targetGraphic as Image; set => m_TargetGraphic = value; }
@@ -695,7 +601,6 @@ namespace UnityEngine.UI
         public virtual void OnPointerUp(PointerEventData eventData) { }
         public virtual void OnPointerEnter(PointerEventData eventData) { }
         public virtual void OnPointerExit(PointerEventData eventData) { }
-        public virtual void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -730,22 +635,17 @@ namespace UnityEngine.UI
         public bool isOn
         {
             get => m_IsOn;
-            set => Set(value, true);
+            set => Set(value);
         }
 
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
-        private void Set(bool value, bool sendCallback)
+        private void Set(bool value)
         {
             if (m_IsOn == value)
             {
                 return;
             }
             m_IsOn = value;
-            if (sendCallback)
-            {
-                onValueChanged?.Invoke(m_IsOn);
-            }
+            onValueChanged?.Invoke(m_IsOn);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -769,8 +669,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public Direction direction { get => m_Direction; set => m_Direction = value; }
         public SliderEvent onValueChanged { get => m_OnValueChanged ?? (m_OnValueChanged = new SliderEvent()); set => m_OnValueChanged = value; }
 
         public float minValue
@@ -779,7 +677,7 @@ namespace UnityEngine.UI
             set
             {
                 m_MinValue = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
@@ -789,24 +687,14 @@ namespace UnityEngine.UI
             set
             {
                 m_MaxValue = value;
-                Set(m_Value, true);
-            }
-        }
-
-        public bool wholeNumbers
-        {
-            get => m_WholeNumbers;
-            set
-            {
-                m_WholeNumbers = value;
-                Set(m_Value, true);
+                Set(m_Value);
             }
         }
 
         public virtual float value
         {
             get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
-            set => Set(value, true);
+            set => Set(value);
         }
 
         public float normalizedValue
@@ -815,9 +703,7 @@ namespace UnityEngine.UI
             set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
         }
 
-        public void SetValueWithoutNotify(float input) => Set(input, false);
-
-        private void Set(float input, bool sendCallback)
+        private void Set(float input)
         {
             float v = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
             if (m_WholeNumbers)
@@ -829,10 +715,7 @@ namespace UnityEngine.UI
                 return;
             }
             m_Value = v;
-            if (sendCallback)
-            {
-                onValueChanged.Invoke(v);
-            }
+            onValueChanged.Invoke(v);
         }
 
         public override void OnPointerDown(PointerEventData eventData) => UpdateDrag(eventData);
@@ -869,11 +752,9 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
 
         [SerializeField] private float m_Value;
-        [SerializeField] private float m_Size = 0.2f;
         [SerializeField] private ScrollEvent m_OnValueChanged = new ScrollEvent();
 
         public ScrollEvent onValueChanged { get => m_OnValueChanged ?? (m_OnValueChanged = new ScrollEvent()); set => m_OnValueChanged = value; }
-        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
 
         public float value
         {
@@ -893,41 +774,8 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        [SerializeField] private RectTransform m_Content;
-        [SerializeField] private bool m_Horizontal = true;
-        [SerializeField] private bool m_Vertical = true;
         [SerializeField] private Scrollbar m_HorizontalScrollbar;
-        [SerializeField] private Scrollbar m_VerticalScrollbar;
-
-        public RectTransform content { get => m_Content; set => m_Content = value; }
-        public bool horizontal { get => m_Horizontal; set => m_Horizontal = value; }
-        public bool vertical { get => m_Vertical; set => m_Vertical = value; }
         public Scrollbar horizontalScrollbar { get => m_HorizontalScrollbar; set => m_HorizontalScrollbar = value; }
-        public Scrollbar verticalScrollbar { get => m_VerticalScrollbar; set => m_VerticalScrollbar = value; }
-
-        public float horizontalNormalizedPosition
-        {
-            get => m_HorizontalScrollbar != null ? m_HorizontalScrollbar.value : 0f;
-            set
-            {
-                if (m_HorizontalScrollbar != null)
-                {
-                    m_HorizontalScrollbar.value = value;
-                }
-            }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get => m_VerticalScrollbar != null ? m_VerticalScrollbar.value : 0f;
-            set
-            {
-                if (m_VerticalScrollbar != null)
-                {
-                    m_VerticalScrollbar.value = value;
-                }
-            }
-        }
     }
 
     public class Dropdown : Selectable, IPointerClickHandler
@@ -938,23 +786,17 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
             public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
         }
 
         [SerializeField] private Text m_CaptionText;
         [SerializeField] private int m_Value;
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
-
-        public Text captionText { get => m_CaptionText; set => m_CaptionText = value; }
         public List<OptionData> options { get => m_Options ?? (m_Options = new List<OptionData>()); set => m_Options = value; }
         public DropdownEvent onValueChanged { get => m_OnValueChanged ?? (m_OnValueChanged = new DropdownEvent()); set => m_OnValueChanged = value; }
 
@@ -982,22 +824,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ClearOptions()
-        {
-            options.Clear();
-            m_Value = 0;
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> options)
-        {
-            foreach (var s in options)
-            {
-                this.options.Add(new OptionData(s));
-            }
-            RefreshShownValue();
-        }
-
         // Without a drop-down list on screen, a click picks the next option.
         public virtual void OnPointerClick(PointerEventData eventData)
         {
@@ -1017,7 +843,6 @@ namespace UnityEngine.UI
         [SerializeField] private TextAnchor m_ChildAlignment;
 
         public RectOffset padding { get => m_Padding ?? (m_Padding = new RectOffset()); set => m_Padding = value; }
-        public TextAnchor childAlignment { get => m_ChildAlignment; set => m_ChildAlignment = value; }
 
         protected RectTransform rectTransform => transform as RectTransform;
 
@@ -1066,8 +891,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_ChildForceExpandHeight = true;
 
         public float spacing { get => m_Spacing; set => m_Spacing = value; }
-        public bool childForceExpandWidth { get => m_ChildForceExpandWidth; set => m_ChildForceExpandWidth = value; }
-        public bool childForceExpandHeight { get => m_ChildForceExpandHeight; set => m_ChildForceExpandHeight = value; }
 
         internal abstract bool Vertical { get; }
 
@@ -1150,7 +973,6 @@ namespace UnityEngine.UI
 
         public Vector2 cellSize { get => m_CellSize; set => m_CellSize = value; }
         public Vector2 spacing { get => m_Spacing; set => m_Spacing = value; }
-        public Constraint constraint { get => m_Constraint; set => m_Constraint = value; }
         public int constraintCount { get => m_ConstraintCount; set => m_ConstraintCount = Math.Max(1, value); }
 
         private int Columns(int count)
@@ -1210,7 +1032,6 @@ namespace UnityEngine.UI
         [SerializeField] private FitMode m_VerticalFit;
 
         public FitMode horizontalFit { get => m_HorizontalFit; set => m_HorizontalFit = value; }
-        public FitMode verticalFit { get => m_VerticalFit; set => m_VerticalFit = value; }
 
         internal void Fit()
         {
@@ -1270,33 +1091,15 @@ namespace UnityEngine.UI
         }
     }
 
-    public class CanvasScaler : UIBehaviour
-    {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
-
-        [SerializeField] private ScaleMode m_UiScaleMode;
-        [SerializeField] private Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
-
-        public ScaleMode uiScaleMode { get => m_UiScaleMode; set => m_UiScaleMode = value; }
-        public Vector2 referenceResolution { get => m_ReferenceResolution; set => m_ReferenceResolution = value; }
-    }
-
     // Clips raycasts of the graphics under it to its own rect.
     public class Mask : UIBehaviour
     {
-        [SerializeField] private bool m_ShowMaskGraphic = true;
-
-        public bool showMaskGraphic { get => m_ShowMaskGraphic; set => m_ShowMaskGraphic = value; }
     }
 
     public class RectMask2D : UIBehaviour { }
 
     public class GraphicRaycaster : BaseRaycaster
     {
-        [SerializeField] private bool m_IgnoreReversedGraphics = true;
-
-        public bool ignoreReversedGraphics { get => m_IgnoreReversedGraphics; set => m_IgnoreReversedGraphics = value; }
-
         // Appends the graphics of this canvas under the pointer, topmost first.
         public override void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList)
         {
@@ -1314,9 +1117,7 @@ namespace UnityEngine.UI
             Collect(transform, eventData.position, canvas, sortingOrder, hits);
             for (int i = hits.Count - 1; i >= 0; i--)
             {
-                RaycastResult r = hits[i];
-                r.index = resultAppendList.Count;
-                resultAppendList.Add(r);
+                resultAppendList.Add(hits[i]);
             }
         }
 
@@ -1342,11 +1143,8 @@ namespace UnityEngine.UI
                     hits.Add(new RaycastResult
                     {
                         gameObject = go,
-                        module = this,
                         depth = hits.Count,
                         sortingOrder = sortingOrder,
-                        screenPosition = point,
-                        worldPosition = new Vector3(point.x, point.y, 0f),
                     });
                     break;
                 }
@@ -1421,13 +1219,6 @@ namespace UnityEngine.UI
 
     public class Shadow : BaseMeshEffect
     {
-        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-        [SerializeField] private Vector2 m_EffectDistance = new Vector2(1f, -1f);
-        [SerializeField] private bool m_UseGraphicAlpha = true;
-
-        public Color effectColor { get => m_EffectColor; set => m_EffectColor = value; }
-        public Vector2 effectDistance { get => m_EffectDistance; set => m_EffectDistance = value; }
-        public bool useGraphicAlpha { get => m_UseGraphicAlpha; set => m_UseGraphicAlpha = value; }
     }
 
     public class Outline : Shadow { }
@@ -1445,18 +1236,8 @@ namespace UnityEngine
 
         public RectOffset() { }
 
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            m_Left = left;
-            m_Right = right;
-            m_Top = top;
-            m_Bottom = bottom;
-        }
-
         public int left { get => m_Left; set => m_Left = value; }
-        public int right { get => m_Right; set => m_Right = value; }
         public int top { get => m_Top; set => m_Top = value; }
-        public int bottom { get => m_Bottom; set => m_Bottom = value; }
         public int horizontal => m_Left + m_Right;
         public int vertical => m_Top + m_Bottom;
     }
@@ -1469,13 +1250,10 @@ namespace UnityEngine.Video
     public sealed class VideoClip : Object
     {
         [SerializeField] private double m_Length = 1.0;
-        [SerializeField] private double m_FrameRate = 30.0;
 
         private VideoClip() { }
 
         public double length { get => m_Length; private set => m_Length = value; }
-        public double frameRate => m_FrameRate;
-        public ulong frameCount => (ulong)Math.Round(m_Length * m_FrameRate);
     }
 
     // Plays in real time: time advances while playing; at the clip's end loopPointReached fires and
@@ -1490,45 +1268,20 @@ namespace UnityEngine.Video
         [SerializeField] private float m_PlaybackSpeed = 1f;
         [SerializeField] private VideoAudioOutputMode m_AudioOutputMode = VideoAudioOutputMode.Direct;
         [NonSerialized] private bool playing;
-        [NonSerialized] private bool paused;
         [NonSerialized] private bool autoPlayPending;
         [NonSerialized] private double playTime;
-        [NonSerialized] private readonly Dictionary<ushort, AudioSource> audioTargets = new Dictionary<ushort, AudioSource>();
 
         public event EventHandler loopPointReached;
         public event EventHandler started;
-        public event EventHandler prepareCompleted;
 
         public VideoClip clip { get => m_Clip; set => m_Clip = value; }
-        public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-        public bool isLooping { get => m_Looping; set => m_Looping = value; }
-        public float playbackSpeed { get => m_PlaybackSpeed; set => m_PlaybackSpeed = value; }
         public VideoAudioOutputMode audioOutputMode { get => m_AudioOutputMode; set => m_AudioOutputMode = value; }
-        public bool isPlaying => playing && !paused;
-        public bool isPaused => paused;
-        public bool isPrepared => m_Clip != null;
         public double length => m_Clip != null ? m_Clip.length : 0.0;
-        public double frameRate => m_Clip != null ? m_Clip.frameRate : 0.0;
-        public ulong frameCount => m_Clip != null ? m_Clip.frameCount : 0UL;
 
         public double time
         {
             get => playTime;
             set => playTime = Math.Max(0.0, Math.Min(value, length));
-        }
-
-        public long frame
-        {
-            get => (long)Math.Floor(playTime * frameRate);
-            set => time = frameRate > 0 ? value / frameRate : 0.0;
-        }
-
-        public void Prepare()
-        {
-            if (m_Clip != null)
-            {
-                prepareCompleted?.Invoke(this);
-            }
         }
 
         public void Play()
@@ -1543,29 +1296,17 @@ namespace UnityEngine.Video
                 started?.Invoke(this);
             }
             playing = true;
-            paused = false;
-        }
-
-        public void Pause()
-        {
-            autoPlayPending = false;
-            if (playing)
-            {
-                paused = true;
-            }
         }
 
         public void Stop()
         {
             autoPlayPending = false;
             playing = false;
-            paused = false;
             playTime = 0.0;
         }
 
         public void EnableAudioTrack(ushort trackIndex, bool enabled) { }
-        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) => audioTargets[trackIndex] = source;
-        public AudioSource GetTargetAudioSource(ushort trackIndex) => audioTargets.TryGetValue(trackIndex, out var s) ? s : null;
+        public void SetTargetAudioSource(ushort trackIndex, AudioSource source) { }
 
         private void OnEnable()
         {
@@ -1575,7 +1316,6 @@ namespace UnityEngine.Video
         private void OnDisable()
         {
             playing = false;
-            paused = false;
             playTime = 0.0;
         }
 
@@ -1585,7 +1325,7 @@ namespace UnityEngine.Video
             {
                 Play();
             }
-            if (!playing || paused || m_Clip == null)
+            if (!playing || m_Clip == null)
             {
                 return;
             }
@@ -1614,8 +1354,6 @@ namespace UnityEngine.Analytics
 
     public static class Analytics
     {
-        public static AnalyticsResult CustomEvent(string customEventName) => AnalyticsResult.Ok;
-
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) => AnalyticsResult.Ok;
     }
 }
