@@ -12,6 +12,8 @@ public class TG_AfricanAnimation : MonoBehaviour
 
     float timer;
 
+    Vector3 startPos;
+
     public bool animIsFinished;
 
     // Use this for initialization
@@ -21,6 +23,7 @@ public class TG_AfricanAnimation : MonoBehaviour
         clippingEffect = GetComponent<_2dxFX_Clipping>();
         timer = 0;
         animIsFinished = false;
+        startPos = transform.position;
 
         outlineEffect._OutLineSpread = 0f;
         clippingEffect._ClipDown = 0.5f;
@@ -30,6 +33,14 @@ public class TG_AfricanAnimation : MonoBehaviour
     }
     public void startAnimation()
     {
+        StopAllCoroutines();
+        timer = 0;
+        animIsFinished = false;
+        transform.position = startPos;
+        outlineEffect.enabled = false;
+        outlineEffect._OutLineSpread = 0f;
+        clippingEffect._ClipDown = 0.5f;
+        clippingEffect._ClipUp = 0.5f;
         StartCoroutine("Clipping");
     }
 

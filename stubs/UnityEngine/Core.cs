@@ -158,6 +158,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => EngineCoroutines.Start(this, routine);
         public Coroutine StartCoroutine(string methodName) => EngineCoroutines.StartByName(this, methodName);
         public void StopCoroutine(Coroutine routine) => EngineCoroutines.Stop(routine);
+        public void StopAllCoroutines() => EngineCoroutines.StopAll(this);
         public void Invoke(string methodName, float time) => EngineCoroutines.Invoke(this, methodName, time);
     }
 
