@@ -200,7 +200,7 @@ public class TG_AudioManager : TG_GenericSingleton<TG_AudioManager>
 
     public void PlayAudioZipper()
     {
-        if(!sfxSources[0].isPlaying)
+        if(!sfxSources.Exists(s => s.isPlaying && zipperSfx.Contains(s.clip)))
             PlayRandomSfx(zipperSfx);
     }
 
@@ -313,9 +313,15 @@ public class TG_AudioManager : TG_GenericSingleton<TG_AudioManager>
         }
     }
 
+    private Coroutine crossFadeCoroutine;
+
     public void CrossFadeBgm(float fadeTime, float delayStartTime, bool isRandom, bool isLooping, List<AudioClip> clips)
     {
-        StartCoroutine(DOCrossFadeBgm(fadeTime, delayStartTime, isRandom, isLooping, clips));
+        if (crossFadeCoroutine != null)
+        {
+            StopCoroutine(crossFadeCoroutine);
+        }
+        crossFadeCoroutine = StartCoroutine(DOCrossFadeBgm(fadeTime, delayStartTime, isRandom, isLooping, clips));
     }
 
     private IEnumerator DOCrossFadeBgm(float fadeTime, float delayStartTime, bool isRandom, bool isLooping, List<AudioClip> clips)
@@ -427,6 +433,10 @@ public class TG_AudioManager : TG_GenericSingleton<TG_AudioManager>
         for (int i = 0; i < normalBgmSource.Count; i++)
         {
             normalBgmSource[i].volume = volume;
+        }
+        for (int i = 0; i < ambientBgmSource.Count; i++)
+        {
+            ambientBgmSource[i].volume = volume;
         }
         TG_Static.bgmVolume = volume;
         TG_SaveLoadManager.SaveSetting("BGMVOLUME", volume);
