@@ -170,27 +170,27 @@ public class TG_BloodEffect : MonoBehaviour
                     int startX = bloodPixelX - currentColorData.width / 2;
                     int startY = bloodPixelY - currentColorData.height / 2;
 
-                    int endX = bloodPixelX + currentColorData.width / 2;
-                    int endY = bloodPixelY + currentColorData.height / 2;
+                    int endX = startX + currentColorData.width;
+                    int endY = startY + currentColorData.height;
 
-                    int maxWidth = currentColorData.width;
-                    int maxHeight = currentColorData.height;
+                    int maxWidth = bloodLayerTexture.width;
+                    int maxHeight = bloodLayerTexture.height;
 
                     if (startX < 0 || startY < 0 || endX < 0 || endY < 0)
                     {
-                        startX = 0;
-                        startY = 0;
+                        endX -= Mathf.Min(startX, 0);
+                        endY -= Mathf.Min(startY, 0);
 
-                        endX = 0;
-                        endY = 0;
+                        startX = Mathf.Max(startX, 0);
+                        startY = Mathf.Max(startY, 0);
                     }
-                    else if (startX > maxWidth || startY > maxHeight || endX > maxWidth || endY > maxHeight)
+                    if (startX > maxWidth || startY > maxHeight || endX > maxWidth || endY > maxHeight)
                     {
-                        startX -= Mathf.Max(maxWidth - startX, 0);
-                        startY -= Mathf.Max(maxHeight - startY, 0);
+                        startX -= Mathf.Max(endX - maxWidth, 0);
+                        startY -= Mathf.Max(endY - maxHeight, 0);
 
-                        endX -= Mathf.Max(maxWidth - endX, 0);
-                        endY -= Mathf.Max(maxHeight - endY, 0);
+                        endX -= Mathf.Max(endX - maxWidth, 0);
+                        endY -= Mathf.Max(endY - maxHeight, 0);
                     }
 
                     var pixelIndex = 0;
