@@ -173,7 +173,7 @@ public class TG_BossPanel : MonoBehaviour
 
         string continentName_ = TG_Static.localizer.ContinentLocalization(continentName);
 
-        bossDescriptionText.text = "<size=8><color=#FFFFF>" + continentName_ + "</color></size>" + "\n" + bossName_.ToUpper();
+        bossDescriptionText.text = "<size=8><color=#FFFFFF>" + continentName_ + "</color></size>" + "\n" + bossName_.ToUpper();
     }
 
     /// <summary>
@@ -214,6 +214,7 @@ public class TG_BossPanel : MonoBehaviour
     /// <param name="act"></param>
     public void AssignButtonFunction(System.Action act)
     {
+        fightButton.onClick.RemoveAllListeners();
         fightButton.onClick.AddListener(() =>
         {
             act();
