@@ -139,6 +139,7 @@ public class TG_BuffManager : MonoBehaviour
         else
         {
             buff = SpawnBuff(character).AddComponent<TG_BuffControllerHeal>();
+            buff.healMultiplier = healMultiplier;
             AddBuffToChar(character, buff, TG_BuffType.Heal, 1f, healEffectParticlePrefab);
         }
     }
