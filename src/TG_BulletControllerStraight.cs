@@ -16,7 +16,7 @@ public class TG_BulletControllerStraight : TG_BulletController
                 }
             }
         }
-        else if (collision.tag == "wall")
+        else if (collision.tag == "wall" && lifeTime >= 0)
         {
             OnBulletDestroy();
             lifeTime = -1f;
