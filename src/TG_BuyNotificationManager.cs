@@ -49,14 +49,14 @@ public static class TG_BuyNotificationManager
                 var saveData = TG_Static.gameData.supportItemSaveDataList[item.type];
 
                 // cek other support items upgrade
-                if (saveData.isUnlocked && TG_Static.gameData.GetRemainingMoney() > item.currentPrice)
+                if (saveData.isUnlocked && TG_Static.gameData.GetRemainingMoney() >= item.currentPrice)
                 {
                     showNotification = true;
                     break;
                 }
 
                 // cek other support items unlock
-                if (!saveData.isUnlocked && TG_Static.gameData.GetRemainingMoney() > item.unlockPrice)
+                if (!saveData.isUnlocked && TG_Static.gameData.GetRemainingMoney() >= item.unlockPrice)
                 {
                     showNotification = true;
                     break;
