@@ -64,8 +64,8 @@ public class TG_CanvasAdjuster : MonoBehaviour {
 		Canvas tempCanvas = GetComponent<Canvas> ();
 		int defaultCanvasWidth = 480;
 		int defaultCanvasHeight = 320;
-		float	scaleFactorWidth = screenWidth / defaultCanvasWidth;
-		float	scaleFactorHeight = screenHeight / defaultCanvasHeight;
+		float	scaleFactorWidth = (float)screenWidth / defaultCanvasWidth;
+		float	scaleFactorHeight = (float)screenHeight / defaultCanvasHeight;
 
 		if (scaleFactorWidth > 1) {
 			int tempWidth = screenWidth / (int)scaleFactorWidth;
