@@ -18,7 +18,7 @@ public class TG_CharStateAttack_BuffSpeedDownHuman : TG_CharStateAttack_ZombieNo
     {
         float rangeInPixel = radiusBuff * TG_Static.TILE_SIZE;
 
-        if (particleEffectPrefab != null && particle == null)
+        if (particleAreaEffectPrefab != null && particle == null)
         {
             particle = GameObject.Instantiate(particleAreaEffectPrefab, character.transform);
             var particleShape = particle.GetComponent<ParticleSystem>().shape;
