@@ -36,6 +36,7 @@ public class TG_CharStateAttack_ShockSlamVamipric : TG_CharStateAttack_ShockSlam
 		if (lifeSpanTmp > characterZombie.LifeSpanMax) {
 			lifeSpanTmp = characterZombie.LifeSpanMax;
 		}
+		characterZombie.LifeSpan = lifeSpanTmp;
 		TG_GenericSingleton<TG_GameManager>.Instance.charaManager.ShowHpBar (characterZombie, lifeRecovered);
 	}
 }

@@ -60,7 +60,7 @@ public class TG_CharacterZombie : TG_CharacterBase
 		infectionPower += value;
 	}
 
-	public float LifeSpan => lifeSpan;
+	public float LifeSpan { get => lifeSpan; set => lifeSpan = value; }
 
 	public float LifeSpanMax => maxLifeSpan;
 
