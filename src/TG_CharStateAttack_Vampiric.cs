@@ -28,6 +28,7 @@ public class TG_CharStateAttack_Vampiric : TG_CharStateAttack_ZombieNormal {
 		if (lifeSpanTmp > characterZombie.LifeSpanMax) {
 			lifeSpanTmp = characterZombie.LifeSpanMax;
 		}
+		characterZombie.LifeSpan = lifeSpanTmp;
 		TG_GenericSingleton<TG_GameManager>.Instance.charaManager.ShowHpBar (characterZombie, lifeRecovered);
 
 		GameObject particle = Object.Instantiate (lifeStealParticlePrefab, characterZombie.transform);
