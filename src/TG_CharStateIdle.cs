@@ -115,6 +115,7 @@ public class TG_CharStateIdle : TG_CharStateBaseScriptableObject
 					if (character.CanAttack == false || character.IsPanic)
 					{
 						character.DoFindFleePath(nearestTargetCharacter.transform.position);
+						character.ChangeState(character.characterData.GetMoveState, false, true);
 					}
 					else
 					{
