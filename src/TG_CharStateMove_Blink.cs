@@ -99,6 +99,10 @@ public class TG_CharStateMove_Blink : TG_CharStateMove
 			{
 				isBlink = true;
 				DoBlinkToRandomPos(elapsedTime);
+				if (!isBlink)
+				{
+					return;
+				}
 			}
 		}
 					
