@@ -261,7 +261,7 @@ public class TG_CharStateMove_Leaper : TG_CharStateMove
             {
                 ghostSprite = character.container.GetComponent<GhostSprites>();
 
-                ghostSprite.Init(new Color(0f, 255f, 255f, 255f), 4, 4, GhostSprites.CloneType.GAMEOBJECT);
+                ghostSprite.Init(new Color(0f, 1f, 1f, 1f), 4, 4, GhostSprites.CloneType.GAMEOBJECT);
             }
         }       
     }
