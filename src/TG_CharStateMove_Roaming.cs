@@ -50,6 +50,7 @@ public class TG_CharStateMove_Roaming : TG_CharStateMove
         {
             character.ChangeState(character.currentAttackState, false, true);
             attackCooldownCounter = character.AttackCooldown;
+            return;
         }
         else
         {

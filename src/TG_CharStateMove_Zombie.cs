@@ -79,6 +79,7 @@ public class TG_CharStateMove_Zombie : TG_CharStateMove
                     if (character.currentAttackState.CheckRaycastToTarget(character.NearestTarget.transform, distanceToTarget))
                     {
                         character.ChangeState(character.currentAttackState, false, true);
+                        return;
                     }
                     else
                     {
