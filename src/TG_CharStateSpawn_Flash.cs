@@ -20,6 +20,7 @@ public class TG_CharStateSpawn_Flash : TG_CharStateBaseScriptableObject
         base.StartState(character);
 
         globalLight = TG_GenericSingleton<TG_GameManager>.Instance.globalLight;
+        DOTween.Complete(globalLight);
         lightIntensity = globalLight.intensity;
         Sequence toggledShowHelpScreen = DOTween.Sequence();
         toggledShowHelpScreen
@@ -27,7 +28,8 @@ public class TG_CharStateSpawn_Flash : TG_CharStateBaseScriptableObject
                 .Append(globalLight.DOIntensity(8, fadeInToMaxIntensityTime))
             .Append(globalLight.DOIntensity(0, fadeOutToMinIntensityTime))
                 .Append(globalLight.DOIntensity(8, fadeInToMaxIntensityTime))
-            .Append(globalLight.DOIntensity(lightIntensity, fadeOutToDefaultIntensityTime));
+            .Append(globalLight.DOIntensity(lightIntensity, fadeOutToDefaultIntensityTime))
+            .SetTarget(globalLight);
 
         character.ChangeState(character.characterData.GetIdleState, false, true);
     }    
