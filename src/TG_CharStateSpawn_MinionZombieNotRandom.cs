@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenu(fileName = "TG_CharStateSpawn_MinionZombieNotRandom", menuName = "CharState/TG_CharStateSpawn_MinionZombie", order = 1)]
+[CreateAssetMenu(fileName = "TG_CharStateSpawn_MinionZombieNotRandom", menuName = "CharState/TG_CharStateSpawn_MinionZombieNotRandom", order = 1)]
 public class TG_CharStateSpawn_MinionZombieNotRandom : TG_CharStateSpawn_Minion<TG_CharacterZombieType>
 {
 	[SerializeField] protected bool runSpawnStateMinion = true;
