@@ -478,6 +478,7 @@ public abstract class TG_CharacterBase : TG_AttackableObject
     {
         if (stateArray.Length > 0)
         {
+            stateArray = (TG_CharStateBaseScriptableObject[])stateArray.Clone();
             int i = 0;
             for (i = 0; i < stateArray.Length; ++i)
             {
@@ -485,11 +486,11 @@ public abstract class TG_CharacterBase : TG_AttackableObject
                 {
                     if (stateDictionary.ContainsKey(stateArray[i].name))
                     {
-                        AddNewState(stateArray[i], false);
+                        stateArray[i] = stateDictionary[stateArray[i].name];
                     }
                     else
                     {
-                        AddNewState(stateArray[i]);
+                        stateArray[i] = AddNewState(stateArray[i]);
                     }
                 }
             }
@@ -703,7 +704,7 @@ public abstract class TG_CharacterBase : TG_AttackableObject
         }
 
         tempEnemies = null;
-        return this.nearestTargetCharacter;
+        return newTargetCharacter;
     }
 
     public TG_LevelObject GetAndSetNearestLevelObject(bool setLevelObjet = true)
