@@ -429,7 +429,7 @@ public class TG_CharacterManager : MonoBehaviour {
             character.hpBar = GetHpBar();
             character.hpBar.transform.SetParent(character.transform);
             character.hpBar.transform.localPosition = new Vector3(0, 0.38f, -3);
-            character.hpBar.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            character.hpBar.transform.localRotation = Quaternion.identity;
         }
 
         character.hpBar.ShowBar(character.CurrentHealth, deltaHp, character.MaxHealth);
