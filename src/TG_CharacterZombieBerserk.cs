@@ -20,7 +20,7 @@ public class TG_CharacterZombieBerserk : TG_CharacterZombieBrute
 	{
 		float num = GetBersekerStats(maxMoveSpeed, healthDamage);
 		int num2 = Mathf.RoundToInt(GetBersekerStats(maxAttackDamage, healthDamage));
-		float num3 = GetBersekerStats(zombieData.initAttackNormalCooldown, healthDamage);
+		float num3 = healthDamage / maxHealth * (1f - 1f / berserkMultiplier) * zombieData.initAttackNormalCooldown;
 		moveSpeed += num;
 		attackDamage += num2;
 		attackNormalCooldownInit -= num3;
