@@ -39,7 +39,7 @@ public class TG_CharacterZombieMikeJack : TG_CharacterZombieCommon
 		List<TG_CharacterZombieCommon> dancerList = new List<TG_CharacterZombieCommon>();
 		dancerList.Add(this);
 		dancerList.AddRange(minions);
-		for (int dance = 0; dance <= danceSquenceCount; dance++)
+		for (int dance = 0; dance < danceSquenceCount; dance++)
 		{
 			for (int a = 0; a < dancerList.Count; a++)
 			{
