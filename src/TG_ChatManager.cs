@@ -69,7 +69,7 @@ public class TG_ChatManager : MonoBehaviour {
                     {
                         value = LocalizationManager.ApplyRTLfix(value);
                     }
-                    dialogs[category].Add(ScriptLocalization.Get(termKey));
+                    dialogs[category].Add(value);
                     break;
                 } 
             }
