@@ -101,6 +101,7 @@ public class TG_CityReward : ScriptableObject {
 			}
 		} catch {
 			rewardIcon = coinIcon;
+			TG_Static.gameData.AddMoney(50);
 			return "50";
 		}
 		
