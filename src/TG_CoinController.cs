@@ -16,10 +16,12 @@ public class TG_CoinController : MonoBehaviour {
 	[HideInInspector]public bool isBeingPulled;
 
 	Vector3 direction;
-	float speed = 0.5f;
+	const float startSpeed = 0.5f;
+	float speed = startSpeed;
 	float deceleration = 1f;
 
-	float initUpSpeed = 5f;
+	const float startUpSpeed = 5f;
+	float initUpSpeed = startUpSpeed;
 	float gravity = 20f;
 	public int initNumOfBounce;
 	int numOfBounce;
@@ -28,9 +30,15 @@ public class TG_CoinController : MonoBehaviour {
 	Vector3 upVector;
 
 	public float lifeTime = -1;
+	float initLifeTime;
 	bool isOnGround;
 
 	[HideInInspector]public Vector2 lastCoinPosition = new Vector2(0f, 0f); 
+
+	void Awake ()
+	{
+		initLifeTime = lifeTime;
+	}
 
 	public void Init ()
 	{	
@@ -39,10 +47,14 @@ public class TG_CoinController : MonoBehaviour {
 		upVector.Normalize();
 
 		numOfBounce = initNumOfBounce;
+		speed = startSpeed;
+		initUpSpeed = startUpSpeed;
 		upSpeed = initUpSpeed;
+		lifeTime = initLifeTime;
 		isOnGround = false;
 		isCoinGathered = false;
 		isChangedToUi = false;
+		isBeingPulled = false;
 	}
 
     public virtual void UpdateDefault(float elapsedTime)

@@ -253,6 +253,31 @@ public class LevelTests
     }
 
     [Fact]
+    public void ACoinTakenAgainFromThePoolLandsAndWaitsForTheMouse()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        EngineHost.SetMouse(Screen.width / 2f, Screen.height / 2f);
+        Vector3 spot = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        spot.z = 0;
+        string money = gm.ui.inGameUI.coinText.text;
+        gm.coinManager.DropCoins(spot, 1);
+        Assert.True(GameRun.Until(() => gm.ui.inGameUI.coinText.text != money, 5f));
+        money = gm.ui.inGameUI.coinText.text;
+
+        EngineHost.SetMouse(0, 0);
+        gm.coinManager.DropCoins(spot, 1);
+        EngineHost.Run(2f);
+        Assert.Equal(money, gm.ui.inGameUI.coinText.text);
+
+        TG_CoinController coin = gm.coinManager.GetNearestCoinFrom(spot, out _);
+        Assert.NotNull(coin);
+        Vector3 screen = Camera.main.WorldToScreenPoint(coin.transform.position);
+        EngineHost.SetMouse(screen.x, screen.y);
+        Assert.True(GameRun.Until(() => gm.ui.inGameUI.coinText.text != money, 5f));
+    }
+
+    [Fact]
     public void TutorialRunsToTheWorldMap()
     {
         int commonZombies = 0;
