@@ -176,6 +176,10 @@ public class TG_CoinManager : MonoBehaviour {
                     // pull to position
                     CollectCoinToInputPos(coin, coinUi, elapsedTime, position);
                 }
+                else if (coin.isCoinGathered)
+                {
+                    DrawCoinsToUI(coin, coinUi, elapsedTime);
+                }
                 // destroy coin
                 if (coin.lifeTime < 0f)
                 {
