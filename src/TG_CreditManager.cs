@@ -85,6 +85,11 @@ public class TG_CreditManager : MonoBehaviour
             
         }
         yield return null;
+        if (creditPanelList.Count >= 2)
+        {
+            Destroy(creditPanelList[1].gameObject);
+            creditPanelList.Clear();
+        }
         if(creditPanelList.Count < 2)
         {
             GameObject duplicate = Instantiate(targetContainer, targetContainer.transform.parent);
