@@ -202,6 +202,7 @@ public class TG_CursorManager : TG_GenericSingleton<TG_CursorManager>
 
     public void ShowToolTip(string label)
     {
+        if (toolTipCorutine != null) StopCoroutine(toolTipCorutine);
         toolTipCorutine = StartCoroutine(ShowToolTip(1f, label));
     }
 
