@@ -95,6 +95,8 @@ public class TG_CutSceneManager : MonoBehaviour
 
     public void ChangeSceneFromVideo(VideoPlayer vp = null)
     {
+        if (isChangeScreen)
+            return;
         isChangeScreen = true;
 
         TG_GenericSingleton<TG_AudioManager>.Instance.SetBgmVolume(TG_Static.bgmVolume);

@@ -265,6 +265,31 @@ public class WorldMapTests : IDisposable
     }
 
     [Fact]
+    public void AKeyPressedAsTheCutSceneEndsLoadsTheVictoryScreenOnce()
+    {
+        BootInto("TG_WorldMapScene", () =>
+        {
+            SavedRun((name, save) =>
+            {
+                save.unlocked = true;
+                save.cityLevel = 4;
+            });
+            TG_Static.gameData.continentSaveDataDictionary["America"].isBossMapDestroyed = true;
+            TG_Static.gameData.continentSaveDataDictionary["Europe"].isBossMapDestroyed = true;
+        });
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_CutScene", 10f));
+        int victoryLoads = 0;
+        EngineHost.Log = line => victoryLoads += line == "[scene] TG_VictoryScene" ? 1 : 0;
+        UnityEngine.Video.VideoPlayer video = Find("CutScene").GetComponent<UnityEngine.Video.VideoPlayer>();
+
+        Assert.True(GameRun.Until(() => video.time >= video.length - 0.3, 10f));
+        EngineHost.Key(KeyCode.Space);
+        Assert.True(GameRun.Until(() => ActiveScene == "TG_VictoryScene", 5f));
+        EngineHost.Run(3f);
+        Assert.Equal(1, victoryLoads);
+    }
+
+    [Fact]
     public void ACompleteCureLosesTheRun()
     {
         BootInto("TG_WorldMapScene", () =>
