@@ -11,7 +11,7 @@ public class TG_Dev_FontChanger : MonoBehaviour
     [ContextMenu("GetAllText()")]
     public void GetAllText()
     {
-        Text t = FindObjectOfType<Text>();
-        texts.Add(t);
+        Text[] t = FindObjectsOfType<Text>();
+        texts.AddRange(t);
     }
 }

@@ -105,6 +105,7 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
         public static T FindObjectOfType<T>() where T : Object => (T)Engine.FindObjectOfType(typeof(T));
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray();
     }
 
     public class Component : Object

@@ -595,7 +595,7 @@ namespace UnityEngine
             return all.Count > 0 ? all[0] : null;
         }
 
-        private static List<Object> FindObjects(Type type)
+        internal static List<Object> FindObjects(Type type, bool firstOnly = true)
         {
             var result = new List<Object>();
             if (type == typeof(GameObject))
@@ -606,7 +606,7 @@ namespace UnityEngine
                     {
                         result.Add(g);
                     }
-                    return result.Count > 0;
+                    return firstOnly && result.Count > 0;
                 });
                 return result;
             }
@@ -617,7 +617,7 @@ namespace UnityEngine
                     if (!c.destroyed && type.IsInstanceOfType(c))
                     {
                         result.Add(c);
-                        return true;
+                        return firstOnly;
                     }
                 }
                 return false;
