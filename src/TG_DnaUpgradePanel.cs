@@ -453,7 +453,7 @@ public class TG_DnaUpgradePanel : TG_LabPanel
 
         go.name = dna.dnaName;
 
-        if (currentDna.isUpgradable)
+        if (dna.isUpgradable && dnaData.dnaLevel < dna.maxLevel)
         {
             equipedDnaUI.GetComponent<Image>().sprite = upgradableDnaFrame;
         }
