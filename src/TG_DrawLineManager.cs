@@ -32,7 +32,7 @@ public class TG_DrawLineManager : MonoBehaviour {
 					lineDraw.destination = continentList[i].cities[j].neighbours[k].transform;
 					bool isExist = false;
 					for(int l = 0 ; l < cityList.Count ; l++){
-						if(cityList[l].orign == lineDraw.destination && cityList[l].destination == lineDraw.orign){
+						if((cityList[l].orign == lineDraw.destination && cityList[l].destination == lineDraw.orign) || (cityList[l].orign == lineDraw.orign && cityList[l].destination == lineDraw.destination)){
 							isExist = true;
 							break;
 						}
