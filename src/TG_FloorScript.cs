@@ -105,9 +105,9 @@ public class TG_FloorScript : MonoBehaviour {
 		};
 
         mesh.vertices = vertices;
-        mesh.normals = normals;
-        mesh.uv = uvs;
-        mesh.triangles = trifaces;
+        mesh.normals = new Vector3[] { back, back, back, back };
+        mesh.uv = new Vector2[] { uvBottomLeft, uvBottomRight, uvTopLeft, uvTopRight };
+        mesh.triangles = new int[] { 3, 1, 0, 3, 0, 2 };
 
         mesh.RecalculateBounds();
         mesh.RecalculateNormals();
