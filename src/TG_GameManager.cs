@@ -174,7 +174,7 @@ public class TG_GameManager : TG_UpdateManager<TG_GameManager>
         else if (gameState == GameState.MIKEJACKDANCE)
         {
             SupportItemUpdate(Time.deltaTime);
-            CheckInput();
+            HotKeysItem();
             CheckClickInput();
             coinManager.UpdateDefault(Time.deltaTime);
             charaManager.updateFunction(Time.deltaTime);
