@@ -20,7 +20,7 @@ public class TG_GenericSingleton<T> : MonoBehaviour where T : Component
 
     public virtual void Awake()
     {
-        if (instance == null)
+        if (instance == null || instance == this as T)
         {
             instance = this as T;
             if(!singletonDestroyOnLoad && (transform.parent == null) )
