@@ -233,6 +233,7 @@ public class TG_InGameScreen : MonoBehaviour
     {
         PauseGame(TG_Static.localizer.DirectLocalization("generalUI/mission"));
         missionBackButton.gameObject.SetActive(true);
+        missionBackButton.onClick.RemoveListener(HideMissionPanel);
         missionBackButton.onClick.AddListener(HideMissionPanel);
         TG_GenericSingleton<TG_AudioManager>.Instance.PlayAudioButton();
 
