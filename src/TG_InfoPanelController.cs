@@ -724,8 +724,8 @@ public class TG_InfoPanelController : MonoBehaviour{
         }
         else if(dna.dnaType == TG_DnaType.HYPER_MUTATION){
             preview = dna.dnaPreviewText;
-            prevalue = 5 + TG_Static.gameData.statsUpgradeDataList[TG_StatsUpgradeType.MUTATION_CHANCE] * 1+ "%";
-            postValue = 5 + (TG_Static.gameData.statsUpgradeDataList[TG_StatsUpgradeType.MUTATION_CHANCE] + 1) * 1 + "%";
+            prevalue = 5 + TG_DnaManager.GetDnaLevel(TG_DnaType.HYPER_MUTATION) * 1+ "%";
+            postValue = 5 + (TG_DnaManager.GetDnaLevel(TG_DnaType.HYPER_MUTATION) + 1) * 1 + "%";
         }
 
 
