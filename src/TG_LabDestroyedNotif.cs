@@ -47,6 +47,8 @@ public class TG_LabDestroyedNotif : MonoBehaviour
     {
         //Animasi slide up, Set alpha to 0 Lalu tambah
         Vector3 randomPos = new Vector3(0, -5f, 0);
+        backgroundImage.DOKill();
+        mainPanel.transform.DOKill();
         backgroundImage.DOFade(0, 0);
         mainPanel.transform.localPosition = randomPos;
         mainPanel.transform.localScale = Vector3.zero;
@@ -72,11 +74,11 @@ public class TG_LabDestroyedNotif : MonoBehaviour
         //Animasi slide down, Set alpha to 0 Lalu tambah
         backgroundImage.DOFade(0, moveDuration * .25f);
         mainPanel.transform.DOLocalMove(originPos, moveDuration);
-        mainPanel.transform.DOScale(0, moveDuration).SetEase(Ease.OutBounce);
+        mainPanel.transform.DOScale(0, moveDuration).SetEase(Ease.OutBounce)
+            .OnComplete(() => gameObject.SetActive(false));
 
         TG_CityController newCity = TG_WorldMap.Instance.GetCityByName(this.cityName);
         TG_WorldMap.Instance.UpdateWorldMapRotine(newCity);
-        gameObject.SetActive(false);
     }
     
     void AnimateCureProgress(float pointBeforeLost, float currentPoint)
@@ -109,7 +111,7 @@ public class TG_LabDestroyedNotif : MonoBehaviour
         }
         imageFill.fillAmount = endFill;
         progressText.text = string.Format("{0:0}", endFillPercentage.ToString()) + "%";
-        curePointText.text = "<color=#da2f2c>" + string.Format("{0:0}", currentPoint.ToString()) + "</color>" + "/" + 1000;
+        curePointText.text = "<color=#da2f2c>" + string.Format("{0:0}", currentPoint) + "</color>" + "/" + 1000;
     }
 
     string CurePointString(float curePoint)
