@@ -60,7 +60,7 @@ public class TG_LabIcon : MonoBehaviour
                 floatingText.GetComponent<Text>().text = "+" + deltaCurePoint;
                 floatingText.transform.localPosition = Vector3.zero;
                 floatingText.GetComponent<Text>().fontSize = 16;
-                floatingText.transform.DOLocalMoveY(floatingText.transform.position.y + 15.0f, 1.0f)
+                floatingText.transform.DOLocalMoveY(floatingText.transform.localPosition.y + 15.0f, 1.0f)
                                         .OnComplete(() => { Destroy(floatingText); });
             }
         }
