@@ -174,6 +174,9 @@ public class TG_LevelObject : TG_AttackableObject {
                 m_isAnimated = true;
                 TG_GenericSingleton<TG_GameManager>.Instance.mapManager.AddLevelObjectToAnimatedList(this);
             }
+            else {
+                UpdateDefault(0);
+            }
         }
     }
 
