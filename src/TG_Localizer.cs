@@ -32,7 +32,7 @@ public class TG_Localizer
     //For Challenge
     private string challengeCategory = "statisticDescription/";
     //For Tooltips
-    private string tooltipCategory = "buttonTooltips";
+    private string tooltipCategory = "buttonTooltips/";
     //For Reporter Style
     private string reporterCategory = "reporterDescription/";
     //For Credits Description
