@@ -634,6 +634,7 @@ public class TG_MapManager : MonoBehaviour
         if (wall != null && wall.destructible && wall.Damage(damage))
         {
             Destroy(wall.gameObject);
+            SetMapUnPassableTile(tileX, tileY, false);
 
             // Adds one to the wall-destroy statistic, keyed by the source of the damage.
             TG_Static.gameData.AddGameStatisticProgress(TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.DESTROY_WALL, damagedBy), 1);
@@ -660,6 +661,7 @@ public class TG_MapManager : MonoBehaviour
             levelObjectInteractableList.Remove(levelObject);
         if (levelObject.isAnimated)
             levelObjectAnimatedList.Remove(levelObject);
+        levelObjectPlayerInteractableList.Remove(levelObject);
 
         Destroy(levelObject.gameObject);
     }
