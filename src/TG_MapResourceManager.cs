@@ -16,6 +16,7 @@ public class TG_MapResourceManager : MonoBehaviour
 
 	[Header("Other")]
 	private bool isShowingZombieTutorial;
+	private bool isShowingDnaTutorial;
 
 	#region init
 	public void Init()
@@ -48,6 +49,10 @@ public class TG_MapResourceManager : MonoBehaviour
 					TG_GenericSingleton<TG_WorldMap>.Instance.uiManager.ShowHideCityBackButton(false);
 					StartCoroutine(AnimateResourceFocus(text, zombieIcon.gameObject));
 				}
+				else
+				{
+					zombieIcon.gameObject.transform.DOLocalMoveY(zombieIcon.transform.localPosition.y + 20f, 1f).SetEase(Ease.OutQuad).OnComplete(() => { DestroyResourceIcon(zombieIcon.gameObject); });
+				}
 			}
 			else
 			{
@@ -72,8 +77,9 @@ public class TG_MapResourceManager : MonoBehaviour
 
 		if (TG_GenericSingleton<TG_WorldMap>.Instance.showTutorial)
 		{
-			if (!TG_Static.gameData.GetSeenTutorial(TG_Static.TutorialState.TUTORIAL_DNA))
+			if (!TG_Static.gameData.GetSeenTutorial(TG_Static.TutorialState.TUTORIAL_DNA) && !isShowingDnaTutorial)
 			{
+				isShowingDnaTutorial = true;
 				TG_Static.tutorialState = TG_Static.TutorialState.TUTORIAL_DNA;
 				string text = TG_Static.localizer.DirectLocalization("worldMapTutorial/TutorialGetDna");
 				StartCoroutine(AnimateResourceFocus(text, dnaIcon.gameObject));
