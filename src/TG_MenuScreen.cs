@@ -206,6 +206,11 @@ public class TG_MenuScreen : MonoBehaviour {
             }
         }
 
+        if (Input.anyKey || Input.mouseScrollDelta != Vector2.zero)
+        {
+            showIdleTrailerTimer = initShowIdleTrailerTimer;
+        }
+
         showIdleTrailerTimer -= Time.deltaTime;
         if (showIdleTrailerTimer <= 0)
         {

@@ -690,7 +690,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? EngineInput.scroll : 0f;
+        public static bool anyKey => EngineInput.held.Count > 0;
         public static bool anyKeyDown => EngineInput.down.Count > 0;
+        public static Vector2 mouseScrollDelta => new Vector2(0f, EngineInput.scroll);
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
         public static bool touchSupported => false;
