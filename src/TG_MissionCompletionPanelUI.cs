@@ -139,7 +139,7 @@ public class TG_MissionCompletionPanelUI : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
         yield return fillBar.DOFillAmount(1f, 0.5f).WaitForCompletion();
-        yield return checkedImage.transform.DOScale(2.5f, 0.15f).SetEase(Ease.OutQuad).SetLoops(2, LoopType.Yoyo);
+        yield return checkedImage.transform.DOScale(2.5f, 0.15f).SetEase(Ease.OutQuad).SetLoops(2, LoopType.Yoyo).WaitForCompletion();
         yield return flashSprite.DOFade(1f, 0.15f).SetEase(Ease.OutQuad).SetLoops(2, LoopType.Yoyo).WaitForCompletion();        
 
         particle.Play();
