@@ -58,6 +58,7 @@ public class TG_PopUpManager : TG_GenericSingleton<TG_PopUpManager>
 
 	#region Cache Variables
 	Coroutine animationCoroutine;
+	Vector3 panelScale;
 	#endregion
 
 
@@ -67,6 +68,7 @@ public class TG_PopUpManager : TG_GenericSingleton<TG_PopUpManager>
 	{
 		base.Awake();
 
+		panelScale = popUpPanel.GetComponent<RectTransform>().localScale;
 		Hide();
 	}
 	#endregion
@@ -80,8 +82,8 @@ public class TG_PopUpManager : TG_GenericSingleton<TG_PopUpManager>
 		RectTransform rt = popUpPanel.GetComponent<RectTransform>();
 		rt.DOKill();
 
-		float w = rt.localScale.x;
-		float h = rt.localScale.y;
+		float w = panelScale.x;
+		float h = panelScale.y;
 
 		rt.localScale = new Vector3(0f, 0f, 1f);
 
@@ -115,9 +117,9 @@ public class TG_PopUpManager : TG_GenericSingleton<TG_PopUpManager>
 
 			if(initIcon.x > 50 || initIcon.y > 50)
 			{
-				float diff = initIcon.x > initIcon.y? initIcon.x - 50: initIcon.y - 50;
+				float diff = 50f / Mathf.Max(initIcon.x, initIcon.y);
 
-				Vector2 newSizeDelta = new Vector2(initIcon.x - diff, initIcon.y - diff);
+				Vector2 newSizeDelta = new Vector2(initIcon.x * diff, initIcon.y * diff);
 				popUpZombiePanel.descriptionImage.GetComponent<RectTransform>().sizeDelta = newSizeDelta;
 			}
 		}
@@ -231,6 +233,10 @@ public class TG_PopUpManager : TG_GenericSingleton<TG_PopUpManager>
 		gameObject.SetActive(true);
 		GetComponent<Image>().enabled = true;
 
+		if (animationCoroutine != null)
+		{
+			StopCoroutine(animationCoroutine);
+		}
 		animationCoroutine = StartCoroutine(AnimationCanvas());
 	}
 
