@@ -136,9 +136,14 @@ public class TG_RadarManager : MonoBehaviour
 			{
 				int randomValue = Random.Range(0, totalChance);
 
-				if (randomValue >= avaiableCityDotCityList[i].minChance && randomValue < avaiableCityDotCityList[i].maxChance)
+				for (int j = 0; j < avaiableCityDotCityList.Count; j++)
 				{
-					result.Add(avaiableCityDotCityList[i]);
+					if (randomValue >= avaiableCityDotCityList[j].minChance && randomValue < avaiableCityDotCityList[j].maxChance)
+					{
+						if (result.Contains(avaiableCityDotCityList[j])) i--;
+						else result.Add(avaiableCityDotCityList[j]);
+						break;
+					}
 				}
 			}
 		}
