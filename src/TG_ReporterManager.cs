@@ -70,6 +70,11 @@ public class TG_ReporterManager : MonoBehaviour
     {
         ReporterObject.transform.localScale = scale;
         targetReporterScale = scale;
+
+        if (TG_Static.reporterList[TG_Static.mainData.lastReporterIndex].gender == TG_Static.Gender.MALE)
+        {
+            RepositionMaleReporter(ReporterObject.transform);
+        }
     }
 
     //Public method to hide current reporter
@@ -559,7 +564,6 @@ public class TG_ReporterManager : MonoBehaviour
 
             TG_GenericSingleton<TG_AnalyticsManager>.Instance.RegisterReporterChoosen(reporterType);
 
-            TG_GenericSingleton<TG_AudioManager>.Instance.PlayAudioButton();
             _HideReporterWheel();
         }
     }
