@@ -26,6 +26,7 @@ public class TG_ResourceIcon : MonoBehaviour
         // Runs after the red tint, so a locked icon starts black.
         if (!unlocked)
         {
+            icon.DOKill();
             this.icon.color = Color.black;
         }
     }
