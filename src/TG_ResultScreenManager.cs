@@ -74,6 +74,7 @@ public class TG_ResultScreenManager : MonoBehaviour
 
     State state;
     private bool increasePanicLevelWorld;
+    private bool isIncreasingPanicLevelWorld;
     private bool hasBeenInitialized;
     private Action newsEndFunction;
 
@@ -146,6 +147,7 @@ public class TG_ResultScreenManager : MonoBehaviour
 
     void OnEnable()
     {
+        isIncreasingPanicLevelWorld = false;
     }
 
     public void Update()
@@ -480,7 +482,7 @@ public class TG_ResultScreenManager : MonoBehaviour
 
             CheckToShowReplayButton();
 
-            CheckEventAndUpdatePanicLevelContinent(TG_Static.temp.currentCity.continentName, continentPanicLevelIncrease);
+            tempTargetEventContainerContinent = CheckEventAndUpdatePanicLevelContinent(TG_Static.temp.currentCity.continentName, continentPanicLevelIncrease);
 
             TG_GenericSingleton<TG_AnalyticsManager>.Instance.RegisterBossResult(bossName, continentName, levelBossResultType);
 
@@ -1023,7 +1025,7 @@ public class TG_ResultScreenManager : MonoBehaviour
                 }
                 yield return bar.transform.DOScale(0, barScaleSpeed).SetEase(Ease.OutQuad).WaitForCompletion();
 
-                Destroy(bar);
+                Destroy(bar.gameObject);
 
                 if (infectionProgressStart < maxLowInfectionLevel)
                 {
@@ -1226,7 +1228,7 @@ public class TG_ResultScreenManager : MonoBehaviour
             yield return bar.transform.DOMove(targetBar.transform.position, barMoveTime).SetEase(Ease.InCubic).SetDelay(barMoveDelay).WaitForCompletion();
             yield return bar.transform.DOScale(0, barScaleTime).SetEase(Ease.OutQuad).WaitForCompletion();
 
-            Destroy(bar);
+            Destroy(bar.gameObject);
 
             targetBar.sprite = panicFillSprite;
 
@@ -1480,7 +1482,11 @@ public class TG_ResultScreenManager : MonoBehaviour
 
         if (increasePanicLevelWorld)
         {
-            StartCoroutine(DoIncreasePanicLevelWorld());
+            if (!isIncreasingPanicLevelWorld)
+            {
+                isIncreasingPanicLevelWorld = true;
+                StartCoroutine(DoIncreasePanicLevelWorld());
+            }
         }
         else
         {
@@ -1661,6 +1667,7 @@ public class TG_ResultScreenManager : MonoBehaviour
         }
 
         increasePanicLevelWorld = false;
+        isIncreasingPanicLevelWorld = false;
 
         if (!CheckToShowReplayButton())
         {

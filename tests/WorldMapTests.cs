@@ -431,6 +431,21 @@ public class WorldMapTests : IDisposable
     }
 
     [Fact]
+    public void ASecondContinueDuringTheWorldPanicBarRaisesTheWorldPanicOnce()
+    {
+        BootInto("TG_ResultScene", () => LevelPlayed(2));
+        Assert.True(GameRun.Until(() => Find("ResultScreen/Screen/ContinueButton").activeInHierarchy, 20f));
+        Click("ResultScreen/Screen/ContinueButton");
+        Assert.Equal("OUTBREAK IN AMERICA", TextAt("ResultScreen/Screen/NewsPanel/Headline"));
+
+        Click("ResultScreen/Screen/ContinueButton");
+        Click("ResultScreen/Screen/ContinueButton");
+        EngineHost.Run(3f);
+        Assert.Equal(1, TG_Static.gameData.worldPanicLevel);
+        Assert.Equal("WORLD ON ALERT", TextAt("ResultScreen/Screen/NewsPanel/Headline"));
+    }
+
+    [Fact]
     public void AUniqueZombieMissionShowsItsUnlockAndTheResultScreenIsLeft()
     {
         BootInto("TG_ResultScene", () =>
