@@ -63,6 +63,8 @@ public class TG_RewardScreenManager : MonoBehaviour
 
     int lastStateZipperIndex = -1;
 
+    Sequence arrowSequence;
+
     #region Awake
     // Use this for initialization
     void Awake()
@@ -275,7 +277,12 @@ public class TG_RewardScreenManager : MonoBehaviour
     void DoAnimationArrow()
     {
         arrowImage.gameObject.SetActive(true);
-        var arrowSequence = DOTween.Sequence();
+        if (arrowSequence != null && arrowSequence.IsActive())
+        {
+            arrowSequence.Restart();
+            return;
+        }
+        arrowSequence = DOTween.Sequence();
         arrowSequence.Append(arrowImage.rectTransform.DOLocalMoveY(yOffset, animationTime).From())
             .Append(arrowImage.DOFade(0, animationTime / 2));
         arrowSequence.SetLoops(-1).SetEase(effect);
