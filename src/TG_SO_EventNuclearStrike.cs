@@ -72,7 +72,7 @@ public class TG_SO_EventNuclearStrike : TG_SO_Event
         {
             // Don't execute to loop to endless if there is no city to destroy
             if (continentNamesList.Count <= 0)
-                return;
+                break;
 
             // Pick random continent
             int randomContinentIndex = UnityEngine.Random.Range(0, continentNamesList.Count);
@@ -88,8 +88,8 @@ public class TG_SO_EventNuclearStrike : TG_SO_Event
             }
         }
 
-        // Set so the city level-up check runs on the cities just raised to max level; the early
-        // return above leaves this flag untouched.
+        // Set so the city level-up check runs on the cities just raised to max level; leaving the
+        // loop early still reaches this line.
         TG_Static.gameData.needToCheckCityLevelUp = true;
     }
 
