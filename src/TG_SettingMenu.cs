@@ -348,7 +348,12 @@ public class TG_SettingMenu : MonoBehaviour
 		string _languageText = TG_Static.localizer.DirectLocalization("language/" + avaiableLanguageList[languageIndex]);
 		languageText.text = _languageText.ToUpper();
 
-		qualityText.text = TG_Static.localizer.DirectLocalization("generalUI/" + avaiableQualityList[qualityIndex]);
+		string _qualityText = TG_Static.localizer.DirectLocalization("generalUI/" + avaiableQualityList[qualityIndex]);
+		if (_qualityText == null || _qualityText == string.Empty)
+		{
+			_qualityText = avaiableQualityList[qualityIndex].ToUpper();
+		}
+		qualityText.text = _qualityText;
 
 		TG_GenericSingleton<TG_AudioManager>.Instance.PlayAudioButton();
 
