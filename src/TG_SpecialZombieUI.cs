@@ -119,7 +119,7 @@ public class TG_SpecialZombieUI : MonoBehaviour, IPointerDownHandler
             x *= 0.25f;
             offsetX = (dir.x > 0) ? x * 1 : x * -1;
         }
-        float y = GetComponent<RectTransform>().sizeDelta.x;
+        float y = GetComponent<RectTransform>().sizeDelta.y;
         if (dir.y == 0)
         {
             offsetY = 0f;
