@@ -35,7 +35,7 @@ public class TG_CharacterZombie : TG_CharacterBase
 		}
 		moveSpeed = (maxMoveSpeed = zombieStats.moveSpeed * TG_Static.TILE_SIZE);
 		attackDamage = (maxAttackDamage = (int)zombieStats.attackDamage);
-		viewDistance = (maxViewDistance = zombieStats.viewDistance);
+		ViewDistance = (maxViewDistance = zombieStats.viewDistance * TG_Static.TILE_SIZE);
 		zombieData.minIdleTime = 0.1f;
 		zombieData.maxIdleTime = 0.1f;
 		listOfEnemies.Add(TG_GenericSingleton<TG_GameManager>.Instance.charaManager.humanList);

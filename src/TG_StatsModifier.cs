@@ -59,6 +59,7 @@ public class TG_StatsModifier {
 
             moveSpeed += other.moveSpeed;
             attackDamage += other.attackDamage;
+            viewDistance += other.viewDistance;
         }
     }
 

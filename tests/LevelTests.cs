@@ -151,6 +151,26 @@ public class LevelTests
     }
 
     [Fact]
+    public void SharperEyesightLengthensTheZombiesViewDistance()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_Static.gameData.dnaSaveDataList[TG_DnaType.SHARPER_EYESIGHT].isEquiped = true;
+            TG_Static.gameData.dnaSaveDataList[TG_DnaType.SHARPER_EYESIGHT].dnaLevel = 2;
+        });
+        TG_GameManager gm = StartLevel();
+
+        ClickMap(FirstHuman(gm));
+        Assert.True(GameRun.Until(() => gm.charaManager.zombieList.Count > 0, 5f));
+
+        TG_CharacterZombie zombie = (TG_CharacterZombie)gm.charaManager.zombieList[0];
+        float expected = (zombie.characterData.initViewDistance + 2 * TG_StatsModifier.DNA_MODIFIER.VIEWDISTANCE_MODIFIER) * TG_Static.TILE_SIZE;
+        Assert.Equal(expected, zombie.ViewDistance, 3);
+        Assert.Equal(expected * expected, zombie.ViewDistanceSquare, 3);
+    }
+
+    [Fact]
     public void ASpawnedChubbyCountsForTheMissionThatNamesIt()
     {
         BootInto("TG_GameScene", () =>
