@@ -73,7 +73,9 @@ public class TG_SupItemAirstrike : TG_InGameSupportItem
     {
         yield return new WaitForEndOfFrame();
 
-        spawnedPlane = Instantiate(planePrefab, planeHolder, false);
+        if (spawnedPlane == null)
+            spawnedPlane = Instantiate(planePrefab, planeHolder, false);
+        spawnedPlane.SetActive(true);
 
         Image planeImage = spawnedPlane.GetComponent<Image>();
         RectTransform planeRect = spawnedPlane.GetComponent<RectTransform>();
