@@ -80,6 +80,7 @@ public class TG_SupItemMine : TG_SupItemTrap
                                     damagingZombie);
 
                                 ReturnTrapToPool(trap);
+                                break;
                             }
                         }
                     }
@@ -100,11 +101,13 @@ public class TG_SupItemMine : TG_SupItemTrap
                                     damagingZombie);
 
                                 ReturnTrapToPool(trap);
+                                break;
                             }
                         }
                     }
                 }
                 else {
+                    bool trapReturned = false;
                     for(int j = humanList.Count - 1; j >= 0; --j) {
                         var human = humanList[j];
                         var humanPos = human.transform.position;
@@ -121,10 +124,12 @@ public class TG_SupItemMine : TG_SupItemTrap
                                 true);
 
                             ReturnTrapToPool(trap);
+                            trapReturned = true;
+                            break;
                         }
                     }
 
-                    for(int j = zombieList.Count - 1; j >= 0; --j) {
+                    for(int j = zombieList.Count - 1; j >= 0 && !trapReturned; --j) {
                         var zombie = zombieList[j];
                         var zombiePos = zombie.transform.position;
                         Vector3 mineDistance = trapPos - zombiePos;
@@ -140,6 +145,7 @@ public class TG_SupItemMine : TG_SupItemTrap
                                 true);
 
                             ReturnTrapToPool(trap);
+                            break;
                         }
                     }
                 }

@@ -242,6 +242,26 @@ public class LevelTests
     }
 
     [Fact]
+    public void AMineUnderTwoHumansExplodesOnce()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.LandMine].counter = 1;
+            TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.LandMine].equipSlot = 0;
+        });
+        TG_GameManager gm = StartLevel();
+        Assert.True(GameRun.Until(() => gm.isSupportReady, 3f));
+        EngineHost.Key(KeyCode.Alpha1);
+        EngineHost.Run(0.1f);
+        gm.charaManager.humanList[1].transform.position = FirstHuman(gm);
+
+        ClickMap(FirstHuman(gm));
+        EngineHost.Run(0.1f);
+        Assert.Single(gm.bulletManager.GetComponentsInChildren<TG_ExplosionController>());
+    }
+
+    [Fact]
     public void ZombieButtonDeploysAtTheClickedTile()
     {
         TG_ZombieSaveData chubby = null;
