@@ -117,6 +117,7 @@ public class TG_SupItemTokai : TG_SupItemTrap
                                                                                                 slowMultiplier);
 
                             ReturnTrapToPool(trap);
+                            break;
                         }
                     }
                 }
@@ -171,8 +172,7 @@ public class TG_SupItemTokai : TG_SupItemTrap
             var isWalkable = TG_GenericSingleton<TG_GameManager>.Instance.mapManager.CheckIfTilePosIsUnpassable(posCheck) == false;
             if (isWalkable == true)
             {
-                lastTrapPos = posCheck;
-                return lastTrapPos;
+                return GetRandomSpawnPos();
             }
             else
             {
