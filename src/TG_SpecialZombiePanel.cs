@@ -305,7 +305,7 @@ public class TG_SpecialZombiePanel : TG_LabPanel
             availableSlot++;
         }
 
-        if (saveData.isEquiped)
+        if (saveData.isEquiped && !equipedZombieHolderUiList[saveData.equipSlot].IsEmpty)
         {
             equipedZombieHolderUiList[saveData.equipSlot].UnEquip();
 

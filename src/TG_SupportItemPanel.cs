@@ -189,7 +189,7 @@ public class TG_SupportItemPanel : TG_LabPanel
         {
             if (remainingMoney >= unlockPrice)
             {
-                TG_Static.gameData.AddGameStatisticProgress(TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.SPEND_COIN_ON, currentUI.supportItem.type.ToString()), currentPrice);
+                TG_Static.gameData.AddGameStatisticProgress(TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.SPEND_COIN_ON, currentUI.supportItem.type.ToString()), unlockPrice);
                 TG_Static.gameData.AddGameStatisticProgress(TG_GameStatisticData.ConvertToKey(TG_GameStatisticType.SPEND_COIN_ON, "Support Item"), unlockPrice);
 
                 labManager.BuySomething(unlockPrice);
@@ -494,7 +494,7 @@ public class TG_SupportItemPanel : TG_LabPanel
             availableSlot++;
         }
 
-        if (saveData.isEquiped)
+        if (saveData.isEquiped && !supportItemHolderUiList[saveData.equipSlot].IsEmpty)
         {
             supportItemHolderUiList[saveData.equipSlot].UnEquip();
 
