@@ -919,7 +919,7 @@ public class TG_TutorialLabManager : MonoBehaviour
                 tutorialBox.gameObject.GetComponent<Image>().color = transparent;
                 tutorialText.color = transparent;
                 yield return new WaitForEndOfFrame();
-                tutorialBox.position = new Vector3(buttonSpecialZombie.GetComponent<RectTransform>().position.x, buttonDNAUpgrade.GetComponent<RectTransform>().position.y - (buttonDNAUpgrade.GetComponent<RectTransform>().rect.height * labUIManager.GetComponent<RectTransform>().localScale.y), 0);
+                tutorialBox.position = new Vector3(buttonDNAUpgrade.GetComponent<RectTransform>().position.x, buttonDNAUpgrade.GetComponent<RectTransform>().position.y - (buttonDNAUpgrade.GetComponent<RectTransform>().rect.height * labUIManager.GetComponent<RectTransform>().localScale.y), 0);
                 StartCoroutine(UpdateTutorialBoxPosition(false, false, false, true));
 
                 StartCoroutine(AssignPointerFinger(buttonDNAUpgrade.GetComponent<RectTransform>()));
