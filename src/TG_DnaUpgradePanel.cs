@@ -286,6 +286,7 @@ public class TG_DnaUpgradePanel : TG_LabPanel
             if (!TG_Static.gameData.zombieSaveDataList.ContainsKey(item.Value.zombieType))
             {
                 Debug.Log("KEY not found " + item.Value.zombieType);
+                continue;
             }
 
             TG_ZombieSaveData zombieData = TG_Static.gameData.zombieSaveDataList[item.Value.zombieType];

@@ -126,9 +126,12 @@ public class TG_VictoryScreenManager : MonoBehaviour
 
         foreach (var zombieData in TG_Static.specialZombieDict)
         {
-            // A zombie type missing from the save is logged just before the lookup below uses it.
+            // A zombie type missing from the save is logged and skipped.
             if (!TG_Static.gameData.zombieSaveDataList.ContainsKey(zombieData.Value.zombieType))
+            {
                 Debug.Log("KEY not found " + zombieData.Value.zombieType);
+                continue;
+            }
 
             TG_ZombieSaveData curData = TG_Static.gameData.zombieSaveDataList[zombieData.Value.zombieType];
 
