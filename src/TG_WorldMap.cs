@@ -1550,8 +1550,8 @@ public class TG_WorldMap : TG_UpdateManager<TG_WorldMap>
                     Rect detectedRect = detectedImage.rectTransform.rect;
                     Vector2 pos;
                     RectTransformUtility.ScreenPointToLocalPointInRectangle(detectedImage.rectTransform, pointerEvData.position, Camera.main, out pos);
-                    float x = Mathf.Clamp(0f, (int)((pos.x - detectedRect.x) * detectedImage.sprite.textureRect.width / detectedImage.sprite.textureRect.width), detectedImage.sprite.textureRect.width);
-                    float y = Mathf.Clamp(0f, (int)((pos.y - detectedRect.y) * detectedImage.sprite.textureRect.height / detectedImage.sprite.textureRect.height), detectedImage.sprite.textureRect.height);
+                    float x = Mathf.Clamp((int)((pos.x - detectedRect.x) * detectedImage.sprite.textureRect.width / detectedRect.width), 0f, detectedImage.sprite.textureRect.width);
+                    float y = Mathf.Clamp((int)((pos.y - detectedRect.y) * detectedImage.sprite.textureRect.height / detectedRect.height), 0f, detectedImage.sprite.textureRect.height);
                     
                     x += detectedImage.sprite.textureRect.position.x;
                     y += detectedImage.sprite.textureRect.position.y;
