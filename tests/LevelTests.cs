@@ -151,6 +151,26 @@ public class LevelTests
     }
 
     [Fact]
+    public void SharperEyesightLengthensTheZombiesViewDistance()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_Static.gameData.dnaSaveDataList[TG_DnaType.SHARPER_EYESIGHT].isEquiped = true;
+            TG_Static.gameData.dnaSaveDataList[TG_DnaType.SHARPER_EYESIGHT].dnaLevel = 2;
+        });
+        TG_GameManager gm = StartLevel();
+
+        ClickMap(FirstHuman(gm));
+        Assert.True(GameRun.Until(() => gm.charaManager.zombieList.Count > 0, 5f));
+
+        TG_CharacterZombie zombie = (TG_CharacterZombie)gm.charaManager.zombieList[0];
+        float expected = (zombie.characterData.initViewDistance + 2 * TG_StatsModifier.DNA_MODIFIER.VIEWDISTANCE_MODIFIER) * TG_Static.TILE_SIZE;
+        Assert.Equal(expected, zombie.ViewDistance, 3);
+        Assert.Equal(expected * expected, zombie.ViewDistanceSquare, 3);
+    }
+
+    [Fact]
     public void ASpawnedChubbyCountsForTheMissionThatNamesIt()
     {
         BootInto("TG_GameScene", () =>
@@ -222,6 +242,26 @@ public class LevelTests
     }
 
     [Fact]
+    public void AMineUnderTwoHumansExplodesOnce()
+    {
+        BootInto("TG_GameScene", () =>
+        {
+            SetUpCity(6);
+            TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.LandMine].counter = 1;
+            TG_Static.gameData.supportItemSaveDataList[TG_SupportItemType.LandMine].equipSlot = 0;
+        });
+        TG_GameManager gm = StartLevel();
+        Assert.True(GameRun.Until(() => gm.isSupportReady, 3f));
+        EngineHost.Key(KeyCode.Alpha1);
+        EngineHost.Run(0.1f);
+        gm.charaManager.humanList[1].transform.position = FirstHuman(gm);
+
+        ClickMap(FirstHuman(gm));
+        EngineHost.Run(0.1f);
+        Assert.Single(gm.bulletManager.GetComponentsInChildren<TG_ExplosionController>());
+    }
+
+    [Fact]
     public void ZombieButtonDeploysAtTheClickedTile()
     {
         TG_ZombieSaveData chubby = null;
@@ -250,6 +290,31 @@ public class LevelTests
 
         ClickMap(FirstHuman(gm));
         Assert.True(GameRun.Until(() => gm.ui.inGameUI.coinText.text != "0G", 10f));
+    }
+
+    [Fact]
+    public void ACoinTakenAgainFromThePoolLandsAndWaitsForTheMouse()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        TG_GameManager gm = StartLevel();
+        EngineHost.SetMouse(Screen.width / 2f, Screen.height / 2f);
+        Vector3 spot = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        spot.z = 0;
+        string money = gm.ui.inGameUI.coinText.text;
+        gm.coinManager.DropCoins(spot, 1);
+        Assert.True(GameRun.Until(() => gm.ui.inGameUI.coinText.text != money, 5f));
+        money = gm.ui.inGameUI.coinText.text;
+
+        EngineHost.SetMouse(0, 0);
+        gm.coinManager.DropCoins(spot, 1);
+        EngineHost.Run(2f);
+        Assert.Equal(money, gm.ui.inGameUI.coinText.text);
+
+        TG_CoinController coin = gm.coinManager.GetNearestCoinFrom(spot, out _);
+        Assert.NotNull(coin);
+        Vector3 screen = Camera.main.WorldToScreenPoint(coin.transform.position);
+        EngineHost.SetMouse(screen.x, screen.y);
+        Assert.True(GameRun.Until(() => gm.ui.inGameUI.coinText.text != money, 5f));
     }
 
     [Fact]

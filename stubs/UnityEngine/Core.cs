@@ -105,6 +105,7 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
         public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
         public static T FindObjectOfType<T>() where T : Object => (T)Engine.FindObjectOfType(typeof(T));
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray();
     }
 
     public class Component : Object
@@ -158,6 +159,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => EngineCoroutines.Start(this, routine);
         public Coroutine StartCoroutine(string methodName) => EngineCoroutines.StartByName(this, methodName);
         public void StopCoroutine(Coroutine routine) => EngineCoroutines.Stop(routine);
+        public void StopAllCoroutines() => EngineCoroutines.StopAll(this);
         public void Invoke(string methodName, float time) => EngineCoroutines.Invoke(this, methodName, time);
     }
 
@@ -688,7 +690,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static float GetAxis(string axisName) => axisName == "Mouse ScrollWheel" ? EngineInput.scroll : 0f;
+        public static bool anyKey => EngineInput.held.Count > 0;
         public static bool anyKeyDown => EngineInput.down.Count > 0;
+        public static Vector2 mouseScrollDelta => new Vector2(0f, EngineInput.scroll);
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
         public static bool touchSupported => false;
