@@ -246,8 +246,7 @@ public class WorldMapTests : IDisposable
         }
     }
 
-    [Fact]
-    public void DestroyingEveryContinentAndBossWinsTheRun()
+    private void BootIntoAWonRun()
     {
         BootInto("TG_WorldMapScene", () =>
         {
@@ -259,6 +258,12 @@ public class WorldMapTests : IDisposable
             TG_Static.gameData.continentSaveDataDictionary["America"].isBossMapDestroyed = true;
             TG_Static.gameData.continentSaveDataDictionary["Europe"].isBossMapDestroyed = true;
         });
+    }
+
+    [Fact]
+    public void DestroyingEveryContinentAndBossWinsTheRun()
+    {
+        BootIntoAWonRun();
 
         Assert.True(GameRun.Until(() => ActiveScene == "TG_CutScene", 10f));
         Assert.True(GameRun.Until(() => ActiveScene == "TG_VictoryScene", 20f));
@@ -267,16 +272,7 @@ public class WorldMapTests : IDisposable
     [Fact]
     public void AKeyPressedAsTheCutSceneEndsLoadsTheVictoryScreenOnce()
     {
-        BootInto("TG_WorldMapScene", () =>
-        {
-            SavedRun((name, save) =>
-            {
-                save.unlocked = true;
-                save.cityLevel = 4;
-            });
-            TG_Static.gameData.continentSaveDataDictionary["America"].isBossMapDestroyed = true;
-            TG_Static.gameData.continentSaveDataDictionary["Europe"].isBossMapDestroyed = true;
-        });
+        BootIntoAWonRun();
         Assert.True(GameRun.Until(() => ActiveScene == "TG_CutScene", 10f));
         int victoryLoads = 0;
         EngineHost.Log = line => victoryLoads += line == "[scene] TG_VictoryScene" ? 1 : 0;
