@@ -24,8 +24,8 @@ public abstract class TG_CharStateAttack : TG_CharStateBaseScriptableObject
         bool isAttacking = false;
         if (character.AvaiableToAttack())
         {
-            var n = character.GetAndSetNearestTargetCharacter(true);
-            if (n || character.NearestTargetLevelObject)
+            var nearestTarget = character.GetAndSetNearestTargetCharacter(true);
+            if (nearestTarget || character.NearestTargetLevelObject)
             {
                 if (!character.CanAttack || character.IsPanic)
                 {

@@ -11,8 +11,8 @@ public class TG_CharStateAttack_HumanNormal : TG_CharStateAttack {
 		character.aimDirection = direction;
 		bool isAnimating = false;
 		if (character.AvaiableToAttack ()) {
-            TG_CharacterBase b = character.GetAndSetNearestTargetCharacter(true, false);
-            if (b || character.NearestTargetLevelObject)
+            TG_CharacterBase nearestTarget = character.GetAndSetNearestTargetCharacter(true, false);
+            if (nearestTarget || character.NearestTargetLevelObject)
             {
                 if (!character.CanAttack || character.IsPanic) {
                     character.ChangeState(character.characterData.GetIdleState, false, true);

@@ -12,8 +12,8 @@ public class TG_CharStateAttack_HumanSpecialRanged : TG_CharStateAttack {
 		character.aimDirection = direction;
 		bool isAnimating = false;
 		if (character.AvaiableToAttack ()) {
-            TG_CharacterBase c = character.GetAndSetNearestTargetCharacter(true, false);
-            if (c || character.NearestTargetLevelObject)
+            TG_CharacterBase nearestTarget = character.GetAndSetNearestTargetCharacter(true, false);
+            if (nearestTarget || character.NearestTargetLevelObject)
             {
                 if (!character.CanAttack || character.IsPanic) {
                     character.ChangeState(character.characterData.GetIdleState, false, true);
