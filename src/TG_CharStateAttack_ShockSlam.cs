@@ -51,11 +51,11 @@ public class TG_CharStateAttack_ShockSlam : TG_CharStateAttack {
 		Vector3 distance;
 		List<TG_LevelObject> destructables = TG_GenericSingleton<TG_GameManager>.Instance.mapManager.levelObjectInteractableList;
 		for (int i = destructables.Count - 1; i >= 0; i--) {
-			TG_LevelObject obj = destructables[i];
-			if (obj.IsDestructable) {
-				distance = obj.transform.position - pos;
+			TG_LevelObject levelObject = destructables[i];
+			if (levelObject.IsDestructable) {
+				distance = levelObject.transform.position - pos;
 				if (distance.magnitude < character.currentAttackState.GetAttackRange()) { 
-					obj.Damage(character.AttackDamage, 0, null, string.Empty);
+					levelObject.Damage(character.AttackDamage, 0, null, string.Empty);
 				}
 			}
 		}

@@ -34,9 +34,9 @@ public class TG_CharStateAttack_ShockSlamYeti : TG_CharStateAttack {
 
 	public override void EndState () {
 		if(particle != null) {
-			GameObject particleL = particle;
+			GameObject currentParticle = particle;
 			particle = null;
-			Object.Destroy(particleL, particleL.GetComponent<ParticleSystem>().main.duration + delayDestroyTime);	
+			Object.Destroy(currentParticle, currentParticle.GetComponent<ParticleSystem>().main.duration + delayDestroyTime);	
 		}
 
 		if (character.isAnimating) {
@@ -66,10 +66,10 @@ public class TG_CharStateAttack_ShockSlamYeti : TG_CharStateAttack {
 			return;
 		
 		if (enemy.CurrentHealth - character.AttackDamage <= 0) {
-			TG_CharStateDie_HumanThrown self = TG_CharStateDie_HumanThrown.CreateInstance<TG_CharStateDie_HumanThrown>();
-			self.Init(distance);
+			TG_CharStateDie_HumanThrown thrownDieState = TG_CharStateDie_HumanThrown.CreateInstance<TG_CharStateDie_HumanThrown>();
+			thrownDieState.Init(distance);
 
-			enemy.Damage(character.AttackDamage, 0, self, character.characterName);
+			enemy.Damage(character.AttackDamage, 0, thrownDieState, character.characterName);
 		} else {
 			enemy.GetComponent<Rigidbody2D> ().AddForce (distance.normalized * forcePower);
 			enemy.Damage(character.AttackDamage, 0, null, character.characterName);
@@ -81,11 +81,11 @@ public class TG_CharStateAttack_ShockSlamYeti : TG_CharStateAttack {
 		Vector3 distance;
 		List<TG_LevelObject> destructables = TG_GenericSingleton<TG_GameManager>.Instance.mapManager.levelObjectInteractableList;
 		for (int i = destructables.Count - 1; i >= 0; i--) {
-			TG_LevelObject obj = destructables[i];
-			if (obj.IsDestructable) {
-				distance = obj.transform.position - pos;
+			TG_LevelObject levelObject = destructables[i];
+			if (levelObject.IsDestructable) {
+				distance = levelObject.transform.position - pos;
 				if (distance.magnitude < character.currentAttackState.GetAttackRange()) { 
-					obj.Damage(character.AttackDamage, 0, null, string.Empty);
+					levelObject.Damage(character.AttackDamage, 0, null, string.Empty);
 				}
 			}
 		}
