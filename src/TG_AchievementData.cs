@@ -17,10 +17,10 @@ public class TG_AchievementData : ScriptableObject
     public string steamStats;
 
     [ContextMenu("InitAchievementUnlockAllZombies")]
-    void DoSomething()
+    void InitAchievementUnlockAllZombies()
     {
-        var list = System.Enum.GetNames(typeof(TG_CharacterZombieType));
-        var zombieCount = list.Length;
+        var zombieTypeNames = System.Enum.GetNames(typeof(TG_CharacterZombieType));
+        var zombieCount = zombieTypeNames.Length;
         // Replaces any existing missions with one per zombie type. Each requires the UNLOCK_ZOMBIE
         // statistic for that type's name to reach at least 1.
         missionDataList = new TG_MissionData[zombieCount];
