@@ -462,8 +462,7 @@ public class TG_AudioManager : TG_GenericSingleton<TG_AudioManager>
 
     private AudioClip GetRandomClip(List<AudioClip> clips)
     {
-        var clip =clips[Random.Range(0, clips.Count)];
-        return clip;
+        return clips[Random.Range(0, clips.Count)];
     }
 
     private AudioSource GetAvaiableSfxSource()

@@ -144,8 +144,7 @@ public class TG_ChangeScreen : TG_GenericSingleton<TG_ChangeScreen>
 
     private string GetSceneName()
     {
-        string sceneName = SceneManager.GetActiveScene().name;
-        return sceneName;
+        return SceneManager.GetActiveScene().name;
     }
 
     public IEnumerator ManualOutTransition()

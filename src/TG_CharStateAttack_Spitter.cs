@@ -23,7 +23,6 @@ public class TG_CharStateAttack_Spitter : TG_CharStateAttack {
 
     public override float GetAttackRange()
     {
-        float r = attackRange * TG_Static.TILE_SIZE;
-        return r;
+        return attackRange * TG_Static.TILE_SIZE;
     }
 }

@@ -39,7 +39,6 @@ public class TG_CharStateAttack_Throw : TG_CharStateAttack {
 
     public override float GetAttackRange()
     {
-        float r = attackRange * TG_Static.TILE_SIZE;
-        return r;
+        return attackRange * TG_Static.TILE_SIZE;
     }
 }
