@@ -29,13 +29,13 @@ public class ME_LevelObjectController : ME_ObjectController {
     }
 
     public void UpdatePos () {
-        this.goSprite.transform.localPosition = new Vector3 (this.data.offsetX * 0.01f, this.data.offsetY * 0.01f);
+        this.goSprite.transform.localPosition = new Vector3 (this.data.offsetX * TG_Static.UNIT_PER_PIXEL, this.data.offsetY * TG_Static.UNIT_PER_PIXEL);
         BoxCollider2D col = this.GetComponent<BoxCollider2D> ();
         col.size = this.goSprite.GetComponent<Renderer> ().bounds.size;
         Vector2 localPivot = this.goSprite.transform.localPosition;
         SpriteRenderer spr = this.goSprite.GetComponent<SpriteRenderer> ();
-        col.offset = new Vector2 (col.size.x * 0.5f + localPivot.x - spr.sprite.pivot.x * 0.01f,
-                                  col.size.y * 0.5f + localPivot.y - spr.sprite.pivot.y * 0.01f);
+        col.offset = new Vector2 (col.size.x * 0.5f + localPivot.x - spr.sprite.pivot.x * TG_Static.UNIT_PER_PIXEL,
+                                  col.size.y * 0.5f + localPivot.y - spr.sprite.pivot.y * TG_Static.UNIT_PER_PIXEL);
 
         spr.flipX = this.data.flipX;
     }

@@ -57,8 +57,8 @@ public class TG_BloodEffect : MonoBehaviour
     public void InitEffectSystem()
     {
         //init sprite and texture render
-        int texHeight = Mathf.RoundToInt(TG_GenericSingleton<TG_GameManager>.Instance.mapManager.mapRealHeight * 100);
-        int texWidth = Mathf.RoundToInt(TG_GenericSingleton<TG_GameManager>.Instance.mapManager.mapRealWidth * 100);
+        int texHeight = Mathf.RoundToInt(TG_GenericSingleton<TG_GameManager>.Instance.mapManager.mapRealHeight * TG_Static.PIXELS_PER_UNIT);
+        int texWidth = Mathf.RoundToInt(TG_GenericSingleton<TG_GameManager>.Instance.mapManager.mapRealWidth * TG_Static.PIXELS_PER_UNIT);
         bloodLayerTexture = new Texture2D(texWidth, texHeight, TextureFormat.ARGB32, false);
         bloodLayerTexture.filterMode = FilterMode.Point;
         bloodLayerTexture.wrapMode = TextureWrapMode.Clamp;
@@ -71,7 +71,7 @@ public class TG_BloodEffect : MonoBehaviour
 
         bloodLayerTexture.SetPixels(resetColorArray);
         bloodLayerTexture.Apply();
-        bloodLayerSprite = Sprite.Create(bloodLayerTexture, new Rect(0.0f, 0.0f, bloodLayerTexture.width, bloodLayerTexture.height), Vector2.zero, 100);
+        bloodLayerSprite = Sprite.Create(bloodLayerTexture, new Rect(0.0f, 0.0f, bloodLayerTexture.width, bloodLayerTexture.height), Vector2.zero, TG_Static.PIXELS_PER_UNIT);
         bloodRenderer.sprite = bloodLayerSprite;
         bloodRenderer.material = bloodMaterial;
 

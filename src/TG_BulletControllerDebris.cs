@@ -6,7 +6,7 @@ public class TG_BulletControllerDebris : TG_BulletController
     public int initNumOfBounce;
     protected int numOfBounce;
 
-    protected float gravity = 20f;
+    protected float gravity = TG_Static.GRAVITY;
     protected float distanceToTarget;
     protected float initUpSpeed;
     protected float upSpeed;
@@ -15,7 +15,7 @@ public class TG_BulletControllerDebris : TG_BulletController
 
     public override void Init(string spawnedFrom, Quaternion rotation, float speed, float deceleration, int damage, int knockback, List<string> enemy, Sprite sprite, Vector3 targetPos = new Vector3(), float timer = 0.3f, bool destroyDebris = true, bool updateDebrisRotation = true)
     {
-        gravity = 20;
+        gravity = TG_Static.GRAVITY;
 
         Vector3 pos = transform.position;
         pos.z = 0f;

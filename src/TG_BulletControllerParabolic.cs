@@ -7,7 +7,7 @@ public class TG_BulletControllerParabolic : TG_BulletController
     protected int numOfBounce;
     public float radiusExplosion = 0.5f;
 
-    protected float gravity = 20f;
+    protected float gravity = TG_Static.GRAVITY;
     protected float distanceToTarget;
     protected float initUpSpeed;
     protected float upSpeed;
@@ -28,7 +28,7 @@ public class TG_BulletControllerParabolic : TG_BulletController
     /// <param name="sprite"></param>
     public override void Init(string spawnedFrom, Quaternion rotation, float speed, float deceleration, int damage, int knockback, List<string> enemy, Sprite sprite, Vector3 targetPos = new Vector3(), float timer = 0.3f, bool destroyBullet = false, bool updateBulletRotation = true)
     {
-        gravity = 20;
+        gravity = TG_Static.GRAVITY;
 
         Vector3 pos = transform.position;
         pos.z = 0f;
