@@ -18,18 +18,18 @@ public class TG_CharacterZombieBerserk : TG_CharacterZombieBrute
 
 	protected void BersekerBlood(float healthDamage)
 	{
-		float num = GetBersekerStats(maxMoveSpeed, healthDamage);
-		int num2 = Mathf.RoundToInt(GetBersekerStats(maxAttackDamage, healthDamage));
-		float num3 = healthDamage / maxHealth * (1f - 1f / berserkMultiplier) * zombieData.initAttackNormalCooldown;
-		moveSpeed += num;
-		attackDamage += num2;
-		attackNormalCooldownInit -= num3;
+		float moveSpeedBonus = GetBersekerStats(maxMoveSpeed, healthDamage);
+		int attackDamageBonus = Mathf.RoundToInt(GetBersekerStats(maxAttackDamage, healthDamage));
+		float attackCooldownReduction = healthDamage / maxHealth * (1f - 1f / berserkMultiplier) * zombieData.initAttackNormalCooldown;
+		moveSpeed += moveSpeedBonus;
+		attackDamage += attackDamageBonus;
+		attackNormalCooldownInit -= attackCooldownReduction;
 	}
 
 	protected float GetBersekerStats(float initStats, float healthDamage)
 	{
-		float num = healthDamage / maxHealth;
-		float num2 = (berserkMultiplier - 1f) * initStats;
-		return num * num2;
+		float damageRatio = healthDamage / maxHealth;
+		float maxStatsBonus = (berserkMultiplier - 1f) * initStats;
+		return damageRatio * maxStatsBonus;
 	}
 }
