@@ -37,13 +37,13 @@ public class TG_CharacterZombieAcidBlood : TG_CharacterZombieCommon
 		if (!inCooldown)
 		{
 			inCooldown = true;
-			Vector3 vector = GetRandomDropPosition();
-			Quaternion rot = Quaternion.FromToRotation(Vector3.up, vector - base.transform.position);
+			Vector3 dropPosition = GetRandomDropPosition();
+			Quaternion rot = Quaternion.FromToRotation(Vector3.up, dropPosition - base.transform.position);
 			List<string> list;
 			List<string> list2 = (list = new List<string>());
 			list.Add("human");
 			list = list2;
-			TG_GenericSingleton<TG_GameManager>.Instance.bulletManager.SpawnBullet(damageFrom, TG_BulletController.Type.Puke, base.transform.position, rot, bloodParticleSpeed, 0f, AttackDamage, 0, list, vector, null, 0f, true, true);
+			TG_GenericSingleton<TG_GameManager>.Instance.bulletManager.SpawnBullet(damageFrom, TG_BulletController.Type.Puke, base.transform.position, rot, bloodParticleSpeed, 0f, AttackDamage, 0, list, dropPosition, null, 0f, true, true);
 		}
 	}
 
@@ -63,12 +63,12 @@ public class TG_CharacterZombieAcidBlood : TG_CharacterZombieCommon
 	private Vector3 GetRandomDropPosition()
 	{
 		Vector3 position = base.transform.position;
-		float num = position.x - bloodDropRadiusInTile;
-		float num2 = position.y - bloodDropRadiusInTile;
-		float num3 = position.x + bloodDropRadiusInTile;
-		float num4 = position.y + bloodDropRadiusInTile;
-		float x = Random.Range(num, num3);
-		float y = Random.Range(num2, num4);
+		float minX = position.x - bloodDropRadiusInTile;
+		float minY = position.y - bloodDropRadiusInTile;
+		float maxX = position.x + bloodDropRadiusInTile;
+		float maxY = position.y + bloodDropRadiusInTile;
+		float x = Random.Range(minX, maxX);
+		float y = Random.Range(minY, maxY);
 		return new Vector3(x, y, 0f);
 	}
 }
