@@ -39,11 +39,9 @@ public class TG_CharacterZombieAcidBlood : TG_CharacterZombieCommon
 			inCooldown = true;
 			Vector3 dropPosition = GetRandomDropPosition();
 			Quaternion rot = Quaternion.FromToRotation(Vector3.up, dropPosition - base.transform.position);
-			List<string> list;
-			List<string> list2 = (list = new List<string>());
-			list.Add("human");
-			list = list2;
-			TG_GenericSingleton<TG_GameManager>.Instance.bulletManager.SpawnBullet(damageFrom, TG_BulletController.Type.Puke, base.transform.position, rot, bloodParticleSpeed, 0f, AttackDamage, 0, list, dropPosition, null, 0f, true, true);
+			List<string> enemyTags = new List<string>();
+			enemyTags.Add("human");
+			TG_GenericSingleton<TG_GameManager>.Instance.bulletManager.SpawnBullet(damageFrom, TG_BulletController.Type.Puke, base.transform.position, rot, bloodParticleSpeed, 0f, AttackDamage, 0, enemyTags, dropPosition, null, 0f, true, true);
 		}
 	}
 
