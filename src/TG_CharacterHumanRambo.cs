@@ -6,10 +6,10 @@ public class TG_CharacterHumanRambo : TG_CharacterHumanCommon
 	{
 		base.CheckAimDirection(elapsedTime);
 		aimDirection.z = -10f;
-		Quaternion quaternion = Quaternion.LookRotation(-aimDirection, Vector3.forward);
+		Quaternion armRotation = Quaternion.LookRotation(-aimDirection, Vector3.forward);
 		if (!isAnimating)
 		{
-			armParent.transform.localRotation = quaternion;
+			armParent.transform.localRotation = armRotation;
 		}
 		myAnimator.SetFloat("inputX", aimDirection.x);
 		myAnimator.SetFloat("inputY", aimDirection.y);
@@ -31,18 +31,18 @@ public class TG_CharacterHumanRambo : TG_CharacterHumanCommon
 			armParent.transform.localScale = localScale;
 			armParent.transform.localPosition = armParentPositionFlip;
 		}
-		int num = TG_MapManager.ConvertPosYToZIndex(base.transform.localPosition.y);
+		int zIndex = TG_MapManager.ConvertPosYToZIndex(base.transform.localPosition.y);
 		if (aimDirection.y <= 0f)
 		{
-			bodyRenderer.sortingOrder = 1 + num;
+			bodyRenderer.sortingOrder = 1 + zIndex;
 			if (itemRenderer != null)
 			{
-				itemRenderer.sortingOrder = 2 + num;
+				itemRenderer.sortingOrder = 2 + zIndex;
 			}
-			armRenderer.sortingOrder = 3 + num;
-			headRenderer.sortingOrder = 4 + num;
-			idleAnimationSpriteRenderer.sortingOrder = 5 + num;
-			shadowRenderer.sortingOrder = num;
+			armRenderer.sortingOrder = 3 + zIndex;
+			headRenderer.sortingOrder = 4 + zIndex;
+			idleAnimationSpriteRenderer.sortingOrder = 5 + zIndex;
+			shadowRenderer.sortingOrder = zIndex;
 			if (aimDirection.x > 0f)
 			{
 				armParent.transform.localPosition = armParentPosition;
@@ -54,15 +54,15 @@ public class TG_CharacterHumanRambo : TG_CharacterHumanCommon
 		}
 		else
 		{
-			bodyRenderer.sortingOrder = 1 + num;
-			headRenderer.sortingOrder = 2 + num;
-			armRenderer.sortingOrder = 3 + num;
+			bodyRenderer.sortingOrder = 1 + zIndex;
+			headRenderer.sortingOrder = 2 + zIndex;
+			armRenderer.sortingOrder = 3 + zIndex;
 			if (itemRenderer != null)
 			{
-				itemRenderer.sortingOrder = 4 + num;
+				itemRenderer.sortingOrder = 4 + zIndex;
 			}
-			idleAnimationSpriteRenderer.sortingOrder = 5 + num;
-			shadowRenderer.sortingOrder = num;
+			idleAnimationSpriteRenderer.sortingOrder = 5 + zIndex;
+			shadowRenderer.sortingOrder = zIndex;
 			if (aimDirection.x < 0f)
 			{
 				armParent.transform.localPosition = armParentPosition;

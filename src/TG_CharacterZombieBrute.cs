@@ -71,8 +71,8 @@ public class TG_CharacterZombieBrute : TG_CharacterZombie
 		{
 			spriteRenderer.flipX = true;
 		}
-		int num = TG_MapManager.ConvertPosYToZIndex(base.transform.localPosition.y);
-		shadowRenderer.sortingOrder = num;
-		spriteRenderer.sortingOrder = 1 + num;
+		int zIndex = TG_MapManager.ConvertPosYToZIndex(base.transform.localPosition.y);
+		shadowRenderer.sortingOrder = zIndex;
+		spriteRenderer.sortingOrder = 1 + zIndex;
 	}
 }
