@@ -66,9 +66,9 @@ public class TG_CharacterZombie : TG_CharacterBase
 
 	public void AddLifeSpan(float value)
 	{
-		float num = lifeSpan / maxLifeSpan;
+		float lifeSpanRatio = lifeSpan / maxLifeSpan;
 		maxLifeSpan += value;
-		lifeSpan = maxLifeSpan * num;
+		lifeSpan = maxLifeSpan * lifeSpanRatio;
 	}
 
 	protected override bool UpdateDefault(float elapsedTime)

@@ -97,9 +97,9 @@ public class TG_CharacterZombieCommon : TG_CharacterZombie
 	private void RandomizeArmMovement(SpriteRenderer arm, Vector3 startPos, ref float deg, float elapsedTime)
 	{
 		deg += elapsedTime * armMoveSpeed;
-		float num = 0.017453292f * deg;
+		float radians = 0.017453292f * deg;
 		Vector3 localPosition = arm.transform.localPosition;
-		localPosition.x = startPos.x + Mathf.Sin(num) * armMoveDistance;
+		localPosition.x = startPos.x + Mathf.Sin(radians) * armMoveDistance;
 		arm.transform.localPosition = localPosition;
 		armCounter -= Mathf.Abs(elapsedTime);
 		if (armCounter <= 0f)
@@ -139,12 +139,12 @@ public class TG_CharacterZombieCommon : TG_CharacterZombie
 			armPosLeftStart = armLeftRenderer.transform.localPosition;
 			armPosRightStart = armRightRenderer.transform.localPosition;
 		}
-		Vector3 localPosition = armLeftRenderer.transform.localPosition;
-		localPosition.x = armPosLeftStart.x;
-		armLeftRenderer.transform.localPosition = localPosition;
-		Vector3 localPosition2 = armRightRenderer.transform.localPosition;
-		localPosition2.x = armPosRightStart.x;
-		armRightRenderer.transform.localPosition = localPosition2;
+		Vector3 leftArmPosition = armLeftRenderer.transform.localPosition;
+		leftArmPosition.x = armPosLeftStart.x;
+		armLeftRenderer.transform.localPosition = leftArmPosition;
+		Vector3 rightArmPosition = armRightRenderer.transform.localPosition;
+		rightArmPosition.x = armPosRightStart.x;
+		armRightRenderer.transform.localPosition = rightArmPosition;
 		armLeftRenderer.sprite = zombieData.armSpriteFrames[0];
 		armRightRenderer.sprite = zombieData.armSpriteFrames[0];
 		headRenderer.sprite = zombieData.headFrontNormalSprites[headSpriteIndex];
@@ -222,22 +222,22 @@ public class TG_CharacterZombieCommon : TG_CharacterZombie
 			bodyRenderer.flipX = true;
 			headRenderer.flipX = true;
 		}
-		int num = TG_MapManager.ConvertPosYToZIndex(base.transform.localPosition.y);
+		int zIndex = TG_MapManager.ConvertPosYToZIndex(base.transform.localPosition.y);
 		if (aimDirection.y <= 0f)
 		{
-			headRenderer.sortingOrder = 4 + num;
-			armLeftRenderer.sortingOrder = 3 + num;
-			armRightRenderer.sortingOrder = 2 + num;
-			bodyRenderer.sortingOrder = 1 + num;
-			shadowRenderer.sortingOrder = num;
+			headRenderer.sortingOrder = 4 + zIndex;
+			armLeftRenderer.sortingOrder = 3 + zIndex;
+			armRightRenderer.sortingOrder = 2 + zIndex;
+			bodyRenderer.sortingOrder = 1 + zIndex;
+			shadowRenderer.sortingOrder = zIndex;
 		}
 		else
 		{
-			headRenderer.sortingOrder = 3 + num;
-			armLeftRenderer.sortingOrder = 1 + num;
-			armRightRenderer.sortingOrder = 2 + num;
-			bodyRenderer.sortingOrder = 4 + num;
-			shadowRenderer.sortingOrder = num;
+			headRenderer.sortingOrder = 3 + zIndex;
+			armLeftRenderer.sortingOrder = 1 + zIndex;
+			armRightRenderer.sortingOrder = 2 + zIndex;
+			bodyRenderer.sortingOrder = 4 + zIndex;
+			shadowRenderer.sortingOrder = zIndex;
 		}
 	}
 
