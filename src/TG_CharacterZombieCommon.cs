@@ -97,7 +97,7 @@ public class TG_CharacterZombieCommon : TG_CharacterZombie
 	private void RandomizeArmMovement(SpriteRenderer arm, Vector3 startPos, ref float deg, float elapsedTime)
 	{
 		deg += elapsedTime * armMoveSpeed;
-		float radians = 0.017453292f * deg;
+		float radians = Mathf.Deg2Rad * deg;
 		Vector3 localPosition = arm.transform.localPosition;
 		localPosition.x = startPos.x + Mathf.Sin(radians) * armMoveDistance;
 		arm.transform.localPosition = localPosition;
