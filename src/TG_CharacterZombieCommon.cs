@@ -205,13 +205,8 @@ public class TG_CharacterZombieCommon : TG_CharacterZombie
 	{
 		base.CheckAimDirection(elapsedTime);
 		aimDirection.z = -10f;
-		Quaternion localRotation = Quaternion.LookRotation(-aimDirection, Vector3.forward);
-		armParent.localRotation = localRotation;
-		Transform transform = armParent;
-		float x = 0f;
-		float y = 0f;
-		Vector3 localEulerAngles = armParent.localEulerAngles;
-		transform.localEulerAngles = new Vector3(x, y, localEulerAngles.z + 90f);
+		armParent.localRotation = Quaternion.LookRotation(-aimDirection, Vector3.forward);
+		armParent.localEulerAngles = new Vector3(0f, 0f, armParent.localEulerAngles.z + 90f);
 		if (aimDirection.x >= 0f)
 		{
 			bodyRenderer.flipX = false;
