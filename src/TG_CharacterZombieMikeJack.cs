@@ -49,9 +49,9 @@ public class TG_CharacterZombieMikeJack : TG_CharacterZombieCommon
 				dancerList[a].moveDirection = dancerList[a].aimDirection;
 				dancerList[a].CheckAimDirection(0f);
 				Transform bodyTransform = dancerList[a].transform;
-				Transform transform = dancerList[a].armLeftRenderer.transform;
+				Transform leftArmTransform = dancerList[a].armLeftRenderer.transform;
 				Transform rightArmTransform = dancerList[a].armRightRenderer.transform;
-				StartCoroutine(DanceSequence(bodyTransform, transform, rightArmTransform));
+				StartCoroutine(DanceSequence(bodyTransform, leftArmTransform, rightArmTransform));
 			}
 			yield return new WaitForSecondsRealtime(danceSquenceDelay);
 		}
@@ -64,9 +64,9 @@ public class TG_CharacterZombieMikeJack : TG_CharacterZombieCommon
 
 	public void PlayDanceMusic()
 	{
-		List<AudioClip> list = new List<AudioClip>();
-		list.Add(danceMusic);
-		TG_GenericSingleton<TG_AudioManager>.Instance.CrossFadeBgm(0f, 0f, true, true, list);
+		List<AudioClip> clips = new List<AudioClip>();
+		clips.Add(danceMusic);
+		TG_GenericSingleton<TG_AudioManager>.Instance.CrossFadeBgm(0f, 0f, true, true, clips);
 		TG_GenericSingleton<TG_GameManager>.Instance.panicSongPlayed = true;
 	}
 
