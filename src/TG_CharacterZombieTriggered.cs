@@ -50,7 +50,7 @@ public class TG_CharacterZombieTriggered : TG_CharacterZombieBerserk
 	{
 		if (spawnedTrasformationGfx == null) 
 		{
-			spawnedTrasformationGfx = Instantiate (transformationGfx) as GameObject;
+			spawnedTrasformationGfx = Instantiate (transformationGfx);
 			spawnedTrasformationGfx.transform.SetParent (transform, false);
 		} 
 		else 
