@@ -22,8 +22,8 @@ public class TG_CharStateSpawn_Flash : TG_CharStateBaseScriptableObject
         globalLight = TG_GenericSingleton<TG_GameManager>.Instance.globalLight;
         DOTween.Complete(globalLight);
         lightIntensity = globalLight.intensity;
-        Sequence toggledShowHelpScreen = DOTween.Sequence();
-        toggledShowHelpScreen
+        Sequence flashSequence = DOTween.Sequence();
+        flashSequence
             .Append(globalLight.DOIntensity(0, fadeOutToMinIntensityTime))
                 .Append(globalLight.DOIntensity(8, fadeInToMaxIntensityTime))
             .Append(globalLight.DOIntensity(0, fadeOutToMinIntensityTime))
