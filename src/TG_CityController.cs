@@ -116,9 +116,9 @@ public class TG_CityController : MonoBehaviour
         this.mapWidth = (int)mapImage.sprite.rect.width;
         this.mapHeight = (int)mapImage.sprite.rect.height;
 
-        Vector2 cityNameVector = mapImage.sprite.rect.position;
-        this.startCoordinateX = (int)cityNameVector.x;
-        this.startCoordinateY = (int)cityNameVector.y;
+        Vector2 spriteRectPosition = mapImage.sprite.rect.position;
+        this.startCoordinateX = (int)spriteRectPosition.x;
+        this.startCoordinateY = (int)spriteRectPosition.y;
 
         this.mapColors = this.mapTexture.GetPixels(this.startCoordinateX, this.startCoordinateY, this.mapWidth, this.mapHeight);
     }
