@@ -455,9 +455,9 @@ public class TG_CharacterManager : MonoBehaviour {
         character.hpBar = null;
     }
 
-    void CreateHpBar(int num)
+    void CreateHpBar(int count)
     {
-        for (int i = num; i >= 0; i--)
+        for (int i = count; i >= 0; i--)
         {
             TG_CharacterHpBarController hpBar = Instantiate(hpBarPrefab, this.transform).GetComponent<TG_CharacterHpBarController>();
             hpBar.gameObject.SetActive(false);

@@ -131,15 +131,15 @@ public class TG_CoinManager : MonoBehaviour {
         var scene = SceneManager.GetActiveScene();
         if (scene.name == "TG_GameScene" || SceneManager.GetActiveScene().name == "TG_GameTutorialScene")
         {
-            int i, num;
+            int i, coinCount;
             // optimasi proses, ngeluarin coin dari nilai coin paling besar
             for (i = 0; i < coinPrefab.Count; i++)
             {
                 TG_CoinController coinController = coinPrefab[i].GetComponent<TG_CoinController>();
-                num = value / coinController.coinValue;
-                value -= num * coinController.coinValue;
+                coinCount = value / coinController.coinValue;
+                value -= coinCount * coinController.coinValue;
 
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < coinCount; j++)
                 {
                     SpawnCoin(pos, coinController.coinType);
                 }
