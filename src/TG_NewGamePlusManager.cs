@@ -46,17 +46,17 @@ public static class TG_NewGamePlusManager {
     }
 
     public static int GetPlayerLevel() {
-        int num1 = 0;
-        int num2 = 0;
-        int num = TG_Static.mainData.playerExp;
+        int levelStartExp = 0;
+        int levelEndExp = 0;
+        int playerExp = TG_Static.mainData.playerExp;
         int result = 0;
         for (int i = 1; i <= 30; i++) {
-            num2 = num1 + (x + y * (i - 1)) * z;
-            if (num >= num1 & num < num2) {
+            levelEndExp = levelStartExp + (x + y * (i - 1)) * z;
+            if (playerExp >= levelStartExp & playerExp < levelEndExp) {
                 result = i - 1;
                 break;
             }
-            num1 = num2;
+            levelStartExp = levelEndExp;
         }
         return result;
     }
@@ -72,23 +72,23 @@ public static class TG_NewGamePlusManager {
     }
 
     public static int GetTotalExpNeededForLevel(int playerLevel) {
-        int num = 0;
+        int totalExp = 0;
         if(playerLevel <= 0) {
-            num = 0;
+            totalExp = 0;
         } else {
-            int num2 = 0;
+            int runningTotal = 0;
             for (int i = 1; i <= playerLevel; i++) {
-                num = num2 = num2 + (x + y * (i - 1)) * z;
+                totalExp = runningTotal = runningTotal + (x + y * (i - 1)) * z;
             }
         }
-        return num;
+        return totalExp;
     }
 
     public static bool GetFeatureUnlockStatus(TG_NewGamePlusType type) {
-        int x = TG_NewGamePlusManager.GetPlayerLevel();
-        int y = TG_Static.newGamePlusLibrary.GetUnlockLevel(type);
+        int playerLevel = TG_NewGamePlusManager.GetPlayerLevel();
+        int unlockLevel = TG_Static.newGamePlusLibrary.GetUnlockLevel(type);
         
-        if(x >= y) {
+        if(playerLevel >= unlockLevel) {
             return true;
         }
         return false;
