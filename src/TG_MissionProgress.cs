@@ -173,7 +173,7 @@ public class TG_MissionProgress {
 	public bool CheckGlobalMissionCompletion () {
 		TG_MissionData missionData;
 		int count = globalMissionProgressList.Count;
-		bool flag = false;
+		bool anyComplete = false;
 		TG_GlobalMissionProgressData gm;
 		for (int i = 0; i < count; i++) {
 			gm = globalMissionProgressList [i];
@@ -181,7 +181,7 @@ public class TG_MissionProgress {
 				missionData = gm.missionData;
 				gm.isComplete = missionData.CheckActivation (gm.globalMissionSaveData.missionProgress.ToString ());
 				if (gm.isComplete == true) {
-					flag = true;
+					anyComplete = true;
 					// Reached only on the call where a mission first becomes complete, so the
 					// analytics event is sent once; the key joins the statistic type name and the
 					// target value with an underscore.
@@ -189,10 +189,10 @@ public class TG_MissionProgress {
 					TG_GenericSingleton<TG_AnalyticsManager>.Instance.RegisterMissionCompleted (analyticsKey);
 				}
 			} else {
-				flag = true;
+				anyComplete = true;
 			}
 		}
-		return flag;
+		return anyComplete;
 	}
 
 	public bool CheckIfThereIsGlobalMissionCompleted () {
@@ -207,7 +207,7 @@ public class TG_MissionProgress {
 	public bool CheckUniqueZombieMissionCompletion () {
 		TG_MissionData missionData;
 		int count= uniqueZombieMissionProgressList.Count;
-		bool flag = false;
+		bool anyComplete = false;
 		TG_UniqueZombieMissionProgressData umpd;
 		for (int i = 0; i < count; i++) {
 			umpd = uniqueZombieMissionProgressList [i];
@@ -228,13 +228,13 @@ public class TG_MissionProgress {
 				// Every requirement must pass; a challenge with an empty requirement list counts
 				// as complete, since 0 >= 0.
 				if (completedCounter >= limit) {
-					umpd.isComplete=flag= true;
+					umpd.isComplete=anyComplete= true;
 				}
 			} else {
-				flag = true;
+				anyComplete = true;
 			}
 		}
-		return flag;
+		return anyComplete;
 	}
 
 	public bool CheckIfThereIsUniqueZombielMissionCompleted () {
