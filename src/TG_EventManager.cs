@@ -24,9 +24,9 @@ public static class TG_EventManager
 
     public static void LoadEvent()
     {
-        var num = TG_Static.gameData.eventSaveDataList.Count;
+        var count = TG_Static.gameData.eventSaveDataList.Count;
         List<TG_SO_Event> ingameUpdateList = new List<TG_SO_Event>();
-        for (int i = 0; i < num; i += 1)
+        for (int i = 0; i < count; i += 1)
         {
             TG_EventSaveData eventSaveData = TG_Static.gameData.eventSaveDataList[i];
             var savedDataString = eventSaveData.variablesJson;
