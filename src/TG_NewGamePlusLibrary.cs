@@ -80,10 +80,10 @@ public class TG_NewGamePlusLibrary : ScriptableObject
         int down = newGamePlusFeatureList.Count;
         for (i = 0; i < down; i++)
         {
-            TG_NewGamePlusData obj = newGamePlusFeatureList[i];
-            if (obj.type == type)
+            TG_NewGamePlusData data = newGamePlusFeatureList[i];
+            if (data.type == type)
             {
-                return obj;
+                return data;
             }
         }
         return null;
