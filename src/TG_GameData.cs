@@ -381,10 +381,10 @@ public class TG_GameData
 	public void SetAllTutorialSeen()
 	{
 		// Marks every tutorial value; values with no matching flag in SetSeenTutorial are ignored.
-		var array = Enum.GetValues(typeof(TG_Static.TutorialState)) as TG_Static.TutorialState[];
-		for(int i=0;i<array.Length;++i)
+		var tutorialStates = Enum.GetValues(typeof(TG_Static.TutorialState)) as TG_Static.TutorialState[];
+		for(int i=0;i<tutorialStates.Length;++i)
 		{
-			SetSeenTutorial(array[i]);
+			SetSeenTutorial(tutorialStates[i]);
 		}
 	}
 
@@ -455,7 +455,7 @@ public class TG_GameData
 
     public List<TG_CharacterZombieType> GetUnlockedZombieList(bool isUnique)
     {
-        List<TG_CharacterZombieType> list = new List<TG_CharacterZombieType>();
+        List<TG_CharacterZombieType> unlockedZombies = new List<TG_CharacterZombieType>();
         TG_ZombieSaveData specialZombieData;
 		// The result lists unlocked zombies whose isUnique matches the
 		// argument, in the dictionary's enumeration order.
@@ -465,11 +465,11 @@ public class TG_GameData
                 specialZombieData = TG_Static.gameData.zombieSaveDataList[pair.Value.zombieType];
                 if(pair.Value.isUnique == isUnique && !specialZombieData.isLocked)
 				{
- 					list.Add(pair.Value.zombieType);
+ 					unlockedZombies.Add(pair.Value.zombieType);
 				}
 			}
 		}
-		return list;
+		return unlockedZombies;
 	}
 
 	public bool CheckIfAllBossesHasDefeated()
