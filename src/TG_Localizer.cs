@@ -111,7 +111,7 @@ public class TG_Localizer
     //Parsing Localizaton for Stats
     public string StatLocalization(string statTag)
     {
-        string stattingStringType = string.Empty;
+        string statLocalString = string.Empty;
 
         // Example: statTag speedName gives the key statsDescription/speedName.
         string fullStatCatTag = statsCategory + statTag;
@@ -119,8 +119,8 @@ public class TG_Localizer
         //Exception handler when localization could not be parsed
         try
         {
-            stattingStringType = ScriptLocalization.Get(fullStatCatTag);
-            return stattingStringType;
+            statLocalString = ScriptLocalization.Get(fullStatCatTag);
+            return statLocalString;
         }
         catch (System.Exception ex)
         {
@@ -280,7 +280,7 @@ public class TG_Localizer
     /// </summary>
     public NewGamePlusFeatureInfoData NewGamePlusDataLocalization(string newGamePlusDataTag)
     {
-        NewGamePlusFeatureInfoData newsDataParse = new NewGamePlusFeatureInfoData();
+        NewGamePlusFeatureInfoData newGamePlusDataParse = new NewGamePlusFeatureInfoData();
 
         string fullNewGamePlusCatTag = string.Empty;
 
@@ -288,12 +288,12 @@ public class TG_Localizer
         try
         {
             fullNewGamePlusCatTag = newGamePlusFeatureNameCategory + newGamePlusDataTag;
-            newsDataParse.newGamePlusFeatureName = ScriptLocalization.Get(fullNewGamePlusCatTag);
+            newGamePlusDataParse.newGamePlusFeatureName = ScriptLocalization.Get(fullNewGamePlusCatTag);
 
             fullNewGamePlusCatTag = newGamePlusFeatureDescriptionCategory + newGamePlusDataTag;
-            newsDataParse.newGamePlusFeatureDescription = ScriptLocalization.Get(fullNewGamePlusCatTag);
+            newGamePlusDataParse.newGamePlusFeatureDescription = ScriptLocalization.Get(fullNewGamePlusCatTag);
 
-            return newsDataParse;
+            return newGamePlusDataParse;
 
         }
         catch (System.Exception ex)
