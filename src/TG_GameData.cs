@@ -309,12 +309,12 @@ public class TG_GameData
     {
         // Capped at 1000; for example, 990 plus 25 stores 1000, which is also the level
         // IsCureMaxed checks.
-        cure= Mathf.Min(cure + val, 1000);
+        cure= Mathf.Min(cure + val, TG_Static.MAX_CURE);
     }
 
     public bool IsCureMaxed()
     {
-        if (GetCure() >= 1000)
+        if (GetCure() >= TG_Static.MAX_CURE)
             return true;
 
         return false;

@@ -59,7 +59,7 @@ public class TG_LabDestroyedNotif : MonoBehaviour
         mainPanel.transform.DOScale(1, moveDuration).SetEase(Ease.OutBounce);
 
         //Fill before cure Point
-        float startFill = pointBeforeLost / 1000f;
+        float startFill = pointBeforeLost / TG_Static.MAX_CURE;
         imageFill.fillAmount = startFill;
         int startFillPercentage = Mathf.FloorToInt(startFill * 100);
         progressText.text = startFillPercentage + "%";
@@ -91,8 +91,8 @@ public class TG_LabDestroyedNotif : MonoBehaviour
     {
 
         //Calculate start fill and end fill, and percentage
-        float startFill = pointBeforeLost / 1000f;
-        float endFill = currentPoint / 1000f;
+        float startFill = pointBeforeLost / TG_Static.MAX_CURE;
+        float endFill = currentPoint / TG_Static.MAX_CURE;
 
         int startFillPercentage = Mathf.FloorToInt(startFill * 100);
         int endFillPercentage = Mathf.FloorToInt(endFill * 100);
@@ -104,19 +104,19 @@ public class TG_LabDestroyedNotif : MonoBehaviour
             imageFill.fillAmount = Mathf.Lerp(startFill, endFill, timer);
             float progressFloat = Mathf.Lerp(startFillPercentage, endFillPercentage, timer);
             progressText.text = string.Format("{0:0.0}", progressFloat) + "%";
-            curePointText.text = "<color=#da2f2c>" + string.Format("{0:0.0}", Mathf.Lerp(pointBeforeLost, currentPoint, timer)) + "</color>" + "/" + 1000;
+            curePointText.text = "<color=#da2f2c>" + string.Format("{0:0.0}", Mathf.Lerp(pointBeforeLost, currentPoint, timer)) + "</color>" + "/" + TG_Static.MAX_CURE;
 
             timer += Time.deltaTime / moveDuration;
             yield return null;
         }
         imageFill.fillAmount = endFill;
         progressText.text = string.Format("{0:0}", endFillPercentage.ToString()) + "%";
-        curePointText.text = "<color=#da2f2c>" + string.Format("{0:0}", currentPoint) + "</color>" + "/" + 1000;
+        curePointText.text = "<color=#da2f2c>" + string.Format("{0:0}", currentPoint) + "</color>" + "/" + TG_Static.MAX_CURE;
     }
 
     string CurePointString(float curePoint)
     {
-        string curePointText = "<color=#da2f2c>" + curePoint + "</color>" + "/" + 1000;
+        string curePointText = "<color=#da2f2c>" + curePoint + "</color>" + "/" + TG_Static.MAX_CURE;
         return curePointText;
     }
 }
