@@ -50,7 +50,7 @@ public static class TG_NewGamePlusManager {
         int levelEndExp = 0;
         int playerExp = TG_Static.mainData.playerExp;
         int result = 0;
-        for (int i = 1; i <= 30; i++) {
+        for (int i = 1; i <= maxLevel; i++) {
             levelEndExp = levelStartExp + (x + y * (i - 1)) * z;
             if (playerExp >= levelStartExp & playerExp < levelEndExp) {
                 result = i - 1;
