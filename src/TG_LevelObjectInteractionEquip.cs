@@ -28,7 +28,6 @@ public class TG_LevelObjectInteractionEquip : TG_LevelObjectInteraction
     /// </summary>
     public override TG_CharStateLevelObjectInteraction GetCharState()
     {
-        TG_CharStateLevelObjectInteraction_Equip a = CreateStateInteraction<TG_CharStateLevelObjectInteraction_Equip>();
-        return a;
+        return CreateStateInteraction<TG_CharStateLevelObjectInteraction_Equip>();
     }
 }

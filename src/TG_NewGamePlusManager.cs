@@ -67,8 +67,7 @@ public static class TG_NewGamePlusManager {
     }
 
     public static int GetExpNeededForLevel(int playerLevel) {
-        int num = (x + y * (playerLevel - 1)) * z;
-        return num;
+        return (x + y * (playerLevel - 1)) * z;
     }
 
     public static int GetTotalExpNeededForLevel(int playerLevel) {
