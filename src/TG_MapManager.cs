@@ -159,19 +159,19 @@ public class TG_MapManager : MonoBehaviour
     }
     private void InitGroundObject()
     {
-        var groundObj = Resources.LoadAll<Sprite>("environments");
-        foreach (var obj in groundObj)
+        var groundSprites = Resources.LoadAll<Sprite>("environments");
+        foreach (var groundSprite in groundSprites)
         {
-            libraryGroundObject.Add(obj.name, obj);
+            libraryGroundObject.Add(groundSprite.name, groundSprite);
         }
     }
     private void InitWallObject()
     {
         TG_WallObjectData[] wallObjectList = Resources.LoadAll<TG_WallObjectData>("Map/WallObject");
 
-        foreach (TG_WallObjectData go in wallObjectList)
+        foreach (TG_WallObjectData wallObject in wallObjectList)
         {
-            libraryWallObject.Add(go.name, go);
+            libraryWallObject.Add(wallObject.name, wallObject);
         }
     }
     #endregion End Init
@@ -290,8 +290,8 @@ public class TG_MapManager : MonoBehaviour
 
             for (int i = 0; i < positionCount; i++)
             {
-                int index2 = i * 2;
-                this.spawnPosition[i] = new Vector3(mapData.spawnObjectPosition[index2 + 0] * TG_Static.TILE_SIZE_X, mapData.spawnObjectPosition[index2 + 1] * TG_Static.TILE_SIZE_Y);
+                int pairIndex = i * 2;
+                this.spawnPosition[i] = new Vector3(mapData.spawnObjectPosition[pairIndex + 0] * TG_Static.TILE_SIZE_X, mapData.spawnObjectPosition[pairIndex + 1] * TG_Static.TILE_SIZE_Y);
             }
         }
         else
