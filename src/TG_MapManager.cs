@@ -368,9 +368,7 @@ public class TG_MapManager : MonoBehaviour
             GameObject lightGO = Instantiate(lightPrefab, levelObjectGO.transform);
             Light light = lightGO.GetComponent<Light>();
             float tempPosY = levelObject.data.lightSetting.posY * 0.01f;
-            Vector3 temp;
-            light.transform.localPosition = temp = levelObject.spriteObj.transform.localPosition + new Vector3(levelObject.data.lightSetting.posX* 0.01f, -TG_Static.VIEW_ANGE_COS * tempPosY - 0.02f - 0.14f, TG_Static.VIEW_ANGE_SIN * tempPosY - 0.12f);
-            light.transform.localPosition = temp;
+            light.transform.localPosition = levelObject.spriteObj.transform.localPosition + new Vector3(levelObject.data.lightSetting.posX* 0.01f, -TG_Static.VIEW_ANGE_COS * tempPosY - 0.02f - 0.14f, TG_Static.VIEW_ANGE_SIN * tempPosY - 0.12f);
             light.color = levelObject.data.lightSetting.color;
             light.range = levelObject.data.lightSetting.range;
             light.intensity = levelObject.data.lightSetting.intensity;
