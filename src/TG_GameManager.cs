@@ -667,11 +667,11 @@ public class TG_GameManager : TG_UpdateManager<TG_GameManager>
     {
         if (Screen.height / mapManager.mapHeight <= Screen.width / mapManager.mapWidth)
         {
-            gamePlayCamera.SetCameraSize(((float)mapManager.mapRealHeight) * 0.5f);
+            gamePlayCamera.SetCameraSize(mapManager.mapRealHeight * 0.5f);
         }
         else
         {
-            gamePlayCamera.SetCameraSize(((float)Screen.height)* 0.5f * ((float)mapManager.mapRealWidth) / Screen.width);
+            gamePlayCamera.SetCameraSize(((float)Screen.height)* 0.5f * mapManager.mapRealWidth / Screen.width);
         }
         StartCoroutine(DoinitLevel());
     }
