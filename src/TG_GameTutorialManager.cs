@@ -223,7 +223,7 @@ public class TG_GameTutorialManager : TG_GameManager {
 
             string content1 = GetTutorialContent();
             if (content1 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "Left Click anywhere to spread virus, \ninfect as many as possible!";
                 }
                 else {
@@ -250,7 +250,7 @@ public class TG_GameTutorialManager : TG_GameManager {
         case INDEX_TUTORIAL_SPREAD_ZOMBIE_INFO2:
             string content3 = GetTutorialContent();
             if (content3 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "Collect coins by hovering over them \ninto a zombie!";
                 }
                 else {
@@ -274,7 +274,7 @@ public class TG_GameTutorialManager : TG_GameManager {
 
             string content4 = GetTutorialContent();
             if (content4 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "Use support items such as the Grenade! \nClick Support Item to Select it";
                 }
                 else {
@@ -292,7 +292,7 @@ public class TG_GameTutorialManager : TG_GameManager {
         case INDEX_TUTORIAL_ITEM2:
             string content5 = GetTutorialContent();
             if (content5 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "Now, click on the map to Use it";
                 }
                 else {
@@ -321,7 +321,7 @@ public class TG_GameTutorialManager : TG_GameManager {
 
             string content6 = GetTutorialContent();
             if (content6 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "You can also summon your zombie horde, \nclick on the zombie icon to select it";
                 }
                 else {
@@ -336,7 +336,7 @@ public class TG_GameTutorialManager : TG_GameManager {
         case INDEX_TUTORIAL_ZOMBIE2:
             string content7 = GetTutorialContent();
             if (content7 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "Click anywhere on the floor to summon";
                 }
                 else {
@@ -356,7 +356,7 @@ public class TG_GameTutorialManager : TG_GameManager {
 
             string content8 = GetTutorialContent();
             if (content8 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "Click and Drag to \nmove the camera view";
                 }
                 else {
@@ -370,7 +370,7 @@ public class TG_GameTutorialManager : TG_GameManager {
         case INDEX_TUTORIAL_ZOOM:
             string content9 = GetTutorialContent();
             if (content9 == string.Empty) {
-                if ((int)TG_Static.inputType == (int)TG_InputType.MOUSE_KEYBOARD) {
+                if (TG_Static.inputType == TG_InputType.MOUSE_KEYBOARD) {
                     tutorialText.text = "To Zoom In/Out the camera \nuse your Mouse Wheel";
                 }
                 else {
