@@ -82,7 +82,7 @@ public class TG_GameManager : TG_UpdateManager<TG_GameManager>
             base.Awake();
             Init();
             TG_CursorManager.Instance.ChangeCursorState(TG_CursorManager.CursorState.INGAME);
-            itemCooldownCounter = 1.5f;
+            itemCooldownCounter = TG_Static.ITEM_COOLDOWN;
             readyToShowGameOver = false;
             gameOverCheckerTime = initGameOverCheckerTime;
             if (TG_Static.temp.currentCity != null)
@@ -227,7 +227,7 @@ public class TG_GameManager : TG_UpdateManager<TG_GameManager>
             }
             else
             {
-                itemCooldownCounter = 1.5f;
+                itemCooldownCounter = TG_Static.ITEM_COOLDOWN;
                 isSupportReady = true;
             }
         }

@@ -75,7 +75,7 @@ public abstract class TG_InGameSupportButton<T> : MonoBehaviour {
             }
 
             cooldownText.text = string.Format("{0:0.0}", cooldown);
-            cooldownOverlay.fillAmount = cooldown / 1.5f;
+            cooldownOverlay.fillAmount = cooldown / TG_Static.ITEM_COOLDOWN;
         } 
         //CoolDown is End
         else {
