@@ -792,12 +792,12 @@ public class TG_DnaUpgradePanel : TG_LabPanel
         string description = dna.description;
         Sprite icon = dna.dnaIcon;
         int price = TG_Static.dnaUpgradeList.currentPrice;
-        int priceType = (int)TG_Static.PriceType.DNA;
+        TG_Static.PriceType priceType = TG_Static.PriceType.DNA;
 
         string buyText = TG_Static.localizer.DirectLocalization("labUI/buy");
         labManager.infoPanel.equipText.text = buyText;
 
-        info.UpdateInfo(name, description, icon, price, (TG_Static.PriceType)priceType, buyText,string.Empty,true,dna.dnaAnim);
+        info.UpdateInfo(name, description, icon, price, priceType, buyText,string.Empty,true,dna.dnaAnim);
 
         if (dna.isUpgradable)
         {
@@ -829,12 +829,12 @@ public class TG_DnaUpgradePanel : TG_LabPanel
             string description = dna.description;
             Sprite icon = dna.dnaIcon;
             int price = TG_Static.dnaUpgradeList.currentPrice;
-            int priceType = (int)TG_Static.PriceType.DNA;
+            TG_Static.PriceType priceType = TG_Static.PriceType.DNA;
 
             string upgradeText = TG_Static.localizer.DirectLocalization("labUI/upgrade");
             labManager.infoPanel.equipText.text = upgradeText;
 
-            info.UpdateInfo(name, description, icon, price, (TG_Static.PriceType)priceType, upgradeText, string.Empty,true,dna.dnaAnim);
+            info.UpdateInfo(name, description, icon, price, priceType, upgradeText, string.Empty,true,dna.dnaAnim);
         }
         else
         {
