@@ -291,7 +291,7 @@ public class TG_MenuScreen : MonoBehaviour {
 
     private void InitSaveSlot()
     {
-        TG_Static.gameDataList = new TG_GameData[3];
+        TG_Static.gameDataList = new TG_GameData[TG_Static.MAX_SAVE_SLOT];
         for (int i = 0; i < TG_Static.gameDataList.Length; i++)
         {
             TG_Static.gameDataList[i] = TG_SaveLoadManager.LoadGameData(i.ToString(), deleteOldSaveData, lastStableVersion);
