@@ -52,7 +52,7 @@ public class TG_LevelObject : TG_AttackableObject {
         mapColliders = new List<TG_LevelObjectMapCollider>();
 
         spriteRenderer = spriteObj.GetComponent<SpriteRenderer>();
-        spriteRenderer.sharedMaterial.renderQueue = 2400;
+        spriteRenderer.sharedMaterial.renderQueue = TG_Static.MATERIAL_LEVEL_OBJECT_RENDER_QUEUE;
 
         data = levelObjectData;
 
