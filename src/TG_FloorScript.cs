@@ -114,7 +114,7 @@ public class TG_FloorScript : MonoBehaviour {
 
         BoxCollider2D bc = gameObject.AddComponent<BoxCollider2D>();
         bc.offset = new Vector2(0f, 0f);
-        bc.size = new Vector3(0.32f, 0.32f);
+        bc.size = new Vector3(TG_Static.TILE_SIZE_X, TG_Static.TILE_SIZE_Y);
         bc.isTrigger = true;
 
     }
