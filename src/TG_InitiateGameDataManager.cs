@@ -55,7 +55,7 @@ public class TG_InitiateGameDataManager : ScriptableObject
         {
             // The new game plus bonus adds to money before the starter amount is added, so both
             // amounts stack.
-            TG_Static.gameData.AddMoney(10000);
+            TG_Static.gameData.AddMoney(TG_NewGamePlusModifier.MONEY_STARTER_MODIFIER);
         }
 
         //new game plus tutorial
