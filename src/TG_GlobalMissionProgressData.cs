@@ -61,7 +61,7 @@ public class TG_GlobalMissionProgressData
         // 1000 at iteration 2.
         if (globalMissionSaveData.currentIteration > 0)
         {
-            targetVarValue = targetVarValue * globalMissionSaveData.currentIteration * 100;
+            targetVarValue = targetVarValue * globalMissionSaveData.currentIteration * TG_MissionLibrary.MISSION_VARIABLE_MULTIPLIER;
         }
 
         missionData = new TG_MissionData(missionDataTemplate.gameStatisticData.GameStatisticType, targetAdditionalVarKey, missionDataTemplate.IsOnOneLevel, targetVarValue.ToString(), missionDataTemplate.MissionActivationType);

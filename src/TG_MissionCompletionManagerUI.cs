@@ -280,7 +280,7 @@ public class TG_MissionCompletionManagerUI: TG_GenericSingleton<TG_MissionComple
         
         if (globalMissionProgressData.globalMissionSaveData.currentIteration > 0 )
         {
-            missionReward = missionReward * (globalMissionProgressData.globalMissionSaveData.currentIteration * 25);
+            missionReward = missionReward * (globalMissionProgressData.globalMissionSaveData.currentIteration * TG_MissionLibrary.MISSION_REWARD_MULTIPLIER);
         }        
     }
 
