@@ -34,18 +34,18 @@ public class TG_GlobalMissionProgressData
         {
             if (missionDataTemplate.gameStatisticData.GameStatisticType == TG_GameStatisticType.SPAWN_RANDOM_TARGETED_NORMAL_ZOMBIE)
             {
-                List<TG_CharacterZombieType> list = TG_Static.gameData.GetUnlockedZombieList(false);
+                List<TG_CharacterZombieType> unlockedZombies = TG_Static.gameData.GetUnlockedZombieList(false);
                 globalMissionSaveData.useSavedTargetAdditionalVarKey = true;
                 // A new random-spawn mission picks one unlocked zombie type (the upper bound of
                 // Random.Range is exclusive, and the list must hold at least one entry) and stores
                 // its name, so loading the same save later rebuilds the same target.
-                targetAdditionalVarKey = globalMissionSaveData.savedTargetAdditionalVarKey = list[UnityEngine.Random.Range(0, list.Count)].ToString();
+                targetAdditionalVarKey = globalMissionSaveData.savedTargetAdditionalVarKey = unlockedZombies[UnityEngine.Random.Range(0, unlockedZombies.Count)].ToString();
             }
             else if (missionDataTemplate.gameStatisticData.GameStatisticType == TG_GameStatisticType.SPAWN_RANDOM_TARGETED_SPECIAL_ZOMBIE)
             {
-                List<TG_CharacterZombieType> list = TG_Static.gameData.GetUnlockedZombieList(true);
+                List<TG_CharacterZombieType> unlockedZombies = TG_Static.gameData.GetUnlockedZombieList(true);
                 globalMissionSaveData.useSavedTargetAdditionalVarKey = true;
-                targetAdditionalVarKey = globalMissionSaveData.savedTargetAdditionalVarKey = list[UnityEngine.Random.Range(0, list.Count)].ToString();
+                targetAdditionalVarKey = globalMissionSaveData.savedTargetAdditionalVarKey = unlockedZombies[UnityEngine.Random.Range(0, unlockedZombies.Count)].ToString();
             }
         }
         else
