@@ -51,7 +51,7 @@ public class TG_DrawLineManager : MonoBehaviour {
 		showCityList.Clear();
 		for(int i = 0 ; i < cityList.Count ; i++){
 			if(cityList[i].isShow){
-				GameObject lineObject = Instantiate(linePrefab) as GameObject;
+				GameObject lineObject = Instantiate(linePrefab);
 				TG_DrawLine drawLine = lineObject.GetComponent<TG_DrawLine>();
 				lineObject.transform.parent = this.gameObject.transform;
 				lineObject.name = string.Empty + i;

@@ -54,7 +54,7 @@ public class TG_LabIcon : MonoBehaviour
             if (deltaCurePoint > 0)
             {
                 // 플로팅 텍스트 새로 생성 및 동작
-                GameObject floatingText = Instantiate(progressText.gameObject, progressText.transform.parent) as GameObject;
+                GameObject floatingText = Instantiate(progressText.gameObject, progressText.transform.parent);
                 // The clone copies progressText, so its text and font size are overwritten here;
                 // the tween below moves it up and destroys it after one second.
                 floatingText.GetComponent<Text>().text = "+" + deltaCurePoint;
