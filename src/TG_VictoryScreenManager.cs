@@ -75,7 +75,7 @@ public class TG_VictoryScreenManager : MonoBehaviour
         percentCure = Mathf.FloorToInt(percentCure * 100);
 
         // percent infect
-        float percentInfect = Mathf.Abs((float)TG_Static.gameData.CalculateProgressInfection());
+        float percentInfect = Mathf.Abs(TG_Static.gameData.CalculateProgressInfection());
 
         // A maxed cure means the player lost; otherwise the victory texts are shown, and in both
         // cases the day count is coloured into the [VAL] placeholder.
@@ -227,7 +227,7 @@ public class TG_VictoryScreenManager : MonoBehaviour
     /// </summary>
     IEnumerator ScoreTextAnimation(float targetScore)
     {
-        var score = (int)0;
+        var score = 0;
         float animationTime = 2f;
         float t = 0;
 
@@ -249,7 +249,7 @@ public class TG_VictoryScreenManager : MonoBehaviour
     /// </summary>
     IEnumerator DaysTextAnimation(int targetDays)
     {
-        var days = (int)0;
+        var days = 0;
         float animationTime = 2f;
         float t = 0;
 
