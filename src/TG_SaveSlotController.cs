@@ -63,7 +63,7 @@ public class TG_SaveSlotController : MonoBehaviour
 			dayText.text = data.day.ToString();
 			dnaText.text = data.GetRemainingDNA().ToString();
 			float cure = data.GetCure();
-			float curevalue = (cure / 1000f) * 100;
+			float curevalue = (cure / TG_Static.MAX_CURE) * 100;
 			cureText.text = string.Format("{0:0.0}", curevalue) + "%";
 			float inf = Mathf.Abs(data.CalculateProgressInfection());
 			infectionText.text = string.Format("{0:0.0}", inf) + "%";

@@ -71,7 +71,7 @@ public class TG_VictoryScreenManager : MonoBehaviour
         int totalMoney = TG_Static.gameData.GetTotalMoney();
         // Cure is counted out of 1000 and floored to a whole percent: 456 gives 0.456, then 45,
         // shown as 45.0%.
-        float percentCure = (float)TG_Static.gameData.GetCure() / 1000f;
+        float percentCure = (float)TG_Static.gameData.GetCure() / TG_Static.MAX_CURE;
         percentCure = Mathf.FloorToInt(percentCure * 100);
 
         // percent infect

@@ -574,7 +574,7 @@ public class TG_WorldMap : TG_UpdateManager<TG_WorldMap>
     bool CheckIfThereIsCureEvent()
     {
         float currentProvenCure = TG_Static.gameData.GetCure();
-        float percentage = (currentProvenCure / 1000f) * 100f;
+        float percentage = (currentProvenCure / TG_Static.MAX_CURE) * 100f;
         int numPercentage = Mathf.FloorToInt(percentage);
 
         TG_EventContainer cureEvent = researchlabManager.GetCureWarningEvent(numPercentage, false);
@@ -589,7 +589,7 @@ public class TG_WorldMap : TG_UpdateManager<TG_WorldMap>
     void CheckCureWarning()
     {
         float currentProvenCure = TG_Static.gameData.GetCure();
-        float percentage = (currentProvenCure / 1000f) * 100f;
+        float percentage = (currentProvenCure / TG_Static.MAX_CURE) * 100f;
         int numPercentage = Mathf.FloorToInt(percentage);
 
         TG_EventContainer cureEvent = researchlabManager.GetCureWarningEvent(numPercentage, true);
