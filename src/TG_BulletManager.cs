@@ -108,7 +108,7 @@ public class TG_BulletManager : MonoBehaviour
 			TG_BulletController bullet = bulletList [i];
             bullet.UpdateDefault (deltaTime);
             if (bullet.lifeTime < 0 && bullet.destroyBullet) {
-                bulletPool[bullet.type].DestroyObjectPool(bullet.gameObject);
+                bulletPool[bullet.type].ReturnObject(bullet.gameObject);
                 bulletList.RemoveAt (i);
             }
 		}

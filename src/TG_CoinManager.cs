@@ -189,10 +189,10 @@ public class TG_CoinManager : MonoBehaviour {
                     }
 
                     // set back to pool
-                    coinPool[coin.coinType].DestroyObjectPool(coin.gameObject);
+                    coinPool[coin.coinType].ReturnObject(coin.gameObject);
                     activeCoinList.RemoveAt(i);
 
-                    coinUiPool[coinUi.coinType].DestroyObjectPool(coinUi.gameObject);
+                    coinUiPool[coinUi.coinType].ReturnObject(coinUi.gameObject);
                     activeCoinUiList.RemoveAt(i);
 
                     // play sfx

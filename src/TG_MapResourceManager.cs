@@ -143,7 +143,7 @@ public class TG_MapResourceManager : MonoBehaviour
 	#region pool
 	private void DestroyResourceIcon(GameObject go)
 	{
-		pooledResourceIcon.DestroyObjectPool(go);
+		pooledResourceIcon.ReturnObject(go);
 		go.transform.SetParent(pooledResourceHolder);
 	}
 	#endregion

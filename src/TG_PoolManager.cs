@@ -62,7 +62,7 @@ public class TG_PoolManager
         return GetObject();
     }
 
-    public void DestroyObjectPool(GameObject obj)
+    public void ReturnObject(GameObject obj)
     {
         // Deactivates the object but does not reparent it to the container.
         list.Add(obj);

@@ -213,7 +213,7 @@ public class TG_RadarManager : MonoBehaviour
 
 	private void DestroyRadarPoint(GameObject go)
 	{
-		pooledRadarPoint.DestroyObjectPool(go);
+		pooledRadarPoint.ReturnObject(go);
 		go.transform.SetParent(radarPointHolder);
 	}
 	#endregion
