@@ -63,8 +63,7 @@ namespace UnityEngine
             SceneLoader.Reset();
             PlayerPrefs.Load(DataDir);
             Cursor.visible = true;
-            var initState = typeof(Random).GetMethod("InitState", BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(int) }, null);
-            initState?.Invoke(null, new object[] { seed });
+            Random.InitState(seed);
             GameAssembly = FindGameAssembly();
             ResetStatics(GameAssembly);
         }
