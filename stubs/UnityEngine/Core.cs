@@ -959,8 +959,7 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            var o = Load(path);
-            return SceneLoader.AsType(o, systemTypeInstance);
+            return SceneLoader.AsType(Load(path), systemTypeInstance);
         }
 
         public static T[] LoadAll<T>(string path) where T : Object
