@@ -56,6 +56,9 @@ public static class TG_EventManager
                 case TG_EventType.TG_SO_EventAddStatsHuman_ViewDistance:
                     loadedEvent = LoadEventSaveData<TG_SO_EventAddStatsHuman_ViewDistance>(savedDataString);
                     break;
+                case TG_EventType.TG_SO_EventAddStatsHuman_CoinDrop:
+                    loadedEvent = LoadEventSaveData<TG_SO_EventAddStatsHuman_CoinDrop>(savedDataString);
+                    break;
                 case TG_EventType.TG_SO_EventAddStatsZombie_Health:
                     loadedEvent = LoadEventSaveData<TG_SO_EventAddStatsZombie_Health>(savedDataString);
                     break;

@@ -11,7 +11,7 @@ public class TG_SO_EventAddStatsHuman_CoinDrop : TG_SO_EventAddStats
 {
     public float coinDropMultiplier;
 
-    public override TG_EventType GetEventType => TG_EventType.TG_SO_EventAddStatsHuman_Health;
+    public override TG_EventType GetEventType => TG_EventType.TG_SO_EventAddStatsHuman_CoinDrop;
 
     public override void SpawnHumanFunction(TG_CharacterHuman human)
     {

@@ -526,10 +526,12 @@ public class WorldMapTests : IDisposable
             TG_Static.gameData.SetSeenTutorial(TG_Static.TutorialState.TUTORIAL_STATS_UPGRADE);
         });
         TG_RandomEventManager events = WorldMap.randomEventManager;
+        TG_SO_Event[] marketCrash = events.randomEventGroupList.First(g => g.eventType == TG_RandomEventManager.RandomEventType.ECONOMY).eventList[0].events;
         events.randomEventGroupList = events.randomEventGroupList.Where(g => g.eventType == TG_RandomEventManager.RandomEventType.WEATHER).ToArray();
         Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 20f));
         Click("WorldMap/News/Screen/ContinueButton");
         Assert.True(MapRuns(10f));
+        TG_EventManager.AddNewEvent(Array.Find(marketCrash, e => e is TG_SO_EventAddStatsHuman_CoinDrop), "America", true);
         int id = TG_Static.gameData.currentEventID;
         int duration = ((TG_SO_EventDuration)TG_Static.GetActiveEventByID(id)).duration;
         Click("WorldMap/HUD/Footer/MenuButton");
@@ -546,6 +548,7 @@ public class WorldMapTests : IDisposable
         Click("Canvas/SaveMenu/SaveSlots/SaveSlot(Clone)");
         Assert.True(GameRun.Until(() => ActiveScene == "TG_WorldMapScene", 10f));
         Assert.Equal(duration, ((TG_SO_EventDuration)TG_Static.GetActiveEventByID(id)).duration);
+        Assert.Contains(TG_Static.temp.listEvent, e => e is TG_SO_EventAddStatsHuman_CoinDrop);
         Assert.True(GameRun.Until(() => Find("WorldMap/News").activeInHierarchy, 20f));
         Assert.Equal("CLEAR SKIES", Find("WorldMap/News/Screen/NewsPanel/Headline").GetComponent<Text>().text);
     }
