@@ -26,7 +26,7 @@ public class TG_StatsModifier {
         public const int LIFE_MODIFIER = 2;
         public const float SPEED_MODIFIER = 0.05f;
         public const float INFECTION_MODIFIER = 0.05f;
-        public const float MUTATION_MODIFER = 0.05f;
+        public const float MUTATION_MODIFER = 5f;
         public const float VIEWDISTANCE_MODIFIER = 0.2f;
         public const int COINDROP_MODIFIER = 5;
     }

@@ -171,6 +171,16 @@ public class LevelTests
     }
 
     [Fact]
+    public void HyperMutationAddsFivePercentMutationChancePerLevel()
+    {
+        BootInto("TG_GameScene", () => SetUpCity(6));
+        int chance = TG_StatsModifier.CalculateMutationChance();
+
+        TG_Static.gameData.dnaSaveDataList[TG_DnaType.HYPER_MUTATION].dnaLevel = 1;
+        Assert.Equal(chance + 5, TG_StatsModifier.CalculateMutationChance());
+    }
+
+    [Fact]
     public void ASpawnedChubbyCountsForTheMissionThatNamesIt()
     {
         BootInto("TG_GameScene", () =>
