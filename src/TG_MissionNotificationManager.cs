@@ -22,7 +22,7 @@ public class TG_MissionNotificationManager : MonoBehaviour {
 
         if (TG_Static.temp.currentCity == null) return;
 
-        if (TG_Static.temp.missionProgress.CheckGlobalMissionCompletion() && !hasShownMainMissionNotif) {
+        if (TG_Static.temp.currentCity.mainMission.CheckActivation(TG_Static.temp.missionProgress.mainMissionProgress.ToString()) && !hasShownMainMissionNotif) {
             hasShownMainMissionNotif = true;
             AddNotification(TG_Static.temp.currentCity.mainMission.GetDesc());
         }
@@ -32,7 +32,7 @@ public class TG_MissionNotificationManager : MonoBehaviour {
 
         if (TG_Static.temp.missionProgress.CheckGlobalMissionCompletion()) {
             for (int i = TG_Static.temp.missionProgress.globalMissionProgressList.Count, j = 0; j < i; j++) {
-                if (!hasShownGlobalMissionNotifList[j]) {
+                if (!hasShownGlobalMissionNotifList[j] && TG_Static.temp.missionProgress.globalMissionProgressList[j].isComplete) {
                     hasShownGlobalMissionNotifList[j] = true;
                     globalMissionProgress = TG_Static.temp.missionProgress.globalMissionProgressList[j];
                     missionData = globalMissionProgress.missionData;
