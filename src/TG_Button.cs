@@ -106,6 +106,7 @@ public class TG_Button : MonoBehaviour, IPointerDownHandler
 
     void PointerExit()
     {
+        TG_CursorManager.Instance.HideToolTip();
         if (canScale)
         {
             button.transform.DOScaleX(originalScale.x, 0.2f);
