@@ -18,6 +18,8 @@ public class TG_SupItemTokai : TG_SupItemTrap
     [SerializeField]
     float explosionRadiusInTile = 2;
 
+    const int MAX_SPAWN_TRIES = 100;
+
     private Vector3 currentTrapPos;
     private Vector3 lastTrapPos = new Vector3(1000,1000);
 
@@ -135,9 +137,10 @@ public class TG_SupItemTokai : TG_SupItemTrap
         }
     }
 
-    Vector3 GetRandomSpawnPos()
+    Vector3 GetRandomSpawnPos(int tries = 0)
     {
         Vector3 spawnPos = GetMousePosition();
+        if (tries >= MAX_SPAWN_TRIES) return spawnPos;
         
         float minX = spawnPos.x - spawnRadius;
         float minY = spawnPos.y - spawnRadius;
@@ -155,7 +158,7 @@ public class TG_SupItemTokai : TG_SupItemTrap
 
         if (diagonalMagnitude > tokaiDiameter)
         {
-            var isWalkable = TG_GenericSingleton<TG_GameManager>.Instance.mapManager.CheckIfTilePosIsUnpassable(posCheck) == false;
+            var isWalkable = TG_GenericSingleton<TG_GameManager>.Instance.mapManager.CheckIfTilePosIsUnpassable(TG_MapManager.ConvertMapPosToTilePos(posCheck)) == false;
             if (isWalkable == true)
             {
                 lastTrapPos = posCheck;
@@ -163,7 +166,7 @@ public class TG_SupItemTokai : TG_SupItemTrap
             }
             else
             {
-                return GetRandomSpawnPos();
+                return GetRandomSpawnPos(tries + 1);
             }
         }
         else
@@ -172,11 +175,11 @@ public class TG_SupItemTokai : TG_SupItemTrap
             var isWalkable = TG_GenericSingleton<TG_GameManager>.Instance.mapManager.CheckIfTilePosIsUnpassable(posCheck) == false;
             if (isWalkable == true)
             {
-                return GetRandomSpawnPos();
+                return GetRandomSpawnPos(tries + 1);
             }
             else
             {
-                return GetRandomSpawnPos();
+                return GetRandomSpawnPos(tries + 1);
             }
 
         }
